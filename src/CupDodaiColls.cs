@@ -1,0 +1,106 @@
+using UnityEngine;
+using Opsive.ThirdPersonController.Abilities;
+
+public class CupDodaiColls : MonoBehaviour{
+   private Transform m_parent;
+   /// <summary>
+   /// Contact counts per character slot and stage, shared by all stage colliders; both sizes are
+   /// 10.
+   /// </summary>
+   public static int[,] Hits = new int[10,10];
+   /// <summary>
+   /// Slot table: the index of a character here is its row in Hits.
+   /// </summary>
+   public static GameObject[] hitChara = new GameObject[10];
+   public int Stage;
+   // Start is called before the first frame update
+   void Start(){
+        m_parent = transform.parent.gameObject.transform;
+    }
+
+
+    /// <summary>
+    /// Parents the character to this stage's parent so it rides the platform, unless it already
+    /// touches a higher stage.
+    /// </summary>
+    void OnCollisionEnter(Collision col){
+        if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("Character 1")|| col.gameObject.CompareTag("Enemy")){
+            int num = CheckChara(col,true);
+            bool hit=false;
+            for(int i=Stage;i<Hits.GetLength(0)-1;i++){
+                if(Hits[num,i+1]>0){
+                    hit=true;
+                }
+            }
+            // Counted even when not parented, so the matching exit balances it.
+            Hits[num,Stage]++;
+            if(!hit){
+                col.transform.SetParent(m_parent); 
+            }
+        }   
+    }
+
+    /// <summary>
+    /// Unparents the character only when its last contact with this stage ends and no higher stage
+    /// still holds it.
+    /// </summary>
+    void OnCollisionExit(Collision col){
+        if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("Character 1")|| col.gameObject.CompareTag("Enemy")){
+            int num = CheckChara(col);
+            if(num == -1){
+                return;
+            }
+            Sit sit = col.gameObject.GetComponent<Sit>();
+            // A seated character stays on the platform and keeps its count.
+            if (sit != null && sit.isActiveAndEnabled){
+                return;
+            }
+            bool hit=false;
+            for(int i=Stage;i<Hits.GetLength(0)-1;i++){
+                if(Hits[num,i+1]>0){
+                    hit=true;
+                }
+            }
+            Hits[num,Stage]--;
+            if(Hits[num,Stage]==0 && !hit){    
+                col.transform.SetParent(null);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Clears the character's counts and slot, detaches it and returns its body to physics.
+    /// </summary>
+    public static void Reset(Collision col){
+        int num = CheckChara(col);
+        if(num == -1){
+            return;
+        }
+        for(int i=0;i<Hits.GetLength(0);i++){
+            Hits[num,i] = 0;
+        }
+        hitChara[num] = null;
+        col.transform.SetParent(null);
+        col.rigidbody.isKinematic=false;
+    }
+
+    /// <summary>
+    /// Returns the character's slot, or -1 when absent; with bl true an absent character takes the
+    /// first free slot.
+    /// </summary>
+    public static int CheckChara(Collision col,bool bl = false){
+        int noneNum = -1;
+        for(int i=0;i<Hits.GetLength(0);i++){
+            if(hitChara[i] == col.gameObject){
+                return i;
+            }else if(noneNum<0 && hitChara[i] == null){
+                noneNum = i;
+            }
+        }
+        if(bl){
+            hitChara[noneNum] = col.gameObject;
+            return noneNum;
+        }
+        return -1;
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+
+public class EnterAreaSchl1F2 : MonoBehaviour
+{
+
+    /// <summary>
+    /// Overlapping zones share one flag, so leaving any zone clears it.
+    /// </summary>
+    private void OnTriggerEnter(Collider collider)
+    {
+        if (collider.tag == "Player")
+        {
+            SystemManager.Visible_Koutyou1F = true;
+            Debug.Log("1F校長室付近");
+        }
+    }
+
+    private void OnTriggerExit(Collider collider)
+    {
+        if (collider.tag == "Player")
+        {
+            SystemManager.Visible_Koutyou1F = false;
+        }
+    }
+}

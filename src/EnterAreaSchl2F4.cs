@@ -1,0 +1,27 @@
+using UnityEngine;
+
+
+
+public class EnterAreaSchl2F4 : MonoBehaviour
+{
+
+    /// <summary>
+    /// Overlapping zones share one flag, so leaving any zone clears it.
+    /// </summary>
+    private void OnTriggerEnter(Collider collider)
+    {
+        if (collider.tag == "Player")
+        {
+            SystemManager.Visible_Tosyo2F = true;
+            Debug.Log("2F図書室付近");
+        }
+    }
+
+    private void OnTriggerExit(Collider collider)
+    {
+        if (collider.tag == "Player")
+        {
+            SystemManager.Visible_Tosyo2F = false;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Opsive.ThirdPersonController.Wrappers
+{
+    using UnityEngine;
+    using UnityEngine.Rendering;
+
+    /// <summary>
+    /// Empty wrapper; all behaviour is inherited from the kit's ParticleRemover.
+    /// </summary>
+    public class ParticleRemover : Opsive.ThirdPersonController.ParticleRemover
+    {
+    }
+}
