@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.TextAsset: the text (and its UTF-8 bytes) of a text file asset.
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        private readonly string m_Text;
+
+        public TextAsset() : this(string.Empty)
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            m_Text = text ?? string.Empty;
+        }
+
+        public string text
+        {
+            get { return m_Text; }
+        }
+
+        public byte[] bytes
+        {
+            get { return Encoding.UTF8.GetBytes(m_Text); }
+        }
+
+        public override string ToString()
+        {
+            return m_Text;
+        }
+    }
+}
