@@ -1,0 +1,197 @@
+// Stand-in for UnityEngine's Renderer, MeshRenderer, SkinnedMeshRenderer and MeshFilter (nothing is drawn): they keep materials, switches and blend-shape weights.
+using System.Collections.Generic;
+using UnityEngine.Rendering;
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2, CustomProvided = 4 }
+    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
+}
+
+namespace UnityEngine
+{
+    public enum SkinQuality { Auto = 0, Bone1 = 1, Bone2 = 2, Bone4 = 4 }
+    public enum MotionVectorGenerationMode { Camera = 0, Object = 1, ForceNoMotion = 2 }
+
+    public class Renderer : Component
+    {
+        // A fresh array on every change, so copies made by Instantiate never share one.
+        private Material[] m_Materials = new Material[0];
+        private MaterialPropertyBlock m_Block;
+
+        public bool enabled { get; set; } = true;
+        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
+        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+        public bool receiveShadows { get; set; } = true;
+        public int sortingOrder { get; set; }
+        public int sortingLayerID { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int lightmapIndex { get; set; } = -1;
+        public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
+        public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
+        public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
+        public bool allowOcclusionWhenDynamic { get; set; } = true;
+        public bool forceRenderingOff { get; set; }
+        public Transform probeAnchor { get; set; }
+
+        public Material sharedMaterial
+        {
+            get => m_Materials.Length > 0 ? m_Materials[0] : null;
+            set
+            {
+                Material[] m = m_Materials.Length > 0 ? (Material[])m_Materials.Clone() : new Material[1];
+                m[0] = value;
+                m_Materials = m;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get => (Material[])m_Materials.Clone();
+            set => m_Materials = value != null ? (Material[])value.Clone() : new Material[0];
+        }
+
+        // Reading material(s) gives this renderer its own copies, as Unity does.
+        private Material Own(int i, Material[] m)
+        {
+            Material src = m[i];
+            if (src == null || src.m_Owner == this) return src;
+            Material copy = new Material(src);
+            copy.name = src.name.EndsWith(" (Instance)") ? src.name : src.name + " (Instance)";
+            copy.m_Owner = this;
+            m[i] = copy;
+            return copy;
+        }
+
+        public Material material
+        {
+            get
+            {
+                if (m_Materials.Length == 0) return null;
+                Material[] m = (Material[])m_Materials.Clone();
+                Material r = Own(0, m);
+                m_Materials = m;
+                return r;
+            }
+            set => sharedMaterial = value;
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                Material[] m = (Material[])m_Materials.Clone();
+                for (int i = 0; i < m.Length; i++) Own(i, m);
+                m_Materials = m;
+                return (Material[])m.Clone();
+            }
+            set => sharedMaterials = value;
+        }
+
+        public void GetSharedMaterials(List<Material> m) { m.Clear(); m.AddRange(m_Materials); }
+        public void GetMaterials(List<Material> m) { m.Clear(); m.AddRange(materials); }
+
+        public bool HasPropertyBlock() { return m_Block != null && !m_Block.isEmpty; }
+        public void SetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            MaterialPropertyBlock b = new MaterialPropertyBlock();
+            b.CopyFrom(properties);
+            m_Block = b;
+        }
+        public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(m_Block); }
+
+        internal virtual Bounds LocalBounds()
+        {
+            MeshFilter f = GetComponent<MeshFilter>();
+            return f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
+        }
+
+        // World-space box around the local bounds, placed by the transform.
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds lb = LocalBounds();
+                Vector3 c = lb.center, h = lb.extents;
+                Vector3 min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue;
+                for (int i = 0; i < 8; i++)
+                {
+                    Vector3 p = transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
+                    min = Vector3.Min(min, p);
+                    max = Vector3.Max(max, p);
+                }
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+
+        public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
+    }
+
+    public class MeshRenderer : Renderer
+    {
+        public Mesh additionalVertexStreams { get; set; }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+
+        public Mesh mesh
+        {
+            get
+            {
+                if (sharedMesh == null) sharedMesh = new Mesh();
+                return sharedMesh;
+            }
+            set => sharedMesh = value;
+        }
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        private Dictionary<int, float> m_Weights = new Dictionary<int, float>();
+        private SkinnedMeshRenderer m_WeightsOwner;
+
+        public Mesh sharedMesh { get; set; }
+        public Transform[] bones { get; set; } = new Transform[0];
+        public Transform rootBone { get; set; }
+        public bool updateWhenOffscreen { get; set; }
+        public SkinQuality quality { get; set; }
+        public bool skinnedMotionVectors { get; set; } = true;
+        public Bounds localBounds { get; set; }
+
+        // Weights belong to this renderer; a copy made by Instantiate starts from the original's values.
+        private Dictionary<int, float> Weights
+        {
+            get
+            {
+                if (m_WeightsOwner != this)
+                {
+                    m_Weights = new Dictionary<int, float>(m_Weights);
+                    m_WeightsOwner = this;
+                }
+                return m_Weights;
+            }
+        }
+
+        public float GetBlendShapeWeight(int index) { return Weights.TryGetValue(index, out float w) ? w : 0f; }
+        public void SetBlendShapeWeight(int index, float value) { Weights[index] = value; }
+
+        internal override Bounds LocalBounds()
+        {
+            if (localBounds.size != Vector3.zero) return localBounds;
+            return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
+        }
+
+        public void BakeMesh(Mesh mesh)
+        {
+            mesh.Clear();
+            if (sharedMesh == null) return;
+            mesh.vertices = sharedMesh.vertices;
+            mesh.triangles = sharedMesh.triangles;
+            mesh.normals = sharedMesh.normals;
+            mesh.uv = sharedMesh.uv;
+        }
+    }
+}
