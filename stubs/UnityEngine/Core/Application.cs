@@ -1,0 +1,175 @@
+// Stand-in for Unity's engine core (engine not available here): Application facts of a Linux player, paths and log events.
+using System;
+using System.Globalization;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+        public static event Action quitting;
+
+        // stand-in: the last URL passed to OpenURL, and whether Quit was called
+        public static string lastOpenedURL;
+        public static bool isQuitting;
+
+        public static string version { get { return "1.0"; } }
+        public static string productName { get { return "SchoolLife"; } }
+        public static string companyName { get { return "DefaultCompany"; } }
+        public static string identifier { get { return "com." + companyName + "." + productName; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static SystemLanguage systemLanguage { get; set; } = LanguageOf(CultureInfo.CurrentUICulture);
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+                if (string.IsNullOrEmpty(path))
+                {
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity3d", companyName, productName);
+                }
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string dataPath
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, productName + "_Data"); }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(dataPath, "StreamingAssets"); }
+        }
+
+        public static string temporaryCachePath
+        {
+            get
+            {
+                string path = Path.Combine(Path.GetTempPath(), companyName, productName);
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static void OpenURL(string url)
+        {
+            lastOpenedURL = url;
+        }
+
+        public static void Quit()
+        {
+            Quit(0);
+        }
+
+        public static void Quit(int exitCode)
+        {
+            if (isQuitting)
+            {
+                return;
+            }
+            isQuitting = true;
+            try
+            {
+                quitting?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Engine.Report(e);
+            }
+            foreach (Object o in Engine.FindObjects(typeof(MonoBehaviour)))
+            {
+                Messages.Call(o, "OnApplicationQuit");
+            }
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            LogCallback handler = logMessageReceived;
+            if (handler == null)
+            {
+                return;
+            }
+            try
+            {
+                handler(condition, stackTrace, type);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        static SystemLanguage LanguageOf(CultureInfo culture)
+        {
+            switch (culture.TwoLetterISOLanguageName)
+            {
+                case "ja": return SystemLanguage.Japanese;
+                case "zh": return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+                case "ko": return SystemLanguage.Korean;
+                case "fr": return SystemLanguage.French;
+                case "de": return SystemLanguage.German;
+                case "es": return SystemLanguage.Spanish;
+                case "it": return SystemLanguage.Italian;
+                case "pt": return SystemLanguage.Portuguese;
+                case "ru": return SystemLanguage.Russian;
+                default: return SystemLanguage.English;
+            }
+        }
+
+        internal static void ResetStandIn()
+        {
+            lastOpenedURL = null;
+            isQuitting = false;
+            logMessageReceived = null;
+            quitting = null;
+        }
+    }
+}

@@ -1,0 +1,522 @@
+// Stand-in for Unity's engine core (engine not available here): the host entry point (Engine.Step/Reset) and the object registry.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        internal enum Phase { Idle, Start, Fixed, Update, Late, EndOfFrame }
+
+        internal static Phase s_Phase = Phase.Idle;
+        internal static int s_FixedSteps;
+        internal static GameObject s_Constructing;
+        internal static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
+
+        static readonly List<GameObject> s_Objects = new List<GameObject>();
+        static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
+        static readonly List<(Object obj, double time)> s_PendingDestroy = new List<(Object, double)>();
+        internal static readonly List<ScriptableObject> s_Scriptables = new List<ScriptableObject>();
+        static readonly Dictionary<Type, int> s_Order = new Dictionary<Type, int>();
+
+        // stand-in: exceptions thrown by scripts during messages, coroutines and invokes (also logged)
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+
+        // ---- host entry points ----
+
+        public static void Step(int frames = 1)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                Frame();
+            }
+        }
+
+        public static void StepSeconds(float seconds)
+        {
+            Step(Math.Max(1, (int)Math.Ceiling(seconds / Time.FrameSeconds - 1e-4)));
+        }
+
+        static void Frame()
+        {
+            Time.BeginFrame();
+
+            s_Phase = Phase.Start;
+            foreach (MonoBehaviour mb in s_PendingStart.ToArray())
+            {
+                if (mb.m_Destroyed || mb.m_Started)
+                {
+                    s_PendingStart.Remove(mb);
+                    continue;
+                }
+                if (mb.m_EnableCalled)
+                {
+                    mb.m_Started = true;
+                    s_PendingStart.Remove(mb);
+                    Messages.Call(mb, "Start");
+                }
+            }
+            foreach (AsyncOperation op in s_Operations.ToArray())
+            {
+                if (op.m_DoneFrame <= Time.frameCount && op.allowSceneActivation)
+                {
+                    s_Operations.Remove(op);
+                    op.Finish();
+                }
+            }
+
+            s_Phase = Phase.Fixed;
+            int steps = 0;
+            int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / Time.fixedDeltaTime));
+            while (Time.s_FixedAccumulator + 1e-6 >= Time.fixedDeltaTime && steps < maxSteps)
+            {
+                Time.s_FixedAccumulator -= Time.fixedDeltaTime;
+                Time.s_FixedTime += Time.fixedDeltaTime;
+                Time.s_InFixed = true;
+                s_FixedSteps++;
+                steps++;
+                CallAll("FixedUpdate");
+                Coroutines.Run(Phase.Fixed);
+                Time.s_InFixed = false;
+            }
+            if (steps == maxSteps)
+            {
+                Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, Time.fixedDeltaTime);
+            }
+
+            s_Phase = Phase.Update;
+            CallAll("Update");
+            Invoker.Run();
+            Coroutines.Run(Phase.Update);
+
+            s_Phase = Phase.Late;
+            CallAll("LateUpdate");
+
+            s_Phase = Phase.EndOfFrame;
+            Coroutines.Run(Phase.EndOfFrame);
+            RunDestroys();
+            s_Behaviours.RemoveAll(b => b.m_Destroyed);
+            s_Phase = Phase.Idle;
+        }
+
+        static void CallAll(string message)
+        {
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (mb.m_Started && mb.m_EnableCalled && !mb.m_Destroyed)
+                {
+                    Messages.Call(mb, message);
+                }
+            }
+        }
+
+        static void RunDestroys()
+        {
+            if (s_PendingDestroy.Count == 0)
+            {
+                return;
+            }
+            var due = new List<Object>();
+            s_PendingDestroy.RemoveAll(p =>
+            {
+                if (p.time <= Time.s_Time + 1e-6)
+                {
+                    due.Add(p.obj);
+                    return true;
+                }
+                return false;
+            });
+            foreach (Object o in due)
+            {
+                DestroyNow(o);
+            }
+        }
+
+        // stand-in: destroys every object (kept ones too) and clears the engine's state between tests
+        public static void Reset()
+        {
+            s_PendingDestroy.Clear();
+            for (int pass = 0; pass < 4 && s_Objects.Count > 0; pass++)
+            {
+                foreach (GameObject go in s_Objects.ToArray())
+                {
+                    if (!go.m_Destroyed && ReferenceEquals(go.m_Transform.m_Parent, null))
+                    {
+                        DestroyNow(go);
+                    }
+                }
+                s_Objects.RemoveAll(go => go.m_Destroyed);
+            }
+            foreach (GameObject go in s_Objects)
+            {
+                go.m_Destroyed = true;
+            }
+            s_Objects.Clear();
+            foreach (ScriptableObject so in s_Scriptables.ToArray())
+            {
+                DestroyNow(so);
+            }
+            s_Scriptables.Clear();
+            s_Behaviours.Clear();
+            s_PendingStart.Clear();
+            s_PendingDestroy.Clear();
+            s_Operations.Clear();
+            Coroutines.Clear();
+            Invoker.Clear();
+            Resources.Clear();
+            Time.Reset();
+            SceneManager.Reset();
+            PlayerPrefs.Forget();
+            Application.ResetStandIn();
+            s_FixedSteps = 0;
+            s_Phase = Phase.Idle;
+            Exceptions.Clear();
+        }
+
+        internal static void Report(Exception e)
+        {
+            Exceptions.Add(e);
+            Debug.LogException(e);
+        }
+
+        // ---- registry ----
+
+        internal static Component CreateComponent(Type type, GameObject owner)
+        {
+            GameObject saved = s_Constructing;
+            s_Constructing = owner;
+            try
+            {
+                var c = (Component)Activator.CreateInstance(type, true);
+                c.m_GameObject = owner;
+                return c;
+            }
+            finally
+            {
+                s_Constructing = saved;
+            }
+        }
+
+        internal static void Register(GameObject go)
+        {
+            s_Objects.Add(go);
+        }
+
+        internal static IEnumerable<GameObject> LiveObjects()
+        {
+            foreach (GameObject go in s_Objects.ToArray())
+            {
+                if (!go.m_Destroyed)
+                {
+                    yield return go;
+                }
+            }
+        }
+
+        internal static List<GameObject> Roots(int sceneHandle)
+        {
+            var list = new List<GameObject>();
+            foreach (GameObject go in s_Objects)
+            {
+                if (!go.m_Destroyed && !go.m_IsAsset && go.m_SceneHandle == sceneHandle && ReferenceEquals(go.m_Transform.m_Parent, null))
+                {
+                    list.Add(go);
+                }
+            }
+            return list;
+        }
+
+        internal static void MoveToEnd(GameObject go)
+        {
+            if (s_Objects.Remove(go))
+            {
+                s_Objects.Add(go);
+            }
+        }
+
+        internal static int RootIndex(GameObject go)
+        {
+            return Roots(go.m_SceneHandle).IndexOf(go);
+        }
+
+        internal static void SetRootIndex(GameObject go, int index)
+        {
+            List<GameObject> roots = Roots(go.m_SceneHandle);
+            roots.Remove(go);
+            s_Objects.Remove(go);
+            if (index < 0 || index >= roots.Count)
+            {
+                s_Objects.Add(go);
+            }
+            else
+            {
+                s_Objects.Insert(s_Objects.IndexOf(roots[index]), go);
+            }
+        }
+
+        internal static IEnumerable<Object> FindObjects(Type type)
+        {
+            if (type == null)
+            {
+                yield break;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type) || !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject) && !type.IsInterface)
+            {
+                foreach (ScriptableObject so in s_Scriptables.ToArray())
+                {
+                    if (!so.m_Destroyed && type.IsInstanceOfType(so))
+                    {
+                        yield return so;
+                    }
+                }
+                if (type != typeof(Object))
+                {
+                    yield break;
+                }
+            }
+            foreach (GameObject go in LiveObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (type.IsInstanceOfType(go))
+                {
+                    yield return go;
+                }
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    if (!c.m_Destroyed && type.IsInstanceOfType(c))
+                    {
+                        yield return c;
+                    }
+                }
+            }
+        }
+
+        // ---- lifecycle ----
+
+        static int ExecutionOrder(Type t)
+        {
+            if (!s_Order.TryGetValue(t, out int order))
+            {
+                var attr = (DefaultExecutionOrder)Attribute.GetCustomAttribute(t, typeof(DefaultExecutionOrder), true);
+                order = attr == null ? 0 : attr.order;
+                s_Order[t] = order;
+            }
+            return order;
+        }
+
+        internal static void AddBehaviour(MonoBehaviour mb)
+        {
+            int order = ExecutionOrder(mb.GetType());
+            int i = s_Behaviours.Count;
+            while (i > 0 && ExecutionOrder(s_Behaviours[i - 1].GetType()) > order)
+            {
+                i--;
+            }
+            s_Behaviours.Insert(i, mb);
+        }
+
+        internal static void Awaken(MonoBehaviour mb)
+        {
+            if (mb.m_Awoken || mb.m_Destroyed)
+            {
+                return;
+            }
+            mb.m_Awoken = true;
+            s_PendingStart.Add(mb);
+            Messages.Call(mb, "Awake");
+            EnableIfNeeded(mb);
+        }
+
+        static void EnableIfNeeded(MonoBehaviour mb)
+        {
+            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.activeInHierarchy)
+            {
+                mb.m_EnableCalled = true;
+                Messages.Call(mb, "OnEnable");
+            }
+        }
+
+        static void DisableIfNeeded(MonoBehaviour mb)
+        {
+            if (mb.m_EnableCalled)
+            {
+                mb.m_EnableCalled = false;
+                Messages.Call(mb, "OnDisable");
+            }
+        }
+
+        internal static void EnabledChanged(Behaviour b)
+        {
+            if (!(b is MonoBehaviour mb) || !mb.m_Awoken || mb.m_Destroyed)
+            {
+                return;
+            }
+            if (mb.m_Enabled)
+            {
+                EnableIfNeeded(mb);
+            }
+            else
+            {
+                DisableIfNeeded(mb);
+            }
+        }
+
+        internal static void HierarchyActivityChanged(GameObject go, bool wasActive)
+        {
+            bool now = go.activeInHierarchy;
+            if (now && !wasActive)
+            {
+                Activate(go);
+            }
+            else if (!now && wasActive)
+            {
+                Deactivate(go);
+            }
+        }
+
+        static void Activate(GameObject go)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    return;
+                }
+                if (c is MonoBehaviour mb && !mb.m_Destroyed)
+                {
+                    if (!mb.m_Awoken)
+                    {
+                        Awaken(mb);
+                    }
+                    else
+                    {
+                        EnableIfNeeded(mb);
+                    }
+                }
+            }
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
+            {
+                if (child.m_GameObject.activeInHierarchy)
+                {
+                    Activate(child.m_GameObject);
+                }
+            }
+        }
+
+        static void Deactivate(GameObject go)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (c is MonoBehaviour mb && !mb.m_Destroyed)
+                {
+                    DisableIfNeeded(mb);
+                    Coroutines.StopAll(mb);
+                }
+            }
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
+            {
+                if (child.m_GameObject.m_ActiveSelf && !child.m_GameObject.activeInHierarchy)
+                {
+                    Deactivate(child.m_GameObject);
+                }
+            }
+        }
+
+        // ---- destruction ----
+
+        internal static void ScheduleDestroy(Object obj, float t)
+        {
+            s_PendingDestroy.Add((obj, Time.s_Time + Math.Max(0f, t)));
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (ReferenceEquals(obj, null) || obj.m_Destroyed)
+            {
+                return;
+            }
+            switch (obj)
+            {
+                case GameObject go:
+                    if (go.activeInHierarchy)
+                    {
+                        go.m_ActiveSelf = false;
+                        Deactivate(go);
+                    }
+                    DestroyTree(go);
+                    Transform parent = go.m_Transform.m_Parent;
+                    if (!ReferenceEquals(parent, null))
+                    {
+                        parent.m_Children.Remove(go.m_Transform);
+                    }
+                    break;
+                case Transform t:
+                    if (ReferenceEquals(t.m_GameObject, null) || ReferenceEquals(t.m_GameObject.m_Transform, t))
+                    {
+                        Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                        return;
+                    }
+                    t.m_Destroyed = true;
+                    break;
+                case Component c:
+                    if (c is MonoBehaviour mb)
+                    {
+                        DisableIfNeeded(mb);
+                        Coroutines.StopAll(mb);
+                        Invoker.Cancel(mb, null);
+                        if (mb.m_Awoken)
+                        {
+                            Messages.Call(mb, "OnDestroy");
+                        }
+                    }
+                    c.m_Destroyed = true;
+                    if (!ReferenceEquals(c.m_GameObject, null))
+                    {
+                        c.m_GameObject.m_Components.Remove(c);
+                    }
+                    break;
+                case ScriptableObject so:
+                    so.m_Destroyed = true;
+                    Messages.Call(so, "OnDisable");
+                    Messages.Call(so, "OnDestroy");
+                    s_Scriptables.Remove(so);
+                    break;
+                default:
+                    obj.m_Destroyed = true;
+                    break;
+            }
+        }
+
+        static void DestroyTree(GameObject go)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (c is MonoBehaviour mb && !mb.m_Destroyed)
+                {
+                    Coroutines.StopAll(mb);
+                    Invoker.Cancel(mb, null);
+                    if (mb.m_Awoken)
+                    {
+                        Messages.Call(mb, "OnDestroy");
+                    }
+                }
+            }
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
+            {
+                DestroyTree(child.m_GameObject);
+            }
+            foreach (Component c in go.m_Components)
+            {
+                c.m_Destroyed = true;
+            }
+            go.m_Destroyed = true;
+            s_Objects.Remove(go);
+        }
+    }
+}

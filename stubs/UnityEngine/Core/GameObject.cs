@@ -1,0 +1,511 @@
+// Stand-in for Unity's engine core (engine not available here): GameObject with components, activation and lookups.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        internal bool m_IsAsset;
+        internal bool m_DontDestroyOnLoad;
+        internal int m_SceneHandle;
+        string m_Tag = "Untagged";
+
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+        {
+            m_Name = name ?? "";
+            m_SceneHandle = SceneManager.CurrentHandleForNewObjects;
+            m_Transform = (Transform)Engine.CreateComponent(typeof(Transform), this);
+            m_Components.Add(m_Transform);
+            Engine.Register(this);
+            m_Transform.OnAttached();
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            if (components == null)
+            {
+                return;
+            }
+            foreach (Type t in components)
+            {
+                AddComponent(t);
+            }
+        }
+
+        // used by Instantiate: no transform, not registered yet
+        internal GameObject(GameObject source)
+        {
+            m_Name = source.m_Name;
+            m_Tag = source.m_Tag;
+            layer = source.layer;
+            isStatic = source.isStatic;
+            hideFlags = source.hideFlags;
+            m_ActiveSelf = source.m_ActiveSelf;
+        }
+
+        public Transform transform
+        {
+            get { return m_Transform; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public string tag
+        {
+            get { return m_Tag; }
+            set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return m_Tag == tag;
+        }
+
+        public Scene scene
+        {
+            get { return new Scene(m_SceneHandle); }
+        }
+
+        public bool activeSelf
+        {
+            get { return m_ActiveSelf; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                GameObject go = this;
+                while (!ReferenceEquals(go, null))
+                {
+                    if (!go.m_ActiveSelf || go.m_IsAsset || go.m_Destroyed)
+                    {
+                        return false;
+                    }
+                    Transform p = go.m_Transform == null ? null : go.m_Transform.m_Parent;
+                    go = ReferenceEquals(p, null) ? null : p.m_GameObject;
+                }
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_Destroyed || m_ActiveSelf == value)
+            {
+                return;
+            }
+            bool was = activeInHierarchy;
+            m_ActiveSelf = value;
+            Engine.HierarchyActivityChanged(this, was);
+        }
+
+        internal void SetSceneRecursive(int handle)
+        {
+            m_SceneHandle = handle;
+            foreach (Transform child in m_Transform.m_Children)
+            {
+                child.m_GameObject.SetSceneRecursive(handle);
+            }
+        }
+
+        // ---- components ----
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (m_Destroyed)
+            {
+                return null;
+            }
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError("AddComponent: '" + componentType + "' is not a component type that can be added to '" + name + "'.");
+                return null;
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                if (componentType.IsInstanceOfType(m_Transform))
+                {
+                    return m_Transform;
+                }
+                var replacement = (Transform)Engine.CreateComponent(componentType, this);
+                Transform old = m_Transform;
+                replacement.TakeOver(old);
+                m_Components[m_Components.IndexOf(old)] = replacement;
+                old.m_Destroyed = true;
+                m_Transform = replacement;
+                replacement.OnAttached();
+                return replacement;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (t != null && ReferenceEquals(GetComponent(t), null))
+                    {
+                        AddComponent(t);
+                    }
+                }
+            }
+            var c = Engine.CreateComponent(componentType, this);
+            m_Components.Add(c);
+            c.OnAttached();
+            if (c is MonoBehaviour mb)
+            {
+                Engine.AddBehaviour(mb);
+                if (activeInHierarchy && !mb.m_Destroyed)
+                {
+                    Engine.Awaken(mb);
+                }
+            }
+            return c;
+        }
+
+        public Component GetComponent(Type type)
+        {
+            if (type == null)
+            {
+                return null;
+            }
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T GetComponent<T>()
+        {
+            return (T)(object)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            var list = new List<Component>();
+            CollectComponents(type, list);
+            return list.ToArray();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            GetComponents(list);
+            return list.ToArray();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && c is T t)
+                {
+                    results.Add(t);
+                }
+            }
+        }
+
+        internal void CollectComponents(Type type, List<Component> list)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && type.IsInstanceOfType(c))
+                {
+                    list.Add(c);
+                }
+            }
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return null;
+            }
+            Component c = GetComponent(type);
+            if (!ReferenceEquals(c, null))
+            {
+                return c;
+            }
+            foreach (Transform child in m_Transform.m_Children)
+            {
+                c = child.m_GameObject.GetComponentInChildren(type, includeInactive);
+                if (!ReferenceEquals(c, null))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            CollectInChildren(type, includeInactive, list);
+            return list.ToArray();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            GetComponentsInChildren(includeInactive, list);
+            return list.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            var list = new List<Component>();
+            CollectInChildren(typeof(T), includeInactive, list);
+            foreach (Component c in list)
+            {
+                results.Add((T)(object)c);
+            }
+        }
+
+        void CollectInChildren(Type type, bool includeInactive, List<Component> list)
+        {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return;
+            }
+            CollectComponents(type, list);
+            foreach (Transform child in m_Transform.m_Children)
+            {
+                child.m_GameObject.CollectInChildren(type, includeInactive, list);
+            }
+        }
+
+        public Component GetComponentInParent(Type type, bool includeInactive = false)
+        {
+            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+            {
+                GameObject go = t.m_GameObject;
+                if (includeInactive || go.activeInHierarchy)
+                {
+                    Component c = go.GetComponent(type);
+                    if (!ReferenceEquals(c, null))
+                    {
+                        return c;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return (T)(object)GetComponentInParent(typeof(T), false);
+        }
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
+        }
+
+        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+            {
+                if (includeInactive || t.m_GameObject.activeInHierarchy)
+                {
+                    t.m_GameObject.CollectComponents(type, list);
+                }
+            }
+            return list.ToArray();
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            foreach (Component c in GetComponentsInParent(typeof(T), includeInactive))
+            {
+                list.Add((T)(object)c);
+            }
+            return list.ToArray();
+        }
+
+        // ---- messages ----
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = activeInHierarchy && Messages.Send(this, methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            var targets = new List<GameObject>();
+            CollectActive(this, targets);
+            foreach (GameObject go in targets)
+            {
+                if (go.activeInHierarchy && Messages.Send(go, methodName, parameter))
+                {
+                    received = true;
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver && targets.Count > 0)
+            {
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            BroadcastMessage(methodName, null, options);
+        }
+
+        static void CollectActive(GameObject go, List<GameObject> list)
+        {
+            if (!go.activeInHierarchy)
+            {
+                return;
+            }
+            list.Add(go);
+            foreach (Transform child in go.m_Transform.m_Children)
+            {
+                CollectActive(child.m_GameObject, list);
+            }
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            var targets = new List<GameObject>();
+            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+            {
+                targets.Add(t.m_GameObject);
+            }
+            foreach (GameObject go in targets)
+            {
+                if (go.activeInHierarchy && Messages.Send(go, methodName, value))
+                {
+                    received = true;
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
+            {
+                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+            }
+        }
+
+        public void SendMessageUpwards(string methodName, SendMessageOptions options)
+        {
+            SendMessageUpwards(methodName, null, options);
+        }
+
+        // ---- static lookups ----
+
+        public static GameObject Find(string name)
+        {
+            if (name == null)
+            {
+                return null;
+            }
+            bool rooted = name.StartsWith("/");
+            string[] parts = name.Trim('/').Split('/');
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (go.activeInHierarchy && MatchesPath(go, parts, rooted))
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        static bool MatchesPath(GameObject go, string[] parts, bool rooted)
+        {
+            Transform t = go.m_Transform;
+            for (int i = parts.Length - 1; i >= 0; i--)
+            {
+                if (ReferenceEquals(t, null) || t.m_GameObject.m_Name != parts[i])
+                {
+                    return false;
+                }
+                t = t.m_Parent;
+            }
+            return !rooted || ReferenceEquals(t, null);
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            return FindGameObjectWithTag(tag);
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (go.m_Tag == tag && go.activeInHierarchy)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var list = new List<GameObject>();
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                if (go.m_Tag == tag && go.activeInHierarchy)
+                {
+                    list.Add(go);
+                }
+            }
+            return list.ToArray();
+        }
+    }
+}

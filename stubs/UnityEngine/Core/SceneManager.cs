@@ -1,0 +1,264 @@
+// Stand-in for Unity's engine core (engine not available here): scenes by name; the host builds a scene's objects through SceneManager.SceneBuilder.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1
+    }
+
+    public struct Scene : IEquatable<Scene>
+    {
+        readonly int m_Handle;
+
+        internal Scene(int handle)
+        {
+            m_Handle = handle;
+        }
+
+        public int handle { get { return m_Handle; } }
+        public string name { get { return SceneManager.Info(m_Handle)?.name; } }
+        public int buildIndex { get { return SceneManager.Info(m_Handle)?.buildIndex ?? -1; } }
+        public bool isLoaded { get { return SceneManager.Info(m_Handle)?.loaded ?? false; } }
+        public bool IsValid() { return SceneManager.Info(m_Handle) != null; }
+        public int rootCount { get { return Engine.Roots(m_Handle).Count; } }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            return Engine.Roots(m_Handle).ToArray();
+        }
+
+        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
+        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
+        public bool Equals(Scene other) { return m_Handle == other.m_Handle; }
+        public override bool Equals(object other) { return other is Scene s && Equals(s); }
+        public override int GetHashCode() { return m_Handle; }
+    }
+
+    public static class SceneManager
+    {
+        internal sealed class Record
+        {
+            internal string name;
+            internal int buildIndex;
+            internal bool loaded;
+        }
+
+        internal const int DontDestroyHandle = -1;
+        static readonly Dictionary<int, Record> s_Scenes = new Dictionary<int, Record>();
+        static readonly List<int> s_Loaded = new List<int>();
+        static int s_Active;
+        static int s_NextHandle;
+        static int s_Building;
+
+        // stand-in: called with the scene name after the old scene is unloaded, so the host can create the new scene's objects
+        public static Action<string> SceneBuilder;
+
+        // stand-in: the scenes of the build settings, in build-index order (LoadScene(int) and Scene.buildIndex use it)
+        public static readonly List<string> ScenesInBuild = new List<string>();
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        static SceneManager()
+        {
+            Reset();
+        }
+
+        internal static Record Info(int handle)
+        {
+            return s_Scenes.TryGetValue(handle, out Record r) ? r : null;
+        }
+
+        internal static int CurrentHandleForNewObjects
+        {
+            get { return s_Building != 0 ? s_Building : s_Active; }
+        }
+
+        internal static void Reset()
+        {
+            s_Scenes.Clear();
+            s_Loaded.Clear();
+            s_Scenes[DontDestroyHandle] = new Record { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true };
+            s_NextHandle = 0;
+            s_Building = 0;
+            s_Active = NewScene("");
+            SceneBuilder = null;
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
+        }
+
+        static int NewScene(string name)
+        {
+            int handle = ++s_NextHandle;
+            s_Scenes[handle] = new Record { name = name, buildIndex = ScenesInBuild.IndexOf(name), loaded = true };
+            s_Loaded.Add(handle);
+            return handle;
+        }
+
+        public static int sceneCount { get { return s_Loaded.Count; } }
+        public static int sceneCountInBuildSettings { get { return ScenesInBuild.Count; } }
+
+        public static Scene GetActiveScene()
+        {
+            return new Scene(s_Active);
+        }
+
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!s_Loaded.Contains(scene.handle))
+            {
+                return false;
+            }
+            Scene old = GetActiveScene();
+            s_Active = scene.handle;
+            activeSceneChanged?.Invoke(old, scene);
+            return true;
+        }
+
+        public static Scene GetSceneAt(int index)
+        {
+            return index >= 0 && index < s_Loaded.Count ? new Scene(s_Loaded[index]) : default;
+        }
+
+        public static Scene GetSceneByName(string name)
+        {
+            foreach (int h in s_Loaded)
+            {
+                if (s_Scenes[h].name == name)
+                {
+                    return new Scene(h);
+                }
+            }
+            return default;
+        }
+
+        public static Scene GetSceneByBuildIndex(int buildIndex)
+        {
+            return buildIndex >= 0 && buildIndex < ScenesInBuild.Count ? GetSceneByName(ScenesInBuild[buildIndex]) : default;
+        }
+
+        public static void LoadScene(string sceneName)
+        {
+            LoadScene(sceneName, LoadSceneMode.Single);
+        }
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            Scene old = GetActiveScene();
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (int h in s_Loaded.ToArray())
+                {
+                    foreach (GameObject go in Engine.Roots(h))
+                    {
+                        if (!go.m_DontDestroyOnLoad)
+                        {
+                            Engine.DestroyNow(go);
+                        }
+                    }
+                    s_Scenes[h].loaded = false;
+                    s_Loaded.Remove(h);
+                    Raise(() => sceneUnloaded?.Invoke(new Scene(h)));
+                }
+            }
+            int handle = NewScene(sceneName);
+            if (mode == LoadSceneMode.Single)
+            {
+                s_Active = handle;
+                Time.s_LevelLoadTime = Time.s_Time;
+            }
+            int saved = s_Building;
+            s_Building = handle;
+            try
+            {
+                SceneBuilder?.Invoke(sceneName);
+            }
+            catch (Exception e)
+            {
+                Engine.Report(e);
+            }
+            finally
+            {
+                s_Building = saved;
+            }
+            var scene = new Scene(handle);
+            Raise(() => sceneLoaded?.Invoke(scene, mode));
+            if (mode == LoadSceneMode.Single)
+            {
+                Raise(() => activeSceneChanged?.Invoke(old, scene));
+            }
+        }
+
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            LoadScene(sceneBuildIndex, LoadSceneMode.Single);
+        }
+
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+        {
+            if (sceneBuildIndex < 0 || sceneBuildIndex >= ScenesInBuild.Count)
+            {
+                Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            LoadScene(ScenesInBuild[sceneBuildIndex], mode);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            return AsyncOperation.Begin(() => LoadScene(sceneName, mode));
+        }
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            return AsyncOperation.Begin(() => LoadScene(sceneBuildIndex, mode));
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            return UnloadSceneAsync(GetSceneByName(sceneName));
+        }
+
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        {
+            int h = scene.handle;
+            return AsyncOperation.Begin(() =>
+            {
+                if (!s_Loaded.Contains(h))
+                {
+                    return;
+                }
+                foreach (GameObject go in Engine.Roots(h))
+                {
+                    Engine.DestroyNow(go);
+                }
+                s_Scenes[h].loaded = false;
+                s_Loaded.Remove(h);
+                if (s_Active == h && s_Loaded.Count > 0)
+                {
+                    s_Active = s_Loaded[0];
+                }
+                sceneUnloaded?.Invoke(new Scene(h));
+            });
+        }
+
+        static void Raise(Action a)
+        {
+            try
+            {
+                a();
+            }
+            catch (Exception e)
+            {
+                Engine.Report(e);
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+// Stand-in for Unity's engine core (engine not available here): ScriptableObject assets created at run time.
+using System;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public ScriptableObject()
+        {
+        }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
+            {
+                Debug.LogError("Instance of " + type + " couldn't be created because it is not a ScriptableObject type.");
+                return null;
+            }
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Created(so);
+            return so;
+        }
+
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
+
+        public static ScriptableObject CreateInstance(string className)
+        {
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (Type t in asm.GetTypes())
+                {
+                    if ((t.Name == className || t.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(t))
+                    {
+                        return CreateInstance(t);
+                    }
+                }
+            }
+            Debug.LogError("Instance of " + className + " couldn't be created because there is no script with that name.");
+            return null;
+        }
+
+        internal static void Created(ScriptableObject so)
+        {
+            Engine.s_Scriptables.Add(so);
+            Messages.Call(so, "Awake");
+            Messages.Call(so, "OnEnable");
+        }
+    }
+}

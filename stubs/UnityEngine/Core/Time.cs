@@ -1,0 +1,64 @@
+// Stand-in for Unity's engine core (engine not available here): Time driven by Engine.Step (0.02 s per frame).
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal const float FrameSeconds = 0.02f;
+
+        internal static double s_Time;
+        internal static double s_Unscaled;
+        internal static double s_FixedTime;
+        internal static double s_LevelLoadTime;
+        internal static double s_FixedAccumulator;
+        internal static float s_DeltaTime;
+        internal static float s_UnscaledDeltaTime;
+        internal static bool s_InFixed;
+        static float s_TimeScale = 1f;
+        static int s_FrameCount;
+
+        public static float time { get { return s_InFixed ? (float)s_FixedTime : (float)s_Time; } }
+        public static double timeAsDouble { get { return s_InFixed ? s_FixedTime : s_Time; } }
+        public static float unscaledTime { get { return (float)s_Unscaled; } }
+        public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
+        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
+        public static float smoothDeltaTime { get { return s_DeltaTime; } }
+        public static float fixedTime { get { return (float)s_FixedTime; } }
+        public static float fixedDeltaTime { get; set; } = FrameSeconds;
+        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
+        public static float maximumDeltaTime { get; set; } = 1f / 3f;
+        public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
+        public static double realtimeSinceStartupAsDouble { get { return s_Unscaled; } }
+        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
+        public static int frameCount { get { return s_FrameCount; } }
+        public static bool inFixedTimeStep { get { return s_InFixed; } }
+        public static int captureFramerate { get; set; }
+
+        public static float timeScale
+        {
+            get { return s_TimeScale; }
+            set { s_TimeScale = value < 0f ? 0f : value; }
+        }
+
+        internal static void BeginFrame()
+        {
+            s_FrameCount++;
+            s_UnscaledDeltaTime = FrameSeconds;
+            s_Unscaled += FrameSeconds;
+            s_DeltaTime = FrameSeconds * s_TimeScale;
+            s_Time += s_DeltaTime;
+            s_FixedAccumulator += s_DeltaTime;
+        }
+
+        internal static void Reset()
+        {
+            s_Time = s_Unscaled = s_FixedTime = s_LevelLoadTime = s_FixedAccumulator = 0;
+            s_DeltaTime = s_UnscaledDeltaTime = 0f;
+            s_InFixed = false;
+            s_TimeScale = 1f;
+            s_FrameCount = 0;
+            fixedDeltaTime = FrameSeconds;
+            maximumDeltaTime = 1f / 3f;
+            captureFramerate = 0;
+        }
+    }
+}
