@@ -302,7 +302,7 @@ namespace UnityEngine
                 }
                 return value;
             }
-            if ((t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != typeof(object).Assembly)
+            if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
             {
                 object copy = t.IsValueType ? value : s_MemberwiseClone.Invoke(value, null);
                 if (!t.IsValueType)

@@ -212,7 +212,7 @@ namespace UnityEngine
                 Debug.LogError("StartCoroutine: routine is null.");
                 return null;
             }
-            if (owner.m_Destroyed || ReferenceEquals(owner.m_GameObject, null) || !owner.m_GameObject.activeInHierarchy)
+            if (owner.m_Destroyed || ReferenceEquals(owner.m_GameObject, null) || !owner.m_GameObject.IsLive)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
@@ -333,7 +333,7 @@ namespace UnityEngine
                     continue;
                 }
                 MonoBehaviour owner = c.m_Owner;
-                if (owner.m_Destroyed || !owner.m_GameObject.activeInHierarchy)
+                if (owner.m_Destroyed || !owner.m_GameObject.IsLive)
                 {
                     c.m_Done = true;
                     continue;

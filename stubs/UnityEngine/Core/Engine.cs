@@ -176,6 +176,22 @@ namespace UnityEngine
             Exceptions.Clear();
         }
 
+        // stand-in: a prefab built by the host; like a prefab asset it is not in a scene, so its scripts never run
+        // (no Awake/Update, not found by Find), while its clones made by Instantiate are ordinary scene objects
+        public static GameObject CreatePrefab(string name, params Type[] components)
+        {
+            var go = new GameObject(name);
+            go.m_IsAsset = true;
+            if (components != null)
+            {
+                foreach (Type t in components)
+                {
+                    go.AddComponent(t);
+                }
+            }
+            return go;
+        }
+
         internal static void Report(Exception e)
         {
             Exceptions.Add(e);
@@ -279,7 +295,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in LiveObjects())
             {
-                if (!go.activeInHierarchy)
+                if (!go.IsLive)
                 {
                     continue;
                 }
@@ -335,7 +351,7 @@ namespace UnityEngine
 
         static void EnableIfNeeded(MonoBehaviour mb)
         {
-            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.activeInHierarchy)
+            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.IsLive)
             {
                 mb.m_EnableCalled = true;
                 Messages.Call(mb, "OnEnable");
@@ -369,7 +385,7 @@ namespace UnityEngine
 
         internal static void HierarchyActivityChanged(GameObject go, bool wasActive)
         {
-            bool now = go.activeInHierarchy;
+            bool now = go.IsLive;
             if (now && !wasActive)
             {
                 Activate(go);
@@ -384,7 +400,7 @@ namespace UnityEngine
         {
             foreach (Component c in go.m_Components.ToArray())
             {
-                if (!go.activeInHierarchy)
+                if (!go.IsLive)
                 {
                     return;
                 }
@@ -402,7 +418,7 @@ namespace UnityEngine
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
             {
-                if (child.m_GameObject.activeInHierarchy)
+                if (child.m_GameObject.IsLive)
                 {
                     Activate(child.m_GameObject);
                 }
@@ -421,7 +437,7 @@ namespace UnityEngine
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
             {
-                if (child.m_GameObject.m_ActiveSelf && !child.m_GameObject.activeInHierarchy)
+                if (child.m_GameObject.m_ActiveSelf && !child.m_GameObject.IsLive)
                 {
                     Deactivate(child.m_GameObject);
                 }
@@ -444,7 +460,7 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go:
-                    if (go.activeInHierarchy)
+                    if (go.IsLive)
                     {
                         go.m_ActiveSelf = false;
                         Deactivate(go);

@@ -88,20 +88,28 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get
+            get { return ActiveIn(false); }
+        }
+
+        // active in hierarchy and part of a scene (not a registered prefab/asset): scripts run only there
+        internal bool IsLive
+        {
+            get { return ActiveIn(true); }
+        }
+
+        bool ActiveIn(bool live)
+        {
+            GameObject go = this;
+            while (!ReferenceEquals(go, null))
             {
-                GameObject go = this;
-                while (!ReferenceEquals(go, null))
+                if (!go.m_ActiveSelf || go.m_Destroyed || live && go.m_IsAsset)
                 {
-                    if (!go.m_ActiveSelf || go.m_IsAsset || go.m_Destroyed)
-                    {
-                        return false;
-                    }
-                    Transform p = go.m_Transform == null ? null : go.m_Transform.m_Parent;
-                    go = ReferenceEquals(p, null) ? null : p.m_GameObject;
+                    return false;
                 }
-                return true;
+                Transform p = go.m_Transform == null ? null : go.m_Transform.m_Parent;
+                go = ReferenceEquals(p, null) ? null : p.m_GameObject;
             }
+            return true;
         }
 
         public void SetActive(bool value)
@@ -110,7 +118,7 @@ namespace UnityEngine
             {
                 return;
             }
-            bool was = activeInHierarchy;
+            bool was = IsLive;
             m_ActiveSelf = value;
             Engine.HierarchyActivityChanged(this, was);
         }
@@ -173,7 +181,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 Engine.AddBehaviour(mb);
-                if (activeInHierarchy && !mb.m_Destroyed)
+                if (IsLive && !mb.m_Destroyed)
                 {
                     Engine.Awaken(mb);
                 }
@@ -370,8 +378,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            bool received = activeInHierarchy && Messages.Send(this, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
+            bool received = IsLive && Messages.Send(this, methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver && IsLive)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
@@ -389,7 +397,7 @@ namespace UnityEngine
             CollectActive(this, targets);
             foreach (GameObject go in targets)
             {
-                if (go.activeInHierarchy && Messages.Send(go, methodName, parameter))
+                if (go.IsLive && Messages.Send(go, methodName, parameter))
                 {
                     received = true;
                 }
@@ -407,7 +415,7 @@ namespace UnityEngine
 
         static void CollectActive(GameObject go, List<GameObject> list)
         {
-            if (!go.activeInHierarchy)
+            if (!go.IsLive)
             {
                 return;
             }
@@ -428,12 +436,12 @@ namespace UnityEngine
             }
             foreach (GameObject go in targets)
             {
-                if (go.activeInHierarchy && Messages.Send(go, methodName, value))
+                if (go.IsLive && Messages.Send(go, methodName, value))
                 {
                     received = true;
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
+            if (!received && options == SendMessageOptions.RequireReceiver && IsLive)
             {
                 Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
             }
@@ -456,7 +464,7 @@ namespace UnityEngine
             string[] parts = name.Trim('/').Split('/');
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (go.activeInHierarchy && MatchesPath(go, parts, rooted))
+                if (go.IsLive && MatchesPath(go, parts, rooted))
                 {
                     return go;
                 }
@@ -487,7 +495,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (go.m_Tag == tag && go.activeInHierarchy)
+                if (go.m_Tag == tag && go.IsLive)
                 {
                     return go;
                 }
@@ -500,7 +508,7 @@ namespace UnityEngine
             var list = new List<GameObject>();
             foreach (GameObject go in Engine.LiveObjects())
             {
-                if (go.m_Tag == tag && go.activeInHierarchy)
+                if (go.m_Tag == tag && go.IsLive)
                 {
                     list.Add(go);
                 }

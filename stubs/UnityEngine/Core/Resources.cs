@@ -20,7 +20,7 @@ namespace UnityEngine
         {
             if (asset is GameObject go && ReferenceEquals(go.m_Transform.m_Parent, null) && !go.m_IsAsset)
             {
-                bool was = go.activeInHierarchy;
+                bool was = go.IsLive;
                 go.m_IsAsset = true;
                 Engine.HierarchyActivityChanged(go, was);
             }

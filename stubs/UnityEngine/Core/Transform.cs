@@ -316,7 +316,7 @@ namespace UnityEngine
                 return;
             }
             GameObject go = m_GameObject;
-            bool wasActive = go.activeInHierarchy;
+            bool wasActive = go.IsLive;
             Vector3 wp = position;
             Quaternion wr = rotation;
             Vector3 ws = lossyScale;
