@@ -24,6 +24,10 @@ namespace UnityEngine
                 go.m_IsAsset = true;
                 Engine.HierarchyActivityChanged(go, was);
             }
+            if (asset is ScriptableObject so && !Engine.s_Scriptables.Contains(so))
+            {
+                Engine.s_Scriptables.Add(so);
+            }
             s_Assets[Normalize(path)] = asset;
         }
 

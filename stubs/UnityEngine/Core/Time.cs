@@ -31,7 +31,6 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
         public static int frameCount { get { return s_FrameCount; } }
         public static bool inFixedTimeStep { get { return s_InFixed; } }
-        public static int captureFramerate { get; set; }
 
         public static float timeScale
         {
@@ -58,7 +57,6 @@ namespace UnityEngine
             s_FrameCount = 0;
             fixedDeltaTime = FrameSeconds;
             maximumDeltaTime = 1f / 3f;
-            captureFramerate = 0;
         }
     }
 }
