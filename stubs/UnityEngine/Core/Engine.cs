@@ -49,13 +49,13 @@ namespace UnityEngine
             {
                 if (mb.m_Destroyed || mb.m_Started)
                 {
-                    s_PendingStart.Remove(mb);
+                    RemoveRef(s_PendingStart, mb);
                     continue;
                 }
                 if (mb.m_EnableCalled)
                 {
                     mb.m_Started = true;
-                    s_PendingStart.Remove(mb);
+                    RemoveRef(s_PendingStart, mb);
                     Messages.Call(mb, "Start");
                 }
             }
@@ -192,6 +192,30 @@ namespace UnityEngine
             return go;
         }
 
+        // list lookups by reference: destroyed Unity objects compare equal to each other
+        internal static int IndexOfRef<T>(List<T> list, T item) where T : class
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (ReferenceEquals(list[i], item))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        internal static bool RemoveRef<T>(List<T> list, T item) where T : class
+        {
+            int i = IndexOfRef(list, item);
+            if (i < 0)
+            {
+                return false;
+            }
+            list.RemoveAt(i);
+            return true;
+        }
+
         internal static void Report(Exception e)
         {
             Exceptions.Add(e);
@@ -247,7 +271,7 @@ namespace UnityEngine
 
         internal static void MoveToEnd(GameObject go)
         {
-            if (s_Objects.Remove(go))
+            if (RemoveRef(s_Objects, go))
             {
                 s_Objects.Add(go);
             }
@@ -255,21 +279,21 @@ namespace UnityEngine
 
         internal static int RootIndex(GameObject go)
         {
-            return Roots(go.m_SceneHandle).IndexOf(go);
+            return IndexOfRef(Roots(go.m_SceneHandle), go);
         }
 
         internal static void SetRootIndex(GameObject go, int index)
         {
             List<GameObject> roots = Roots(go.m_SceneHandle);
-            roots.Remove(go);
-            s_Objects.Remove(go);
+            RemoveRef(roots, go);
+            RemoveRef(s_Objects, go);
             if (index < 0 || index >= roots.Count)
             {
                 s_Objects.Add(go);
             }
             else
             {
-                s_Objects.Insert(s_Objects.IndexOf(roots[index]), go);
+                s_Objects.Insert(IndexOfRef(s_Objects, roots[index]), go);
             }
         }
 
@@ -469,7 +493,7 @@ namespace UnityEngine
                     Transform parent = go.m_Transform.m_Parent;
                     if (!ReferenceEquals(parent, null))
                     {
-                        parent.m_Children.Remove(go.m_Transform);
+                        RemoveRef(parent.m_Children, go.m_Transform);
                     }
                     break;
                 case Transform t:
@@ -494,14 +518,14 @@ namespace UnityEngine
                     c.m_Destroyed = true;
                     if (!ReferenceEquals(c.m_GameObject, null))
                     {
-                        c.m_GameObject.m_Components.Remove(c);
+                        RemoveRef(c.m_GameObject.m_Components, c);
                     }
                     break;
                 case ScriptableObject so:
                     so.m_Destroyed = true;
                     Messages.Call(so, "OnDisable");
                     Messages.Call(so, "OnDestroy");
-                    s_Scriptables.Remove(so);
+                    RemoveRef(s_Scriptables, so);
                     break;
                 default:
                     obj.m_Destroyed = true;
@@ -532,7 +556,7 @@ namespace UnityEngine
                 c.m_Destroyed = true;
             }
             go.m_Destroyed = true;
-            s_Objects.Remove(go);
+            RemoveRef(s_Objects, go);
         }
     }
 }

@@ -159,7 +159,7 @@ namespace UnityEngine
                 var replacement = (Transform)Engine.CreateComponent(componentType, this);
                 Transform old = m_Transform;
                 replacement.TakeOver(old);
-                m_Components[m_Components.IndexOf(old)] = replacement;
+                m_Components[Engine.IndexOfRef(m_Components, old)] = replacement;
                 old.m_Destroyed = true;
                 m_Transform = replacement;
                 replacement.OnAttached();

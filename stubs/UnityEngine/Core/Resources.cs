@@ -24,7 +24,7 @@ namespace UnityEngine
                 go.m_IsAsset = true;
                 Engine.HierarchyActivityChanged(go, was);
             }
-            if (asset is ScriptableObject so && !Engine.s_Scriptables.Contains(so))
+            if (asset is ScriptableObject so && Engine.IndexOfRef(Engine.s_Scriptables, so) < 0)
             {
                 Engine.s_Scriptables.Add(so);
             }

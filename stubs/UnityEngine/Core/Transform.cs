@@ -31,7 +31,7 @@ namespace UnityEngine
             }
             if (!ReferenceEquals(m_Parent, null))
             {
-                int i = m_Parent.m_Children.IndexOf(old);
+                int i = Engine.IndexOfRef(m_Parent.m_Children, old);
                 m_Parent.m_Children[i] = this;
             }
             old.m_Parent = null;
@@ -322,7 +322,7 @@ namespace UnityEngine
             Vector3 ws = lossyScale;
             if (!ReferenceEquals(m_Parent, null))
             {
-                m_Parent.m_Children.Remove(this);
+                Engine.RemoveRef(m_Parent.m_Children, this);
             }
             m_Parent = p;
             if (!ReferenceEquals(p, null))
@@ -426,7 +426,7 @@ namespace UnityEngine
 
         public int GetSiblingIndex()
         {
-            return ReferenceEquals(m_Parent, null) ? Engine.RootIndex(m_GameObject) : m_Parent.m_Children.IndexOf(this);
+            return ReferenceEquals(m_Parent, null) ? Engine.RootIndex(m_GameObject) : Engine.IndexOfRef(m_Parent.m_Children, this);
         }
 
         public void SetSiblingIndex(int index)
@@ -437,7 +437,7 @@ namespace UnityEngine
                 return;
             }
             List<Transform> list = m_Parent.m_Children;
-            list.Remove(this);
+            Engine.RemoveRef(list, this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
