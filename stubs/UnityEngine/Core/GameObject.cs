@@ -165,6 +165,11 @@ namespace UnityEngine
                 replacement.OnAttached();
                 return replacement;
             }
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && !ReferenceEquals(GetComponent(componentType), null))
+            {
+                Debug.LogError("Can't add component '" + componentType.Name + "' to " + name + " because it doesn't allow multiple instances of the same type.");
+                return null;
+            }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
