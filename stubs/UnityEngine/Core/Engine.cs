@@ -70,11 +70,12 @@ namespace UnityEngine
 
             s_Phase = Phase.Fixed;
             int steps = 0;
-            int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / Time.fixedDeltaTime));
-            while (Time.s_FixedAccumulator + 1e-6 >= Time.fixedDeltaTime && steps < maxSteps)
+            double fixedStep = Time.FixedStep;
+            int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / fixedStep - 1e-6));
+            while (fixedStep > 0 && Time.s_FixedAccumulator + 1e-6 >= fixedStep && steps < maxSteps)
             {
-                Time.s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.s_FixedTime += Time.fixedDeltaTime;
+                Time.s_FixedAccumulator -= fixedStep;
+                Time.s_FixedTime += fixedStep;
                 Time.s_InFixed = true;
                 s_FixedSteps++;
                 steps++;
@@ -84,7 +85,7 @@ namespace UnityEngine
             }
             if (steps == maxSteps)
             {
-                Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, Time.fixedDeltaTime);
+                Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, fixedStep);
             }
 
             s_Phase = Phase.Update;

@@ -1,9 +1,18 @@
 // Stand-in for Unity's engine core (engine not available here): Time driven by Engine.Step (0.02 s per frame).
+using System;
+
 namespace UnityEngine
 {
     public static class Time
     {
         internal const float FrameSeconds = 0.02f;
+        internal const double FrameStep = 0.02;
+
+        // fixedDeltaTime as the decimal value that was set (0.02f is not exactly 0.02)
+        internal static double FixedStep
+        {
+            get { return Math.Round((double)fixedDeltaTime, 7); }
+        }
 
         internal static double s_Time;
         internal static double s_Unscaled;
@@ -41,11 +50,12 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             s_FrameCount++;
+            double dt = FrameStep * s_TimeScale;
             s_UnscaledDeltaTime = FrameSeconds;
-            s_Unscaled += FrameSeconds;
-            s_DeltaTime = FrameSeconds * s_TimeScale;
-            s_Time += s_DeltaTime;
-            s_FixedAccumulator += s_DeltaTime;
+            s_Unscaled += FrameStep;
+            s_DeltaTime = (float)dt;
+            s_Time += dt;
+            s_FixedAccumulator += dt;
         }
 
         internal static void Reset()
