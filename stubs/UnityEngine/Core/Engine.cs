@@ -13,6 +13,7 @@ namespace UnityEngine
         internal static Phase s_Phase = Phase.Idle;
         internal static int s_FixedSteps;
         internal static GameObject s_Constructing;
+        static int s_Building;
         internal static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -173,8 +174,49 @@ namespace UnityEngine
             PlayerPrefs.Forget();
             Application.ResetStandIn();
             s_FixedSteps = 0;
+            s_Building = 0;
             s_Phase = Phase.Idle;
             Exceptions.Clear();
+        }
+
+        // stand-in: runs build like a scene load: objects it creates and fields it sets all exist before any
+        // Awake/OnEnable; then every active object not yet awake gets Awake and OnEnable
+        public static void Build(Action build)
+        {
+            s_Building++;
+            try
+            {
+                build?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Report(e);
+            }
+            finally
+            {
+                s_Building--;
+            }
+            if (s_Building > 0)
+            {
+                return;
+            }
+            foreach (GameObject go in s_Objects.ToArray())
+            {
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && !mb.m_Destroyed && go.IsLive)
+                    {
+                        if (!mb.m_Awoken)
+                        {
+                            Awaken(mb);
+                        }
+                        else
+                        {
+                            EnableIfNeeded(mb);
+                        }
+                    }
+                }
+            }
         }
 
         // stand-in: a prefab built by the host; like a prefab asset it is not in a scene, so its scripts never run
@@ -364,7 +406,7 @@ namespace UnityEngine
 
         internal static void Awaken(MonoBehaviour mb)
         {
-            if (mb.m_Awoken || mb.m_Destroyed)
+            if (mb.m_Awoken || mb.m_Destroyed || s_Building > 0)
             {
                 return;
             }
@@ -376,7 +418,7 @@ namespace UnityEngine
 
         static void EnableIfNeeded(MonoBehaviour mb)
         {
-            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.IsLive)
+            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.IsLive && s_Building == 0)
             {
                 mb.m_EnableCalled = true;
                 Messages.Call(mb, "OnEnable");

@@ -178,11 +178,7 @@ namespace UnityEngine.SceneManagement
             s_Building = handle;
             try
             {
-                SceneBuilder?.Invoke(sceneName);
-            }
-            catch (Exception e)
-            {
-                Engine.Report(e);
+                Engine.Build(() => SceneBuilder?.Invoke(sceneName));
             }
             finally
             {
