@@ -1,0 +1,13 @@
+// Stand-in for DOTween's DG.Tweening namespace (asset not available here): the game only imports it, no tween is used.
+namespace DG.Tweening
+{
+    public static class DOTween
+    {
+        public static bool initialized { get; private set; }
+
+        public static void Init()
+        {
+            initialized = true;
+        }
+    }
+}
