@@ -27,7 +27,7 @@ public static class ES3
         JObject root = ReadFile(filePath);
         root[key] = new JObject
         {
-            ["__type"] = typeof(T).FullName,
+            ["__type"] = typeof(T).ToString(),
             ["value"] = value == null ? JValue.CreateNull() : JToken.FromObject(value, serializer)
         };
         WriteFile(filePath, root);
