@@ -150,8 +150,8 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        private Dictionary<int, float> m_Weights = new Dictionary<int, float>();
-        private SkinnedMeshRenderer m_WeightsOwner;
+        private class WeightData { public SkinnedMeshRenderer owner; public Dictionary<int, float> values = new Dictionary<int, float>(); }
+        private WeightData m_Weights = new WeightData();
 
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
@@ -161,17 +161,14 @@ namespace UnityEngine
         public bool skinnedMotionVectors { get; set; } = true;
         public Bounds localBounds { get; set; }
 
-        // Weights belong to this renderer; a copy made by Instantiate starts from the original's values.
+        // Weights belong to one renderer; a copy made by Instantiate starts from the original's values.
         private Dictionary<int, float> Weights
         {
             get
             {
-                if (m_WeightsOwner != this)
-                {
-                    m_Weights = new Dictionary<int, float>(m_Weights);
-                    m_WeightsOwner = this;
-                }
-                return m_Weights;
+                if (m_Weights.owner == null) m_Weights.owner = this;
+                else if (m_Weights.owner != this) m_Weights = new WeightData { owner = this, values = new Dictionary<int, float>(m_Weights.values) };
+                return m_Weights.values;
             }
         }
 

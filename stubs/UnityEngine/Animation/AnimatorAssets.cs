@@ -1,0 +1,64 @@
+// Stand-in for UnityEngine's animation assets: RuntimeAnimatorController, Avatar, StateMachineBehaviour and AnimationClip (no animation data here; they keep names and lengths).
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object
+    {
+        public RuntimeAnimatorController() { name = ""; }
+
+        // Stand-in only: a named controller holding the given clips (their lengths time the Animator's states).
+        public RuntimeAnimatorController(string name, params AnimationClip[] clips)
+        {
+            this.name = name;
+            animationClips = clips ?? new AnimationClip[0];
+        }
+
+        public AnimationClip[] animationClips { get; protected set; } = new AnimationClip[0];
+    }
+
+    public class Avatar : Object
+    {
+        // Stand-in only: an avatar built for a rig; humanoid unless told otherwise.
+        public Avatar(string name, bool isHuman = true)
+        {
+            this.name = name;
+            this.isHuman = isHuman;
+        }
+
+        public bool isHuman { get; private set; }
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
+        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
+    }
+
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public class AnimationClip : Object
+    {
+        private float m_Length;
+
+        public AnimationClip() { name = ""; }
+
+        // Stand-in only: a named clip of the given length in seconds.
+        public AnimationClip(string name, float length)
+        {
+            this.name = name;
+            m_Length = length;
+        }
+
+        public float length => m_Length;
+        public float frameRate { get; set; } = 60f;
+        public WrapMode wrapMode { get; set; }
+        public bool legacy { get; set; }
+        public bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
+        public bool empty => m_Length <= 0f;
+        public Bounds localBounds { get; set; }
+    }
+}

@@ -1,0 +1,165 @@
+// Stand-in for UnityEngine's AudioSource and AudioListener (no sound device here): a source keeps its clip and settings, and plays for the clip's length on the unscaled clock.
+namespace UnityEngine
+{
+    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
+
+    public class AudioSource : Behaviour
+    {
+        private bool m_Playing;
+        private bool m_Paused;
+        private float m_StartClock;
+        private float m_PausedAt;
+        private float m_OneShotEnd;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float spatialBlend { get; set; }
+        public float spread { get; set; }
+        public float panStereo { get; set; }
+        public float dopplerLevel { get; set; } = 1f;
+        public float minDistance { get; set; } = 1f;
+        public float maxDistance { get; set; } = 500f;
+        public int priority { get; set; } = 128;
+        public float reverbZoneMix { get; set; } = 1f;
+        public AudioRolloffMode rolloffMode { get; set; }
+        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
+        public bool bypassEffects { get; set; }
+        public bool bypassListenerEffects { get; set; }
+        public bool bypassReverbZones { get; set; }
+        public bool ignoreListenerPause { get; set; }
+        public bool ignoreListenerVolume { get; set; }
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
+
+        // Stand-in only: the clips started with PlayOneShot, in order.
+        public System.Collections.Generic.List<AudioClip> oneShots { get; } = new System.Collections.Generic.List<AudioClip>();
+
+        private static float Clock => Time.unscaledTime;
+        private float Rate => Mathf.Abs(pitch) > 0f ? Mathf.Abs(pitch) : 0f;
+        private float Elapsed => (m_Paused ? m_PausedAt : Clock) - m_StartClock;
+
+        private bool ClipRunning
+        {
+            get
+            {
+                if (!m_Playing || m_Paused) return false;
+                if (loop || clip == null) return m_Playing;
+                return Rate > 0f ? Elapsed * Rate < clip.length : true;
+            }
+        }
+
+        public bool isPlaying => ClipRunning || (!m_Paused && Clock < m_OneShotEnd);
+
+        public float time
+        {
+            get
+            {
+                if (!m_Playing || clip == null) return 0f;
+                float t = Elapsed * Rate;
+                return loop && clip.length > 0f ? t % clip.length : Mathf.Min(t, clip.length);
+            }
+            set
+            {
+                float at = Rate > 0f ? value / Rate : 0f;
+                m_StartClock = (m_Paused ? m_PausedAt : Clock) - at;
+            }
+        }
+
+        public int timeSamples
+        {
+            get => clip != null ? (int)(time * clip.frequency) : 0;
+            set { if (clip != null && clip.frequency > 0) time = (float)value / clip.frequency; }
+        }
+
+        public void Play()
+        {
+            m_Playing = true;
+            m_Paused = false;
+            m_StartClock = Clock;
+        }
+
+        public void Play(ulong delay) { PlayDelayed(clip != null && clip.frequency > 0 ? (float)delay / clip.frequency : 0f); }
+
+        public void PlayDelayed(float delay)
+        {
+            Play();
+            m_StartClock = Clock + delay;
+        }
+
+        public void PlayScheduled(double time) { PlayDelayed(Mathf.Max(0f, (float)(time - AudioSettings.dspTime))); }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+            if (clip == null) return;
+            oneShots.Add(clip);
+            float rate = Rate > 0f ? Rate : 1f;
+            m_OneShotEnd = Mathf.Max(m_OneShotEnd, Clock + clip.length / rate);
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+            m_Paused = false;
+            m_OneShotEnd = 0f;
+        }
+
+        public void Pause()
+        {
+            if (m_Paused) return;
+            m_Paused = true;
+            m_PausedAt = Clock;
+        }
+
+        public void UnPause()
+        {
+            if (!m_Paused) return;
+            m_StartClock += Clock - m_PausedAt;
+            m_Paused = false;
+        }
+
+        // Unity starts a playOnAwake source with a clip when it is enabled.
+        private void OnEnable()
+        {
+            if (playOnAwake && clip != null && !m_Playing) Play();
+        }
+
+        private void OnDisable()
+        {
+            if (m_Playing) Pause();
+        }
+
+        // Unity makes a temporary "One shot audio" object that plays the clip there and is destroyed after it.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        {
+            if (clip == null) return;
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource s = go.AddComponent<AudioSource>();
+            s.clip = clip;
+            s.spatialBlend = 1f;
+            s.volume = volume;
+            s.Play();
+            Object.Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
+        }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
+    }
+
+    public static class AudioSettings
+    {
+        public static double dspTime => Time.unscaledTime;
+        public static int outputSampleRate { get; set; } = 48000;
+        public static AudioSpeakerMode speakerMode { get; set; } = AudioSpeakerMode.Stereo;
+    }
+
+    public enum AudioSpeakerMode { Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
+}
