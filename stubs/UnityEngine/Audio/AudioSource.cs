@@ -39,6 +39,7 @@ namespace UnityEngine
         public System.Collections.Generic.List<AudioClip> oneShots { get; } = new System.Collections.Generic.List<AudioClip>();
 
         private static float Clock => Time.unscaledTime;
+        private bool Woken { get { Wake(); return true; } }
         private float Rate => Mathf.Abs(pitch) > 0f ? Mathf.Abs(pitch) : 0f;
         private float Elapsed => (m_Paused ? m_PausedAt : Clock) - m_StartClock;
 
@@ -52,12 +53,13 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying => ClipRunning || (!m_Paused && Clock < m_OneShotEnd);
+        public bool isPlaying => Woken && ClipRunning || (!m_Paused && Clock < m_OneShotEnd);
 
         public float time
         {
             get
             {
+                Wake();
                 if (!m_Playing || clip == null) return 0f;
                 float t = Elapsed * Rate;
                 return loop && clip.length > 0f ? t % clip.length : Mathf.Min(t, clip.length);
@@ -77,6 +79,7 @@ namespace UnityEngine
 
         public void Play()
         {
+            m_Woken = true;
             m_Playing = true;
             m_Paused = false;
             m_StartClock = Clock;
@@ -102,6 +105,7 @@ namespace UnityEngine
 
         public void Stop()
         {
+            m_Woken = true;
             m_Playing = false;
             m_Paused = false;
             m_OneShotEnd = 0f;
@@ -109,6 +113,7 @@ namespace UnityEngine
 
         public void Pause()
         {
+            m_Woken = true;
             if (m_Paused) return;
             m_Paused = true;
             m_PausedAt = Clock;
@@ -116,21 +121,24 @@ namespace UnityEngine
 
         public void UnPause()
         {
+            m_Woken = true;
             if (!m_Paused) return;
             m_StartClock += Clock - m_PausedAt;
             m_Paused = false;
         }
 
-        // Unity starts a playOnAwake source with a clip when it is enabled.
-        private void OnEnable()
+        // Unity starts a playOnAwake source with a clip when its object first wakes. Non-script components get
+        // no activation message here, so the wake is noticed on attach or at the first look once active.
+        private bool m_Woken;
+
+        private void Wake()
         {
-            if (playOnAwake && clip != null && !m_Playing) Play();
+            if (m_Woken || gameObject == null || !gameObject.activeInHierarchy) return;
+            m_Woken = true;
+            if (playOnAwake && clip != null && enabled && !m_Playing) Play();
         }
 
-        private void OnDisable()
-        {
-            if (m_Playing) Pause();
-        }
+        protected internal override void OnAttached() { m_Woken = false; Wake(); }
 
         // Unity makes a temporary "One shot audio" object that plays the clip there and is destroyed after it.
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)

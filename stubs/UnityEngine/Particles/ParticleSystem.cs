@@ -116,9 +116,9 @@ namespace UnityEngine
         private bool Emitting => m_Playing && (m_Settings.loop || Elapsed < m_Settings.startDelay.Max + m_Settings.duration);
         private float EmissionEnd => m_Playing ? m_StartClock - m_Advance + m_Settings.startDelay.Max + m_Settings.duration : m_StoppedAt;
 
-        public bool isPlaying => !m_Paused && (Emitting || ParticlesAlive);
-        public bool isEmitting => !m_Paused && Emitting;
-        public bool isPaused => m_Paused;
+        public bool isPlaying => Woken && !m_Paused && (Emitting || ParticlesAlive);
+        public bool isEmitting => Woken && !m_Paused && Emitting;
+        public bool isPaused => Woken && m_Paused;
         public bool isStopped => !m_Paused && !isPlaying;
 
         private bool ParticlesAlive
@@ -147,7 +147,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!ParticlesAlive && !m_Paused) return 0;
+                if (Woken && !ParticlesAlive && !m_Paused) return 0;
                 float rated = 0f;
                 if (m_Settings.emissionEnabled && (m_Playing || m_Paused))
                 {
@@ -168,6 +168,7 @@ namespace UnityEngine
 
         private void PlaySelf()
         {
+            m_Woken = true;
             if (m_Paused) { m_StartClock += Clock - m_PausedAt; m_Paused = false; return; }
             if (Emitting) return;
             m_Playing = true;
@@ -183,6 +184,7 @@ namespace UnityEngine
 
         private void StopSelf(ParticleSystemStopBehavior stopBehavior)
         {
+            m_Woken = true;
             float end = m_Playing ? Mathf.Min(Clock, EmissionEnd) : m_StoppedAt;
             m_Playing = false;
             m_Paused = false;
@@ -193,7 +195,7 @@ namespace UnityEngine
         public void Pause(bool withChildren = true)
         {
             foreach (ParticleSystem p in Targets(withChildren))
-                if (!p.m_Paused) { p.m_Paused = true; p.m_PausedAt = p.Clock; }
+                if (!p.m_Paused) { p.m_Woken = true; p.m_Paused = true; p.m_PausedAt = p.Clock; }
         }
 
         public void Clear(bool withChildren = true) { foreach (ParticleSystem p in Targets(withChildren)) p.ClearSelf(); }
@@ -213,7 +215,7 @@ namespace UnityEngine
         public bool IsAlive(bool withChildren = true)
         {
             foreach (ParticleSystem p in Targets(withChildren))
-                if (p.m_Paused || p.ParticlesAlive) return true;
+                if (p.Woken && (p.m_Paused || p.ParticlesAlive)) return true;
             return false;
         }
 
@@ -222,6 +224,7 @@ namespace UnityEngine
         {
             foreach (ParticleSystem p in Targets(withChildren))
             {
+                p.m_Woken = true;
                 if (restart || !p.m_Playing) { p.m_Playing = true; p.m_StartClock = p.Clock; p.m_Advance = 0f; p.m_StoppedAt = float.NegativeInfinity; }
                 p.m_Advance += t;
                 p.m_Paused = true;
@@ -229,8 +232,24 @@ namespace UnityEngine
             }
         }
 
-        // Unity starts a playOnAwake system when its object becomes active.
-        private void OnEnable() { if (m_Settings.playOnAwake) PlaySelf(); }
+        // Unity starts a playOnAwake system when its object first wakes. Non-script components get no
+        // activation message here, so the wake is noticed on attach or at the first look once active.
+        private bool m_Woken;
+
+        private bool Woken
+        {
+            get
+            {
+                if (!m_Woken && gameObject != null && gameObject.activeInHierarchy)
+                {
+                    m_Woken = true;
+                    if (m_Settings.playOnAwake && !m_Playing && !m_Paused) PlaySelf();
+                }
+                return true;
+            }
+        }
+
+        protected internal override void OnAttached() { m_Woken = false; _ = Woken; }
 
         public struct MainModule
         {
