@@ -14,6 +14,8 @@ public static class ES3
     {
         ContractResolver = new ES3Types.ES3ContractResolver(),
         ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+        // Loaded values replace what a field starts with, as Unity's deserialisation does (no appending to lists).
+        ObjectCreationHandling = ObjectCreationHandling.Replace,
         TypeNameHandling = TypeNameHandling.None
     });
 
