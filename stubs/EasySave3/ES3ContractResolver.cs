@@ -60,7 +60,7 @@ namespace ES3Types
             {
                 foreach (FieldInfo f in t.GetFields(InstanceFields))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
                     {
                         continue;
                     }
