@@ -106,6 +106,11 @@ namespace UnityEngine
                         zero = m;
                     }
                 }
+                else if (one == null && value == null && ps[0].HasDefaultValue)
+                {
+                    one = m;
+                    oneArgs = new[] { ps[0].DefaultValue };
+                }
                 else if (one == null && TryArg(ps[0].ParameterType, value, out object arg))
                 {
                     one = m;
