@@ -13,6 +13,7 @@ namespace UnityEngine
         internal static Phase s_Phase = Phase.Idle;
         internal static int s_FixedSteps;
         internal static GameObject s_Constructing;
+        static int s_Building;
         internal static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -49,13 +50,13 @@ namespace UnityEngine
             {
                 if (mb.m_Destroyed || mb.m_Started)
                 {
-                    s_PendingStart.Remove(mb);
+                    RemoveRef(s_PendingStart, mb);
                     continue;
                 }
                 if (mb.m_EnableCalled)
                 {
                     mb.m_Started = true;
-                    s_PendingStart.Remove(mb);
+                    RemoveRef(s_PendingStart, mb);
                     Messages.Call(mb, "Start");
                 }
             }
@@ -70,11 +71,12 @@ namespace UnityEngine
 
             s_Phase = Phase.Fixed;
             int steps = 0;
-            int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / Time.fixedDeltaTime));
-            while (Time.s_FixedAccumulator + 1e-6 >= Time.fixedDeltaTime && steps < maxSteps)
+            double fixedStep = Time.FixedStep;
+            int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / fixedStep - 1e-6));
+            while (fixedStep > 0 && Time.s_FixedAccumulator + 1e-6 >= fixedStep && steps < maxSteps)
             {
-                Time.s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.s_FixedTime += Time.fixedDeltaTime;
+                Time.s_FixedAccumulator -= fixedStep;
+                Time.s_FixedTime += fixedStep;
                 Time.s_InFixed = true;
                 s_FixedSteps++;
                 steps++;
@@ -84,7 +86,7 @@ namespace UnityEngine
             }
             if (steps == maxSteps)
             {
-                Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, Time.fixedDeltaTime);
+                Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, fixedStep);
             }
 
             s_Phase = Phase.Update;
@@ -172,8 +174,49 @@ namespace UnityEngine
             PlayerPrefs.Forget();
             Application.ResetStandIn();
             s_FixedSteps = 0;
+            s_Building = 0;
             s_Phase = Phase.Idle;
             Exceptions.Clear();
+        }
+
+        // stand-in: runs build like a scene load: objects it creates and fields it sets all exist before any
+        // Awake/OnEnable; then every active object not yet awake gets Awake and OnEnable
+        public static void Build(Action build)
+        {
+            s_Building++;
+            try
+            {
+                build?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Report(e);
+            }
+            finally
+            {
+                s_Building--;
+            }
+            if (s_Building > 0)
+            {
+                return;
+            }
+            foreach (GameObject go in s_Objects.ToArray())
+            {
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && !mb.m_Destroyed && go.IsLive)
+                    {
+                        if (!mb.m_Awoken)
+                        {
+                            Awaken(mb);
+                        }
+                        else
+                        {
+                            EnableIfNeeded(mb);
+                        }
+                    }
+                }
+            }
         }
 
         // stand-in: a prefab built by the host; like a prefab asset it is not in a scene, so its scripts never run
@@ -190,6 +233,30 @@ namespace UnityEngine
                 }
             }
             return go;
+        }
+
+        // list lookups by reference: destroyed Unity objects compare equal to each other
+        internal static int IndexOfRef<T>(List<T> list, T item) where T : class
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (ReferenceEquals(list[i], item))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        internal static bool RemoveRef<T>(List<T> list, T item) where T : class
+        {
+            int i = IndexOfRef(list, item);
+            if (i < 0)
+            {
+                return false;
+            }
+            list.RemoveAt(i);
+            return true;
         }
 
         internal static void Report(Exception e)
@@ -247,7 +314,7 @@ namespace UnityEngine
 
         internal static void MoveToEnd(GameObject go)
         {
-            if (s_Objects.Remove(go))
+            if (RemoveRef(s_Objects, go))
             {
                 s_Objects.Add(go);
             }
@@ -255,21 +322,21 @@ namespace UnityEngine
 
         internal static int RootIndex(GameObject go)
         {
-            return Roots(go.m_SceneHandle).IndexOf(go);
+            return IndexOfRef(Roots(go.m_SceneHandle), go);
         }
 
         internal static void SetRootIndex(GameObject go, int index)
         {
             List<GameObject> roots = Roots(go.m_SceneHandle);
-            roots.Remove(go);
-            s_Objects.Remove(go);
+            RemoveRef(roots, go);
+            RemoveRef(s_Objects, go);
             if (index < 0 || index >= roots.Count)
             {
                 s_Objects.Add(go);
             }
             else
             {
-                s_Objects.Insert(s_Objects.IndexOf(roots[index]), go);
+                s_Objects.Insert(IndexOfRef(s_Objects, roots[index]), go);
             }
         }
 
@@ -339,7 +406,7 @@ namespace UnityEngine
 
         internal static void Awaken(MonoBehaviour mb)
         {
-            if (mb.m_Awoken || mb.m_Destroyed)
+            if (mb.m_Awoken || mb.m_Destroyed || s_Building > 0)
             {
                 return;
             }
@@ -351,7 +418,7 @@ namespace UnityEngine
 
         static void EnableIfNeeded(MonoBehaviour mb)
         {
-            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.IsLive)
+            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.IsLive && s_Building == 0)
             {
                 mb.m_EnableCalled = true;
                 Messages.Call(mb, "OnEnable");
@@ -469,7 +536,7 @@ namespace UnityEngine
                     Transform parent = go.m_Transform.m_Parent;
                     if (!ReferenceEquals(parent, null))
                     {
-                        parent.m_Children.Remove(go.m_Transform);
+                        RemoveRef(parent.m_Children, go.m_Transform);
                     }
                     break;
                 case Transform t:
@@ -494,14 +561,14 @@ namespace UnityEngine
                     c.m_Destroyed = true;
                     if (!ReferenceEquals(c.m_GameObject, null))
                     {
-                        c.m_GameObject.m_Components.Remove(c);
+                        RemoveRef(c.m_GameObject.m_Components, c);
                     }
                     break;
                 case ScriptableObject so:
                     so.m_Destroyed = true;
                     Messages.Call(so, "OnDisable");
                     Messages.Call(so, "OnDestroy");
-                    s_Scriptables.Remove(so);
+                    RemoveRef(s_Scriptables, so);
                     break;
                 default:
                     obj.m_Destroyed = true;
@@ -532,7 +599,7 @@ namespace UnityEngine
                 c.m_Destroyed = true;
             }
             go.m_Destroyed = true;
-            s_Objects.Remove(go);
+            RemoveRef(s_Objects, go);
         }
     }
 }

@@ -159,11 +159,16 @@ namespace UnityEngine
                 var replacement = (Transform)Engine.CreateComponent(componentType, this);
                 Transform old = m_Transform;
                 replacement.TakeOver(old);
-                m_Components[m_Components.IndexOf(old)] = replacement;
+                m_Components[Engine.IndexOfRef(m_Components, old)] = replacement;
                 old.m_Destroyed = true;
                 m_Transform = replacement;
                 replacement.OnAttached();
                 return replacement;
+            }
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && !ReferenceEquals(GetComponent(componentType), null))
+            {
+                Debug.LogError("Can't add component '" + componentType.Name + "' to " + name + " because it doesn't allow multiple instances of the same type.");
+                return null;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
