@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// The jet pack's wings: opened for flight and folded after, through the Animator bool "Open",
+/// or by swapping the open and folded models when there is no Animator. The Fly ability switches it.
+/// </summary>
+public class JetPackOpenClose : MonoBehaviour
+{
+    [SerializeField] private Animator animator;
+    [SerializeField] private string OpenParameter = "Open";
+    [SerializeField] private GameObject OpenObj;
+    [SerializeField] private GameObject CloseObj;
+
+    public bool isOpen { get; private set; }
+
+    void Awake()
+    {
+        if (animator == null)
+        {
+            animator = GetComponent<Animator>();
+        }
+        SetOpen(false);
+    }
+
+    public void Open()
+    {
+        SetOpen(true);
+    }
+
+    public void Close()
+    {
+        SetOpen(false);
+    }
+
+    public void SetOpen(bool bl)
+    {
+        isOpen = bl;
+        if (animator != null)
+        {
+            animator.SetBool(OpenParameter, bl);
+        }
+        if (OpenObj != null)
+        {
+            OpenObj.SetActive(bl);
+        }
+        if (CloseObj != null)
+        {
+            CloseObj.SetActive(!bl);
+        }
+    }
+}
