@@ -594,19 +594,21 @@ public class CharacterAI : MonoBehaviour
         ChangeMoveMode(MoveMode.Runaway);
     }
 
+    // Flees from the attacker (or, with none known, straight ahead) until it is far enough away
+    // or some time has passed.
     private void ThinkRunaway(float dt)
     {
         m_RunawayTime += dt;
         GameObject a = GetAttacker0();
         Transform threat = a != null ? a.transform : Agent_Target;
-        if (threat == null || m_RunawayTime > 15f || Dist(threat.position) > RunawayDistance)
+        if (m_RunawayTime > 15f || (threat == null && m_RunawayTime > 8f) || (threat != null && Dist(threat.position) > RunawayDistance))
         {
             EndBattle();
             return;
         }
         if (!m_HasDest || Dist(m_Dest) <= ArriveDistance * 2f)
         {
-            Vector3 away = transform.position - threat.position;
+            Vector3 away = threat != null ? transform.position - threat.position : transform.forward;
             away.y = 0f;
             if (away.sqrMagnitude < 0.01f) away = -transform.forward;
             MoveTo(transform.position + away.normalized * (RunawayDistance * 0.5f), true);
