@@ -87,6 +87,15 @@ namespace Opsive.ThirdPersonController.Abilities
                 dish.SetActive(false);
             }
             base.AbilityStarted();
+            // A seat may hold the upper body's state; the action still plays on top of it.
+            if (m_Animator != null && m_AnimatorMonitor != null)
+            {
+                int layer = m_AnimatorMonitor.UpperLayerIndex;
+                if (!m_Animator.GetCurrentAnimatorStateInfo(layer).IsName(m_State))
+                {
+                    m_Animator.Play(m_State, layer);
+                }
+            }
         }
 
         // The character stays where it does the action.
