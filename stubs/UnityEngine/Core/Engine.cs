@@ -49,13 +49,13 @@ namespace UnityEngine
             {
                 if (mb.m_Destroyed || mb.m_Started)
                 {
-                    s_PendingStart.Remove(mb);
+                    RemoveRef(s_PendingStart, mb);
                     continue;
                 }
                 if (mb.m_EnableCalled)
                 {
                     mb.m_Started = true;
-                    s_PendingStart.Remove(mb);
+                    RemoveRef(s_PendingStart, mb);
                     Messages.Call(mb, "Start");
                 }
             }
@@ -70,11 +70,12 @@ namespace UnityEngine
 
             s_Phase = Phase.Fixed;
             int steps = 0;
-            int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / Time.fixedDeltaTime));
-            while (Time.s_FixedAccumulator + 1e-6 >= Time.fixedDeltaTime && steps < maxSteps)
+            double fixedStep = Time.FixedStep;
+            int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / fixedStep - 1e-6));
+            while (fixedStep > 0 && Time.s_FixedAccumulator + 1e-6 >= fixedStep && steps < maxSteps)
             {
-                Time.s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.s_FixedTime += Time.fixedDeltaTime;
+                Time.s_FixedAccumulator -= fixedStep;
+                Time.s_FixedTime += fixedStep;
                 Time.s_InFixed = true;
                 s_FixedSteps++;
                 steps++;
@@ -84,7 +85,7 @@ namespace UnityEngine
             }
             if (steps == maxSteps)
             {
-                Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, Time.fixedDeltaTime);
+                Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, fixedStep);
             }
 
             s_Phase = Phase.Update;
@@ -176,6 +177,46 @@ namespace UnityEngine
             Exceptions.Clear();
         }
 
+        // stand-in: a prefab built by the host; like a prefab asset it is not in a scene, so its scripts never run
+        // (no Awake/Update, not found by Find), while its clones made by Instantiate are ordinary scene objects
+        public static GameObject CreatePrefab(string name, params Type[] components)
+        {
+            var go = new GameObject(name);
+            go.m_IsAsset = true;
+            if (components != null)
+            {
+                foreach (Type t in components)
+                {
+                    go.AddComponent(t);
+                }
+            }
+            return go;
+        }
+
+        // list lookups by reference: destroyed Unity objects compare equal to each other
+        internal static int IndexOfRef<T>(List<T> list, T item) where T : class
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (ReferenceEquals(list[i], item))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        internal static bool RemoveRef<T>(List<T> list, T item) where T : class
+        {
+            int i = IndexOfRef(list, item);
+            if (i < 0)
+            {
+                return false;
+            }
+            list.RemoveAt(i);
+            return true;
+        }
+
         internal static void Report(Exception e)
         {
             Exceptions.Add(e);
@@ -231,7 +272,7 @@ namespace UnityEngine
 
         internal static void MoveToEnd(GameObject go)
         {
-            if (s_Objects.Remove(go))
+            if (RemoveRef(s_Objects, go))
             {
                 s_Objects.Add(go);
             }
@@ -239,21 +280,21 @@ namespace UnityEngine
 
         internal static int RootIndex(GameObject go)
         {
-            return Roots(go.m_SceneHandle).IndexOf(go);
+            return IndexOfRef(Roots(go.m_SceneHandle), go);
         }
 
         internal static void SetRootIndex(GameObject go, int index)
         {
             List<GameObject> roots = Roots(go.m_SceneHandle);
-            roots.Remove(go);
-            s_Objects.Remove(go);
+            RemoveRef(roots, go);
+            RemoveRef(s_Objects, go);
             if (index < 0 || index >= roots.Count)
             {
                 s_Objects.Add(go);
             }
             else
             {
-                s_Objects.Insert(s_Objects.IndexOf(roots[index]), go);
+                s_Objects.Insert(IndexOfRef(s_Objects, roots[index]), go);
             }
         }
 
@@ -279,7 +320,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in LiveObjects())
             {
-                if (!go.activeInHierarchy)
+                if (!go.IsLive)
                 {
                     continue;
                 }
@@ -335,7 +376,7 @@ namespace UnityEngine
 
         static void EnableIfNeeded(MonoBehaviour mb)
         {
-            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.activeInHierarchy)
+            if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_EnableCalled && mb.m_GameObject.IsLive)
             {
                 mb.m_EnableCalled = true;
                 Messages.Call(mb, "OnEnable");
@@ -369,7 +410,7 @@ namespace UnityEngine
 
         internal static void HierarchyActivityChanged(GameObject go, bool wasActive)
         {
-            bool now = go.activeInHierarchy;
+            bool now = go.IsLive;
             if (now && !wasActive)
             {
                 Activate(go);
@@ -384,7 +425,7 @@ namespace UnityEngine
         {
             foreach (Component c in go.m_Components.ToArray())
             {
-                if (!go.activeInHierarchy)
+                if (!go.IsLive)
                 {
                     return;
                 }
@@ -402,7 +443,7 @@ namespace UnityEngine
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
             {
-                if (child.m_GameObject.activeInHierarchy)
+                if (child.m_GameObject.IsLive)
                 {
                     Activate(child.m_GameObject);
                 }
@@ -421,7 +462,7 @@ namespace UnityEngine
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
             {
-                if (child.m_GameObject.m_ActiveSelf && !child.m_GameObject.activeInHierarchy)
+                if (child.m_GameObject.m_ActiveSelf && !child.m_GameObject.IsLive)
                 {
                     Deactivate(child.m_GameObject);
                 }
@@ -444,7 +485,7 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go:
-                    if (go.activeInHierarchy)
+                    if (go.IsLive)
                     {
                         go.m_ActiveSelf = false;
                         Deactivate(go);
@@ -453,7 +494,7 @@ namespace UnityEngine
                     Transform parent = go.m_Transform.m_Parent;
                     if (!ReferenceEquals(parent, null))
                     {
-                        parent.m_Children.Remove(go.m_Transform);
+                        RemoveRef(parent.m_Children, go.m_Transform);
                     }
                     break;
                 case Transform t:
@@ -478,14 +519,14 @@ namespace UnityEngine
                     c.m_Destroyed = true;
                     if (!ReferenceEquals(c.m_GameObject, null))
                     {
-                        c.m_GameObject.m_Components.Remove(c);
+                        RemoveRef(c.m_GameObject.m_Components, c);
                     }
                     break;
                 case ScriptableObject so:
                     so.m_Destroyed = true;
                     Messages.Call(so, "OnDisable");
                     Messages.Call(so, "OnDestroy");
-                    s_Scriptables.Remove(so);
+                    RemoveRef(s_Scriptables, so);
                     break;
                 default:
                     obj.m_Destroyed = true;
@@ -516,7 +557,7 @@ namespace UnityEngine
                 c.m_Destroyed = true;
             }
             go.m_Destroyed = true;
-            s_Objects.Remove(go);
+            RemoveRef(s_Objects, go);
         }
     }
 }

@@ -20,9 +20,13 @@ namespace UnityEngine
         {
             if (asset is GameObject go && ReferenceEquals(go.m_Transform.m_Parent, null) && !go.m_IsAsset)
             {
-                bool was = go.activeInHierarchy;
+                bool was = go.IsLive;
                 go.m_IsAsset = true;
                 Engine.HierarchyActivityChanged(go, was);
+            }
+            if (asset is ScriptableObject so && Engine.IndexOfRef(Engine.s_Scriptables, so) < 0)
+            {
+                Engine.s_Scriptables.Add(so);
             }
             s_Assets[Normalize(path)] = asset;
         }
