@@ -75,6 +75,14 @@ namespace Opsive.ThirdPersonController.Abilities
         protected override void AbilityStarted()
         {
             m_State = type.ToString();
+            if (m_Sit == null)
+            {
+                m_Sit = GetComponent<Sit>();
+            }
+            if (m_Animator == null)
+            {
+                m_Animator = GetComponent<Animator>();
+            }
             m_SatAtStart = m_Sit != null && m_Sit.IsActive;
             m_IndicatorShown = false;
             if (m_Controller != null)
