@@ -2,6 +2,7 @@ using Opsive.ThirdPersonController.Abilities;
 using Opsive.ThirdPersonController.Wrappers;
 using Opsive.ThirdPersonController;
 using UnityEngine;
+using CharacterHealth = Opsive.ThirdPersonController.CharacterHealth;
 
 /// <summary>
 /// Gives the chat step for this character; returns true when it handled the talk, so the caller can

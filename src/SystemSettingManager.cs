@@ -1,6 +1,5 @@
 using Opsive.ThirdPersonController;
 using Opsive.ThirdPersonController.Wrappers;
-using Opsive.Shared.Utility;
 using Cinemachine;
 using UnityEngine;
 using UnityEngine.UI;
