@@ -162,10 +162,7 @@ public class CharacterAI : MonoBehaviour
         }
     }
 
-    private void OnDisable()
-    {
-        StopAgent();
-    }
+    private void OnDisable() => StopAgent();
 
     private void KeepInitial()
     {
@@ -175,21 +172,17 @@ public class CharacterAI : MonoBehaviour
         m_InitPatrol = Patrol;
     }
 
-    private bool Alive
+    private static bool IsBattle(MoveMode mode)
     {
-        get { return m_Health == null || m_Health.IsAlive(); }
+        return mode == MoveMode.Runaway || mode == MoveMode.Chase || mode == MoveMode.Attack;
     }
 
-    private bool InBattleMode
-    {
-        get { return isMoveMode == MoveMode.Runaway || isMoveMode == MoveMode.Chase || isMoveMode == MoveMode.Attack; }
-    }
-
+    private bool Alive => m_Health == null || m_Health.IsAlive();
+    private bool InBattleMode => IsBattle(isMoveMode);
+    // The calm mode the character started in.
+    private MoveMode InitCalmMode => IsBattle(m_InitMoveMode) ? MoveMode.Idle : m_InitMoveMode;
     // Busy characters keep schedule moves for later.
-    private bool Busy
-    {
-        get { return InBattleMode || isMoveMode == MoveMode.Defend || m_DanceTrigger != null; }
-    }
+    private bool Busy => InBattleMode || isMoveMode == MoveMode.Defend || m_DanceTrigger != null;
 
     // --- Frame loop ---
 
@@ -279,10 +272,7 @@ public class CharacterAI : MonoBehaviour
 
     // --- Moving ---
 
-    private float Dist(Vector3 p)
-    {
-        return Vector3.Distance(transform.position, p);
-    }
+    private float Dist(Vector3 p) => Vector3.Distance(transform.position, p);
 
     private void MoveTo(Vector3 pos, bool run)
     {
@@ -338,10 +328,7 @@ public class CharacterAI : MonoBehaviour
         }
     }
 
-    public void NavMeshOFF()
-    {
-        NavMeshSwitch(false, false);
-    }
+    public void NavMeshOFF() => NavMeshSwitch(false, false);
 
     // agentOn switches the NavMeshAgent, bridgeOn the kit's bridge that feeds it to the controller.
     public void NavMeshSwitch(bool agentOn, bool bridgeOn)
@@ -494,8 +481,7 @@ public class CharacterAI : MonoBehaviour
             Patrol = m_InitPatrol;
             Agent_Target = m_InitTarget;
             isActionMode = m_InitAction;
-            bool battle = m_InitMoveMode == MoveMode.Runaway || m_InitMoveMode == MoveMode.Chase || m_InitMoveMode == MoveMode.Attack;
-            ChangeMoveMode(battle ? MoveMode.Idle : m_InitMoveMode);
+            ChangeMoveMode(InitCalmMode);
         }
     }
 
@@ -857,8 +843,7 @@ public class CharacterAI : MonoBehaviour
         m_HasBackup = false;
         Patrol = m_InitPatrol;
         isActionMode = m_InitAction;
-        bool battle = m_InitMoveMode == MoveMode.Runaway || m_InitMoveMode == MoveMode.Chase || m_InitMoveMode == MoveMode.Attack;
-        ChangeMoveMode(DefendCharacter != null && DefendHuman ? MoveMode.Defend : (battle ? MoveMode.Idle : m_InitMoveMode));
+        ChangeMoveMode(DefendCharacter != null && DefendHuman ? MoveMode.Defend : InitCalmMode);
         Agent_Target = m_InitTarget;
     }
 
