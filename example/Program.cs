@@ -18,6 +18,7 @@ public static class Program
     {
         SceneManager.SceneBuilder = name =>
         {
+            Scene.Wired.Clear();
             if (name == "Title") TitleScene.Build();
             else unbuilt = name;
         };
@@ -30,7 +31,7 @@ public static class Program
             if (line.Trim().Length == 0) continue;
             Console.WriteLine("> " + line);
             Press(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
-            Engine.Step(3);
+            Engine.StepSeconds(2f);
             if (unbuilt == null) Print();
         }
         if (unbuilt != null) Console.WriteLine("The game loaded the scene \"" + unbuilt + "\", which this example does not build.");
@@ -39,6 +40,11 @@ public static class Program
 
     static void Press(string[] words)
     {
+        if (Scene.Wired.TryGetValue(string.Join(" ", words).ToLowerInvariant(), out Button button) && button != null && button.gameObject.activeInHierarchy)
+        {
+            button.onClick.Invoke();
+            return;
+        }
         foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
             MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)

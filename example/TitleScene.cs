@@ -31,10 +31,10 @@ public static class TitleScene
 
         GameObject canvas = Scene.UI("Canvas", null, typeof(Canvas));
         TitleManager title = new GameObject("TitleManager").AddComponent<TitleManager>();
-        Scene.Button("ButtonStart", canvas, "New Game");
-        title.LoadButton = Scene.Button("LoadButton", canvas, "Load").gameObject;
-        Scene.Set(title, "ReviewButton", Scene.Button("ReviewButton", canvas, "Review").gameObject);
-        Scene.Button("ButtonSystemSetting", canvas, "Setting").onClick.AddListener(() => title.ShowSystemSetting(true));
+        Scene.Press(Scene.Button("ButtonStart", canvas, "New Game"), "ButtonStart");
+        title.LoadButton = Scene.Press(Scene.Button("LoadButton", canvas, "Load"), "ButtonLoad1GameOnTitle").gameObject;
+        Scene.Set(title, "ReviewButton", Scene.Press(Scene.Button("ReviewButton", canvas, "Review"), "ButtonReview").gameObject);
+        Scene.Press(Scene.Button("ButtonSystemSetting", canvas, "Setting"), "ButtonShowSystemSettingOnTitle", true);
         Scene.Set(title, "VerText", Scene.Text("VerText", canvas, ""));
         Scene.Set(title, "Canvas1GB", Scene.UI("Canvas1GB", canvas));
 
@@ -47,7 +47,8 @@ public static class TitleScene
             Scene.Slider("SliderSE", system, sliders.OnSlideSE),
             Scene.Slider("SliderVoice", system, sliders.OnSlideVoice),
         };
-        Scene.Button("ButtonClose", system, "Close").onClick.AddListener(() => title.ShowSystemSetting(false));
+        Scene.Press(Scene.Button("ButtonLanguage", system, "Language:Chinese"), "ButtonChangeLanguage");
+        Scene.Press(Scene.Button("ButtonClose", system, "Close"), "ButtonShowSystemSettingOnTitle", false);
         SystemSettingManager settings = new GameObject("SystemSettingManager").AddComponent<SystemSettingManager>();
         settings.farCliptext = Scene.Text("FarClipText", system, "140m");
         settings.ZZZToggle = Scene.Toggle("ZZZToggle", system);
