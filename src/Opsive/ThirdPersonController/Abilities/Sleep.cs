@@ -4,17 +4,15 @@ namespace Opsive.ThirdPersonController.Abilities
 {
     /// <summary>
     /// Lies down on the bed (SleepObject) whose trigger the character is in and stays there until
-    /// stopped; getting up puts the character back where it stood.
+    /// stopped; the bed places the sleeper and gets it up again.
     /// </summary>
     public class Sleep : Ability
     {
         [SerializeField] private string m_StateName = "Sleep.Sleep";
 
         private SleepObject m_SleepObject;
+        private SleepObject m_SleepingOn;
         private Rigidbody m_Rigidbody;
-        private Transform m_PreviousParent;
-        private Vector3 m_StandPosition;
-        private Quaternion m_StandRotation;
         private bool m_WasKinematic;
         private bool m_IndicatorShown;
 
@@ -32,15 +30,14 @@ namespace Opsive.ThirdPersonController.Abilities
 
         public override bool CanStartAbility()
         {
-            return m_SleepObject != null && m_SleepObject.gameObject.activeInHierarchy;
+            return m_SleepObject != null && m_SleepObject.gameObject.activeInHierarchy
+                && (!m_SleepObject.isSleeping() || m_SleepObject.Sleeper == gameObject);
         }
 
         protected override void AbilityStarted()
         {
             m_IndicatorShown = false;
-            m_StandPosition = m_Transform.position;
-            m_StandRotation = m_Transform.rotation;
-            m_PreviousParent = m_Transform.parent;
+            m_SleepingOn = m_SleepObject;
             if (m_Controller != null)
             {
                 m_Controller.StopMovement();
@@ -54,17 +51,17 @@ namespace Opsive.ThirdPersonController.Abilities
                 m_WasKinematic = m_Rigidbody.isKinematic;
                 m_Rigidbody.isKinematic = true;
             }
-            var bed = m_SleepObject.transform;
-            m_Transform.SetParent(bed);
-            m_Transform.SetPositionAndRotation(bed.position, bed.rotation);
+            m_SleepingOn.SleepStart(gameObject);
             base.AbilityStarted();
         }
 
         protected override void AbilityStopped()
         {
-            m_Transform.SetParent(m_PreviousParent);
-            m_PreviousParent = null;
-            m_Transform.SetPositionAndRotation(m_StandPosition, m_StandRotation);
+            if (m_SleepingOn != null)
+            {
+                m_SleepingOn.SleepEnd(gameObject);
+                m_SleepingOn = null;
+            }
             if (m_Controller != null && m_Controller.CapsuleCollider != null)
             {
                 m_Controller.CapsuleCollider.enabled = true;
