@@ -754,10 +754,17 @@ public class SystemManager : MonoBehaviour
         if (CF2_LookJoyStick != null) CF2_LookJoyStick.SetActive(bl);
     }
 
+    /// <summary>The settings buttons read the speed back from SaveGameManager, which saves it; the screen shows it.</summary>
     public void CameraSpeedSet(float x, float y)
     {
         CameraSpeedX = x;
         CameraSpeedY = y;
+        if (SaveGameManager.Instance != null)
+        {
+            SaveGameManager.Instance.CameraSpeedX = x;
+            SaveGameManager.Instance.CameraSpeedY = y;
+        }
+        if (SystemSettingManager.Instance != null) SystemSettingManager.Instance.SetCameraSpeedText(x, y);
     }
 
     public void CameraReset()
