@@ -94,6 +94,8 @@ public class SystemManager : MonoBehaviour
     public float MessageShowTime = 3f;
     private readonly List<string> Messages = new List<string>();
     private float MessageTime;
+    private float MessageProcessTime;
+    private readonly List<GameObject> CarsOff = new List<GameObject>();
     public GameObject EventNoticeObj;
     public Text EventNoticeText;
     private float EventNoticeTime;
@@ -374,11 +376,22 @@ public class SystemManager : MonoBehaviour
     public void CharaOff_Police(bool bl) { if (StudentManager.Instance != null) SetAllActive(StudentManager.Instance.Polices, bl); }
     public void CharaOff_Enemy(bool bl) { if (CharacterEnemy != null) CharacterEnemy.SetActive(bl); }
 
+    /// <summary>Hides the town's cars (not the player's); hidden cars are no longer found by tag, so they are kept to be shown again.</summary>
     public void CarOff(bool bl)
     {
+        if (bl)
+        {
+            SetAllActive(CarsOff, true);
+            CarsOff.Clear();
+            return;
+        }
         foreach (GameObject car in GameObject.FindGameObjectsWithTag("Car"))
         {
-            if (car.GetComponent<IsMyCar>() == null && car.transform.root == car.transform) car.SetActive(bl);
+            if (car.GetComponent<IsMyCar>() == null && car.transform.root == car.transform)
+            {
+                car.SetActive(false);
+                CarsOff.Add(car);
+            }
         }
     }
 
@@ -490,10 +503,11 @@ public class SystemManager : MonoBehaviour
         MessageTime += t;
     }
 
-    /// <summary>While the processing indicator is being driven, messages stay up a moment longer.</summary>
+    /// <summary>While the processing indicator is being driven, messages stay up a moment longer; it goes off a second after the last call.</summary>
     public void MessageProcessTimePlus()
     {
         if (Messages.Count > 0) MessageTime = Mathf.Max(MessageTime, 1f);
+        MessageProcessTime = 1f;
     }
 
     private void MessageUpdate()
@@ -505,6 +519,15 @@ public class SystemManager : MonoBehaviour
             {
                 Messages.Clear();
                 if (MessageWindow != null) MessageWindow.SetActive(false);
+            }
+        }
+        if (MessageProcessTime > 0f)
+        {
+            MessageProcessTime -= Time.unscaledDeltaTime;
+            if (MessageProcessTime <= 0f && CanvasInfoManager.Instance != null)
+            {
+                CanvasInfoManager.Instance.MessageProcessingShow(false);
+                MessageProcessTime = 0f;
             }
         }
         if (EventNoticeTime > 0f)
@@ -652,7 +675,8 @@ public class SystemManager : MonoBehaviour
             if (GameTime >= 32400f && GameTime < 75600f) SusiyaManager.Instance.OpenShop();
             else SusiyaManager.Instance.CloseShop();
         }
-        NightFog(NightFogON);
+        // The radar turns the fog off while it is open (FogOFF) and restores it on closing.
+        if (MapCamera.Instance == null || !MapCamera.Instance.gameObject.activeSelf) NightFog(NightFogON);
     }
 
     //---------------- UI / 設定 ----------------
@@ -754,10 +778,17 @@ public class SystemManager : MonoBehaviour
         if (CF2_LookJoyStick != null) CF2_LookJoyStick.SetActive(bl);
     }
 
+    /// <summary>The look speed; SaveGameManager keeps it for the next step and the save, the settings screen shows it.</summary>
     public void CameraSpeedSet(float x, float y)
     {
         CameraSpeedX = x;
         CameraSpeedY = y;
+        if (SaveGameManager.Instance != null)
+        {
+            SaveGameManager.Instance.CameraSpeedX = x;
+            SaveGameManager.Instance.CameraSpeedY = y;
+        }
+        if (SystemSettingManager.Instance != null && SystemSettingManager.Instance.CameraSpeedX != null) SystemSettingManager.Instance.SetCameraSpeedText(x, y);
     }
 
     public void CameraReset()
