@@ -567,10 +567,12 @@ public class SystemManager : MonoBehaviour
         SousaCanvasActive(false);
     }
 
+    // 閉じたら時間を戻す (お店の一覧は開く時に時間を止める)
     private void SentakuClose()
     {
         isWaitingSentaku = false;
         if (SentakuCanvas != null) SentakuCanvas.SetActive(false);
+        Time.timeScale = 1f;
         SousaCanvasActive(true);
     }
 
