@@ -649,9 +649,11 @@ public class SystemManager : MonoBehaviour
         if (HoneoManager.Instance != null) HoneoManager.Instance.CharacterBeginCheck();
         if (SuiroGaikotuManager.Instance != null) SuiroGaikotuManager.Instance.CharacterBeginCheck();
         if (UFOManager.Instance != null) UFOManager.Instance.CharacterBeginCheck();
-        if (SusiyaManager.Instance != null)
+        // 寿司屋は開店・閉店の時だけ切り替える (開店のお知らせは一度だけ)
+        bool susiyaOpen = GameTime >= 32400f && GameTime < 75600f;
+        if (SusiyaManager.Instance != null && SusiyaManager.Instance.Open != susiyaOpen)
         {
-            if (GameTime >= 32400f && GameTime < 75600f) SusiyaManager.Instance.OpenShop();
+            if (susiyaOpen) SusiyaManager.Instance.OpenShop();
             else SusiyaManager.Instance.CloseShop();
         }
         NightFog(NightFogON);
