@@ -924,14 +924,14 @@ public class CharaMakeManager : MonoBehaviour
             {
 				if (HairMateColorBoy[hairb[cnum], 0] != -1)
 				{
-					ChangeColor(HairMateColorBoy[hairb[cnum], 0], Type.None);
+					ChangeColor(HairMateColorBoy[hairb[cnum], 0], Type.Hair);
 				}
 			}
 			else if (cnum == 1)
 			{
 				if (HairMateColorGirl[hairb[cnum], 0] != -1)
 				{
-					ChangeColor(HairMateColorGirl[hairb[cnum], 0], Type.None);
+					ChangeColor(HairMateColorGirl[hairb[cnum], 0], Type.Hair);
 				}
 			}
 
@@ -944,7 +944,7 @@ public class CharaMakeManager : MonoBehaviour
 				ChangeGlasses(glasb[cnum]);
 				if (EditingMate != null)
 				{
-					ChangeColor(GlassMateColor[glasb[cnum], 0], Type.None);
+					ChangeColor(GlassMateColor[glasb[cnum], 0], Type.Glasses);
 				}
 			}
             else
@@ -957,7 +957,7 @@ public class CharaMakeManager : MonoBehaviour
 				ChangeHairAcce(accb[cnum]);
 				if (EditingMate != null)
 				{
-					ChangeColor(AcceMateColor[accb[cnum], 0], Type.None);
+					ChangeColor(AcceMateColor[accb[cnum], 0], Type.HairAcce);
 				}
 			}
 			else
