@@ -106,13 +106,13 @@ public class EnemyHitTrigger : MonoBehaviour
 
     void DeleteFriendNum()
     {
-        // The last slot is never checked, and after a shift the entry moved into n is not
-        // rechecked.
-        for (int n = 0; n < Enemy.GetLength(0) - 1; n++)
+        // Only the stored entries are checked (empty slots would lower hits), and the entry
+        // shifted into n is checked again.
+        for (int n = 0; n < hits; n++)
         {
             if (EnemyTag[n] != "Enemy")
             {
-                DeleteHitEnemy(n);
+                DeleteHitEnemy(n--);
             }
         }
     }
