@@ -156,6 +156,8 @@ public class CharacterStatus : MonoBehaviour
                 if (cs.items[i] != null) items.Add(Instantiate(cs.items[i]));
             }
         }
+        // The protectors follow the character into a new body; a loaded save has none and changes nothing.
+        foreach (GameObject d in cs.DefenderChara) if (d != null && !DefenderChara.Contains(d)) DefenderChara.Add(d);
         if (withName)
         {
             Name = cs.Name;
