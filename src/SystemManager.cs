@@ -99,6 +99,7 @@ public class SystemManager : MonoBehaviour
     private float EventNoticeTime;
     public GameObject ChatPrefab;
     private readonly Dictionary<GameObject, GameObject> Chats = new Dictionary<GameObject, GameObject>();
+    private readonly Dictionary<GameObject, float> ChatDistances = new Dictionary<GameObject, float>();
     public int ChoiceSentakusi;
     public bool isWaitingSentaku;
     public GameObject SentakuCanvas;
@@ -512,6 +513,10 @@ public class SystemManager : MonoBehaviour
             EventNoticeTime -= Time.unscaledDeltaTime;
             if (EventNoticeTime <= 0f && EventNoticeObj != null) EventNoticeObj.SetActive(false);
         }
+        foreach (KeyValuePair<GameObject, GameObject> c in Chats)
+        {
+            if (c.Value != null) c.Value.SetActive(GetDistancePlayer(c.Value.transform.parent.position) <= ChatDistances[c.Key]);
+        }
         if (TalkCnt > 0f)
         {
             TalkCnt -= Time.deltaTime;
@@ -539,6 +544,7 @@ public class SystemManager : MonoBehaviour
         if (t != null) t.text = text;
         chat.SetActive(GetDistancePlayer(parent.position) <= distance);
         Chats[speaker] = chat;
+        ChatDistances[speaker] = distance;
         Destroy(chat, time);
     }
 
