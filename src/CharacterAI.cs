@@ -716,6 +716,9 @@ public class CharacterAI : MonoBehaviour
             }
             return;
         }
+        // The protected one keeps a list of its protectors (read by the shop, the car and the changing room).
+        CharacterStatus dcs = DefendCharacter.GetComponent<CharacterStatus>();
+        if (dcs != null && !dcs.DefenderChara.Contains(gameObject)) dcs.DefenderChara.Add(gameObject);
         if (isDefendCharaDrive)
         {
             StopAgent();

@@ -711,7 +711,7 @@ public class StudentManager : MonoBehaviour
 				component.Root.SetActive(value: true);
 				((Component)WakeUp[count]).gameObject.SetActive(value: true);
 				component.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = false;
-				RagdollGenerater component4 = GetComponent<RagdollGenerater>();
+				RagdollGenerater component4 = ((Component)WakeUp[count]).GetComponent<RagdollGenerater>();
 				if (component4 != null)
 				{
 					component4.ResetRootPosition();
