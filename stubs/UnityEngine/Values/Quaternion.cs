@@ -26,7 +26,7 @@ namespace UnityEngine
                     case 1: return y;
                     case 2: return z;
                     case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
             set
@@ -37,7 +37,7 @@ namespace UnityEngine
                     case 1: y = value; break;
                     case 2: z = value; break;
                     case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace UnityEngine
                 {
                     case 0: return x;
                     case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
             set
@@ -32,7 +32,7 @@ namespace UnityEngine
                 {
                     case 0: x = value; break;
                     case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
         }

@@ -28,7 +28,7 @@ namespace UnityEngine
                     case 1: return y;
                     case 2: return z;
                     case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
             set
@@ -39,7 +39,7 @@ namespace UnityEngine
                     case 1: y = value; break;
                     case 2: z = value; break;
                     case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
+                    default: throw new IndexOutOfRangeException();
                 }
             }
         }

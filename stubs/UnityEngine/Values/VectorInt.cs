@@ -14,12 +14,12 @@ namespace UnityEngine
 
         public int this[int index]
         {
-            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2Int index " + index); }
+            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException(); }
             set
             {
                 if (index == 0) x = value;
                 else if (index == 1) y = value;
-                else throw new IndexOutOfRangeException("Invalid Vector2Int index " + index);
+                else throw new IndexOutOfRangeException();
             }
         }
 
@@ -73,13 +73,13 @@ namespace UnityEngine
 
         public int this[int index]
         {
-            get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException("Invalid Vector3Int index " + index); }
+            get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException(); }
             set
             {
                 if (index == 0) x = value;
                 else if (index == 1) y = value;
                 else if (index == 2) z = value;
-                else throw new IndexOutOfRangeException("Invalid Vector3Int index " + index);
+                else throw new IndexOutOfRangeException();
             }
         }
 
