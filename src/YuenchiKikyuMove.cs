@@ -25,7 +25,7 @@ public class YuenchiKikyuMove : MonoBehaviour {
 	[SerializeField] float speed = 1f;
 	int skipf = 10;
 
-	void Start () {
+	void Awake () {
 		m_parent = base.transform;
 	}
 
