@@ -810,7 +810,8 @@ public class SystemManager : MonoBehaviour
     public void BattleCheckBGM()
     {
         bool battle = BattleObj[m_CharaNum].List.Count > 0;
-        if (battle == BattleMode) return;
+        // In battle the battle BGM is asked for again (PlayBgm keeps it if it plays), so music stopped by an event comes back.
+        if (battle == BattleMode && !battle) return;
         BattleMode = battle;
         if (battle && BGM_Battle.Length > 0 && SoundManager.Instance != null) SoundManager.Instance.PlayBgm(BGM_Battle);
         else if (!battle) Play_BGM_Main();
