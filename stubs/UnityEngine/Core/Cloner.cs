@@ -103,6 +103,7 @@ namespace UnityEngine
                 copy.m_GameObject = go;
                 if (copy is MonoBehaviour mb)
                 {
+                    ResetUnserialized(mb);
                     mb.m_Awoken = false;
                     mb.m_Started = false;
                     mb.m_EnableCalled = false;
@@ -129,6 +130,62 @@ namespace UnityEngine
                 }
             }
             return go;
+        }
+
+        static readonly Dictionary<Type, FieldInfo[]> s_Unserialized = new Dictionary<Type, FieldInfo[]>();
+
+        // Unity copies a script's serialized fields only; the rest start as a new instance has them.
+        static void ResetUnserialized(MonoBehaviour copy)
+        {
+            Type type = copy.GetType();
+            if (!s_Unserialized.TryGetValue(type, out FieldInfo[] fields))
+            {
+                var list = new List<FieldInfo>();
+                for (Type t = type; t != null && !IsEngineCore(t); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(FieldFlags))
+                    {
+                        if (!f.IsStatic && !IsSerialized(f))
+                        {
+                            list.Add(f);
+                        }
+                    }
+                }
+                fields = list.ToArray();
+                s_Unserialized[type] = fields;
+            }
+            if (fields.Length == 0)
+            {
+                return;
+            }
+            object fresh = Activator.CreateInstance(type, true);
+            foreach (FieldInfo f in fields)
+            {
+                f.SetValue(copy, f.GetValue(fresh));
+            }
+        }
+
+        static bool IsSerialized(FieldInfo f)
+        {
+            if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+            {
+                return false;
+            }
+            return IsSerializableType(f.FieldType);
+        }
+
+        static bool IsSerializableType(Type t)
+        {
+            if (t.IsArray)
+            {
+                return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return IsSerializableType(t.GetGenericArguments()[0]);
+            }
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || (t.IsValueType && t.Namespace == "UnityEngine") || (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"));
         }
 
         static Object CloneAsset(Object original)

@@ -20,13 +20,11 @@ namespace Opsive.ThirdPersonController.Abilities
         protected Transform m_Transform;
         protected GameObject m_GameObject;
         private bool m_Active;
-        // The instance the flag belongs to: a copy made by Instantiate starts inactive, as Unity does not copy this state.
-        private int m_ActiveFor;
 
         public AbilityStartType StartType { get { return m_StartType; } set { m_StartType = value; } }
         public AbilityStopType StopType { get { return m_StopType; } set { m_StopType = value; } }
         public string InputName { get { return m_InputName; } set { m_InputName = value; } }
-        public bool IsActive { get { return m_Active && m_ActiveFor == GetInstanceID(); } }
+        public bool IsActive { get { return m_Active; } }
 
         protected virtual void Awake()
         {
@@ -71,13 +69,12 @@ namespace Opsive.ThirdPersonController.Abilities
         // Starts the ability now; RigidbodyCharacterController.TryStartAbility asks CanStartAbility first.
         public virtual void StartAbility()
         {
-            if (IsActive)
+            if (m_Active)
             {
                 return;
             }
             EnsureReferences();
             m_Active = true;
-            m_ActiveFor = GetInstanceID();
             if (m_Controller != null)
             {
                 m_Controller.RegisterAbility(this);
@@ -87,7 +84,7 @@ namespace Opsive.ThirdPersonController.Abilities
 
         public virtual void StopAbility()
         {
-            if (!IsActive)
+            if (!m_Active)
             {
                 return;
             }
