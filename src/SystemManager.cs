@@ -687,6 +687,8 @@ public class SystemManager : MonoBehaviour
         }
         // The radar turns the fog off while it is open (FogOFF) and restores it on closing.
         if (MapCamera.Instance == null || !MapCamera.Instance.gameObject.activeSelf) NightFog(NightFogON);
+        // The dance ends once the player has gone out of sight of it.
+        if (DanceTrigger.Instance != null && GetDistancePlayer(DanceTrigger.Instance.transform.position) > DisplayDistance) DanceTrigger.Instance.DanceEnd();
     }
 
     //---------------- UI / 設定 ----------------
@@ -708,10 +710,12 @@ public class SystemManager : MonoBehaviour
         if (SoundManager.Instance != null) SoundManager.Instance.SaveVolumeAll();
         Time.timeScale = 1f;
         SousaCanvasActive(true);
+        if (DanceTrigger.Instance != null) DanceTrigger.Instance.BGMResume();
     }
 
     public void ShowSystemSetting()
     {
+        if (DanceTrigger.Instance != null) DanceTrigger.Instance.BGMPause();
         if (CanvasGameSetting != null) CanvasGameSetting.SetActive(false);
         if (CanvasSystemSetting != null) CanvasSystemSetting.SetActive(true);
         Time.timeScale = 0f;
@@ -720,6 +724,7 @@ public class SystemManager : MonoBehaviour
 
     public void ShowGameSetting()
     {
+        if (DanceTrigger.Instance != null) DanceTrigger.Instance.BGMPause();
         if (CanvasSystemSetting != null) CanvasSystemSetting.SetActive(false);
         if (CanvasGameSetting != null) CanvasGameSetting.SetActive(true);
         Time.timeScale = 0f;
