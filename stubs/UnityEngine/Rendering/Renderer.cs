@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         // A fresh array on every change, so copies made by Instantiate never share one.
         private Material[] m_Materials = new Material[0];
-        private MaterialPropertyBlock m_Block;
 
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
@@ -88,18 +87,6 @@ namespace UnityEngine
             }
             set => sharedMaterials = value;
         }
-
-        public void GetSharedMaterials(List<Material> m) { m.Clear(); m.AddRange(m_Materials); }
-        public void GetMaterials(List<Material> m) { m.Clear(); m.AddRange(materials); }
-
-        public bool HasPropertyBlock() { return m_Block != null && !m_Block.isEmpty; }
-        public void SetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            MaterialPropertyBlock b = new MaterialPropertyBlock();
-            b.CopyFrom(properties);
-            m_Block = b;
-        }
-        public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(m_Block); }
 
         internal virtual Bounds LocalBounds()
         {
