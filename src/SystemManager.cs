@@ -137,7 +137,6 @@ public class SystemManager : MonoBehaviour
     public bool isSportsCar;
     public EVP.VehicleController m_Vehicle;
     public bool DriveModeNow;
-    public float CameraSpeedX = 0.14f, CameraSpeedY = 0.1f;
     public GameObject m_CanvasScore;
     public Text m_CanvasScoreText;
 
@@ -263,7 +262,7 @@ public class SystemManager : MonoBehaviour
 
     public void CameraStateReset()
     {
-        CameraSpeedSet(CameraSpeedX, CameraSpeedY);
+        if (SaveGameManager.Instance != null) CameraSpeedSet(SaveGameManager.Instance.CameraSpeedX, SaveGameManager.Instance.CameraSpeedY);
         if (m_CameraController != null) m_CameraController.ImmediatePosition();
     }
 
@@ -796,8 +795,6 @@ public class SystemManager : MonoBehaviour
     /// <summary>The look speed; SaveGameManager keeps it for the next step and the save, the settings screen shows it.</summary>
     public void CameraSpeedSet(float x, float y)
     {
-        CameraSpeedX = x;
-        CameraSpeedY = y;
         if (SaveGameManager.Instance != null)
         {
             SaveGameManager.Instance.CameraSpeedX = x;

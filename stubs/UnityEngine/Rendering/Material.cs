@@ -10,8 +10,6 @@ namespace UnityEngine
 
         private Shader(string name) { this.name = name; }
 
-        public int renderQueue { get; set; } = 2000;
-
         // Named shaders have no source here; one found by name declares the common _Color and _MainTex pair.
         public static Shader Find(string name)
         {
