@@ -256,19 +256,9 @@ public class AdsAndPropsTests : TestScene
     public void FirstNewGameShowsThePromptAndControlChoiceAndStartsWithoutWaitingForTheVideo()
     {
         string loaded = null;
-        Engine.Build(() =>
-        {
-            AdsPart();
-            Obj("FadeManager", null, typeof(FadeManager));
-            Obj("CanvasPlayVideoAd", null, typeof(Canvas), typeof(CanvasPlayVideoAd));
-            Obj("CanvasJoystick", null, typeof(Canvas), typeof(CanvasJoystickManager));
-            Btn("ButtonStart", null);
-        });
-        Engine.Step();
-        SceneManager.SceneBuilder = n => loaded = n;
+        ButtonSetting start = PromptScene("ButtonStart", n => loaded = n);
         AdfurikunMovieRewardUtility util = Find<AdfurikunMovieRewardUtility>("AdfurikunMovieRewardUtility");
         util.StandInPrepare();
-        ButtonSetting start = Find<ButtonSetting>("ButtonStart");
 
         start.Button_ShowCanvasVideoAd(0);
         Assert.True(CanvasPlayVideoAd.Instance.gameObject.activeSelf);
@@ -292,17 +282,7 @@ public class AdsAndPropsTests : TestScene
     {
         ES3.Save("Started", true);
         string loaded = null;
-        Engine.Build(() =>
-        {
-            AdsPart();
-            Obj("FadeManager", null, typeof(FadeManager));
-            Obj("CanvasPlayVideoAd", null, typeof(Canvas), typeof(CanvasPlayVideoAd));
-            Obj("CanvasJoystick", null, typeof(Canvas), typeof(CanvasJoystickManager));
-            Btn("ButtonLoad", null);
-        });
-        Engine.Step();
-        SceneManager.SceneBuilder = n => loaded = n;
-        ButtonSetting load = Find<ButtonSetting>("ButtonLoad");
+        ButtonSetting load = PromptScene("ButtonLoad", n => loaded = n);
 
         load.Button_ShowCanvasVideoAd(0);
         Assert.False(CanvasJoystickManager.Instance.gameObject.activeSelf);
@@ -313,6 +293,22 @@ public class AdsAndPropsTests : TestScene
         Assert.Equal(0, LoadGameManager.Instance.LoadSlot);
         Engine.StepSeconds(1.5f);
         Assert.Equal("LoadGameLaunch", loaded);
+    }
+
+    // The title's video prompt with its canvases and one button; scene loads go to onLoad.
+    static ButtonSetting PromptScene(string button, System.Action<string> onLoad)
+    {
+        Engine.Build(() =>
+        {
+            AdsPart();
+            Obj("FadeManager", null, typeof(FadeManager));
+            Obj("CanvasPlayVideoAd", null, typeof(Canvas), typeof(CanvasPlayVideoAd));
+            Obj("CanvasJoystick", null, typeof(Canvas), typeof(CanvasJoystickManager));
+            Btn(button, null);
+        });
+        Engine.Step();
+        SceneManager.SceneBuilder = onLoad;
+        return Find<ButtonSetting>(button);
     }
 
     // ---- 13.6 ----
