@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.AI's navigation (no navmesh is baked here): the agent keeps its settings and destination without moving; NavMesh queries find nothing.
 namespace UnityEngine.AI
 {
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
     public enum NavMeshObstacleShape { Capsule = 0, Box = 1 }
 
@@ -61,7 +60,6 @@ namespace UnityEngine.AI
         public float height { get; set; } = 2f;
         public float baseOffset { get; set; }
         public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public int areaMask { get; set; } = NavMesh.AllAreas;
         public int agentTypeID { get; set; }
         public Vector3 velocity { get; set; }
@@ -151,17 +149,4 @@ namespace UnityEngine.AI
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit) { return NavMesh.Raycast(transform.position, targetPosition, out hit, areaMask); }
     }
 
-    public class NavMeshObstacle : Behaviour
-    {
-        public NavMeshObstacleShape shape { get; set; } = NavMeshObstacleShape.Box;
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 1f;
-        public bool carving { get; set; }
-        public bool carveOnlyStationary { get; set; } = true;
-        public float carvingMoveThreshold { get; set; } = 0.1f;
-        public float carvingTimeToStationary { get; set; } = 0.5f;
-        public Vector3 velocity { get; set; }
-    }
 }

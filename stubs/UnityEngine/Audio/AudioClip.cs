@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's AudioClip (no audio data decoded here): a named clip with its length, samples and any data set on it.
 namespace UnityEngine
 {
-    public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
     public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
 
     public class AudioClip : Object
@@ -24,7 +23,6 @@ namespace UnityEngine
         public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
-        public AudioClipLoadType loadType { get; set; }
         public bool preloadAudioData { get; set; } = true;
         public bool loadInBackground { get; set; }
         public AudioDataLoadState loadState { get; private set; } = AudioDataLoadState.Loaded;

@@ -18,7 +18,6 @@ namespace UnityEngine.Audio
         }
 
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public AudioMixerUpdateMode updateMode { get; set; }
 
         // Stand-in only: the snapshot last transitioned to.
         public AudioMixerSnapshot currentSnapshot { get; internal set; }
@@ -66,8 +65,6 @@ namespace UnityEngine.Audio
             if (best >= 0) currentSnapshot = snapshots[best];
         }
     }
-
-    public enum AudioMixerUpdateMode { Normal = 0, UnscaledTime = 1 }
 
     public class AudioMixerGroup : Object
     {

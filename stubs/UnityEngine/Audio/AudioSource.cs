@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's AudioSource and AudioListener (no sound device here): a source keeps its clip and settings, and plays for the clip's length on the unscaled clock.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
     public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
 
     public class AudioSource : Behaviour
@@ -26,7 +25,6 @@ namespace UnityEngine
         public float maxDistance { get; set; } = 500f;
         public int priority { get; set; } = 128;
         public float reverbZoneMix { get; set; } = 1f;
-        public AudioRolloffMode rolloffMode { get; set; }
         public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
         public bool bypassEffects { get; set; }
         public bool bypassListenerEffects { get; set; }
@@ -93,8 +91,6 @@ namespace UnityEngine
             m_StartClock = Clock + delay;
         }
 
-        public void PlayScheduled(double time) { PlayDelayed(Mathf.Max(0f, (float)(time - AudioSettings.dspTime))); }
-
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             if (clip == null) return;
@@ -155,19 +151,4 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
-    }
-
-    public static class AudioSettings
-    {
-        public static double dspTime => Time.unscaledTime;
-        public static int outputSampleRate { get; set; } = 48000;
-        public static AudioSpeakerMode speakerMode { get; set; } = AudioSpeakerMode.Stereo;
-    }
-
-    public enum AudioSpeakerMode { Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
 }

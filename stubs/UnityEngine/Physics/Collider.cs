@@ -109,16 +109,5 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            if (sharedMesh != null) { c = sharedMesh.bounds.center; s = sharedMesh.bounds.size; }
-            else { c = Vector3.zero; s = Vector3.zero; }
-        }
-    }
-
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 }

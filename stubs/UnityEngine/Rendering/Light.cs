@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3, Rectangle = 3, Disc = 4 }
     public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-    public enum LightRenderMode { Auto = 0, ForcePixel = 1, ForceVertex = 2 }
 
     public class Light : Behaviour
     {
@@ -20,13 +19,10 @@ namespace UnityEngine
         public float shadowNormalBias { get; set; } = 0.4f;
         public float shadowNearPlane { get; set; } = 0.2f;
         public int cullingMask { get; set; } = -1;
-        public LightRenderMode renderMode { get; set; }
         public Texture cookie { get; set; }
         public float cookieSize { get; set; } = 10f;
-        public Flare flare { get; set; }
         public float colorTemperature { get; set; } = 6570f;
         public bool useColorTemperature { get; set; }
     }
 
-    public class Flare : Object { }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine
 {
-    public enum SkinQuality { Auto = 0, Bone1 = 1, Bone2 = 2, Bone4 = 4 }
-    public enum MotionVectorGenerationMode { Camera = 0, Object = 1, ForceNoMotion = 2 }
 
     public class Renderer : Component
     {
@@ -29,7 +27,6 @@ namespace UnityEngine
         public int lightmapIndex { get; set; } = -1;
         public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
         public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
-        public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
         public bool allowOcclusionWhenDynamic { get; set; } = true;
         public bool forceRenderingOff { get; set; }
         public Transform probeAnchor { get; set; }
@@ -144,7 +141,6 @@ namespace UnityEngine
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public bool updateWhenOffscreen { get; set; }
-        public SkinQuality quality { get; set; }
         public bool skinnedMotionVectors { get; set; } = true;
         public Bounds localBounds { get; set; }
 
