@@ -43,13 +43,15 @@ public class FadeManager : MonoBehaviour
         SetAlpha(0f);
     }
 
-    // A second request while a fade runs is ignored, so a double tap loads once.
+    // A second request before the scene has loaded is ignored, so a double tap loads once; the
+    // new scene may ask for the next one while it fades in.
     public void LoadScene(string scene, float interval)
     {
         if (isFading)
         {
             return;
         }
+        StopAllCoroutines();
         StartCoroutine(TransScene(scene, interval));
     }
 
@@ -67,6 +69,7 @@ public class FadeManager : MonoBehaviour
         SetAlpha(1f);
 
         SceneManager.LoadScene(scene);
+        isFading = false;
 
         time = 0f;
         while (time < interval)
@@ -76,7 +79,6 @@ public class FadeManager : MonoBehaviour
             time += Time.unscaledDeltaTime;
         }
         SetAlpha(0f);
-        isFading = false;
     }
 
     void SetAlpha(float a)

@@ -255,8 +255,8 @@ public class AdsAndPropsTests : TestScene
     [Fact]
     public void FirstNewGameShowsThePromptAndControlChoiceAndStartsWithoutWaitingForTheVideo()
     {
-        string loaded = null;
-        ButtonSetting start = PromptScene("ButtonStart", n => loaded = n);
+        ButtonSetting start = PromptScene("ButtonStart");
+        List<string> loaded = GameSceneHelper.FollowScenesFromTitle();
         AdfurikunMovieRewardUtility util = Find<AdfurikunMovieRewardUtility>("AdfurikunMovieRewardUtility");
         util.StandInPrepare();
 
@@ -272,8 +272,8 @@ public class AdsAndPropsTests : TestScene
         Assert.True(util.isPlaying);
         Assert.True(ES3.Load<bool>("Started"));
         Assert.True(SettingManager.Instance.JoystickSetFlag);
-        Engine.StepSeconds(1f);
-        Assert.Equal("LoadGameLaunch", loaded);
+        Engine.StepSeconds(3f);
+        Assert.Equal(new[] { "LoadGameLaunch", "Launch" }, loaded);
         Assert.False(LoadGameManager.Instance.LoadFlag);
     }
 
@@ -281,8 +281,8 @@ public class AdsAndPropsTests : TestScene
     public void LaterPromptsSkipTheControlChoiceAndLoadFromTheTitle()
     {
         ES3.Save("Started", true);
-        string loaded = null;
-        ButtonSetting load = PromptScene("ButtonLoad", n => loaded = n);
+        ButtonSetting load = PromptScene("ButtonLoad");
+        List<string> loaded = GameSceneHelper.FollowScenesFromTitle();
 
         load.Button_ShowCanvasVideoAd(0);
         Assert.False(CanvasJoystickManager.Instance.gameObject.activeSelf);
@@ -291,12 +291,12 @@ public class AdsAndPropsTests : TestScene
         Assert.False(SettingManager.Instance.JoystickSetFlag);
         Assert.True(LoadGameManager.Instance.LoadFlag);
         Assert.Equal(0, LoadGameManager.Instance.LoadSlot);
-        Engine.StepSeconds(1.5f);
-        Assert.Equal("LoadGameLaunch", loaded);
+        Engine.StepSeconds(3f);
+        Assert.Equal(new[] { "LoadGameLaunch", "Launch" }, loaded);
     }
 
-    // The title's video prompt with its canvases and one button; scene loads go to onLoad.
-    static ButtonSetting PromptScene(string button, System.Action<string> onLoad)
+    // The title's video prompt with its canvases and one button.
+    static ButtonSetting PromptScene(string button)
     {
         Engine.Build(() =>
         {
@@ -307,7 +307,6 @@ public class AdsAndPropsTests : TestScene
             Btn(button, null);
         });
         Engine.Step();
-        SceneManager.SceneBuilder = onLoad;
         return Find<ButtonSetting>(button);
     }
 

@@ -44,15 +44,6 @@ public class CharacterBuildTests : TestScene
         Prefab("CharaPlayerBoy/Boku(Player", boyCloth, patterns, Kit);
         Prefab("CharaPlayerGirl/2_enji_f(Player", girlCloth, null, Kit);
         GameObject ragdoll = Prefab("Ragdoll", null, null, typeof(Animator));
-        var faces = new List<CharaMakeManager.ValueList>();
-        var hairs = new List<CharaMakeManager.ValueList>();
-        for (int c = 0; c < 2; c++)
-        {
-            GameObject face = Engine.CreatePrefab("face" + c);
-            new GameObject("pupil").transform.SetParent(face.transform);
-            faces.Add(new CharaMakeManager.ValueList(new[] { face }));
-            hairs.Add(new CharaMakeManager.ValueList(new[] { Engine.CreatePrefab("hair" + c) }));
-        }
         Vector3[] spots = { new Vector3(3f, 0f, 8f), new Vector3(5f, 0f, 8f) };
         SystemManager sm = null;
         GameObject[] dummies = null;
@@ -60,10 +51,7 @@ public class CharacterBuildTests : TestScene
         {
             if (scene == "LoadGameLaunch")
             {
-                CharaMakeManager maker = new GameObject("CharaMakeManager").AddComponent<CharaMakeManager>();
-                Set(maker, "Face", faces);
-                Set(maker, "Hair", hairs);
-                new GameObject("LoadGameLaunch").AddComponent<LoadGameLaunch>();
+                LoadGameLaunchScene();
                 new GameObject("LoadGameManager").AddComponent<LoadGameManager>(); // kept from the title
             }
             if (scene == "Launch")

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Opsive.ThirdPersonController;
 using Opsive.ThirdPersonController.Abilities;
@@ -107,5 +108,40 @@ public static class GameSceneHelper
         students.enabled = false;
         students.Clerks = Enumerable.Range(0, 5).Select(i => new GameObject("Clerk" + i)).ToArray();
         return sm;
+    }
+
+    /// <summary>The "LoadGameLaunch" scene: the maker's manager, with a face and hair for each look, and the launcher.</summary>
+    public static void LoadGameLaunchScene()
+    {
+        var faces = new List<CharaMakeManager.ValueList>();
+        var hairs = new List<CharaMakeManager.ValueList>();
+        for (int c = 0; c < 2; c++)
+        {
+            GameObject face = Engine.CreatePrefab("face" + c);
+            new GameObject("pupil").transform.SetParent(face.transform);
+            faces.Add(new CharaMakeManager.ValueList(new[] { face }));
+            hairs.Add(new CharaMakeManager.ValueList(new[] { Engine.CreatePrefab("hair" + c) }));
+        }
+        CharaMakeManager maker = new GameObject("CharaMakeManager").AddComponent<CharaMakeManager>();
+        TestScene.Set(maker, "Face", faces);
+        TestScene.Set(maker, "Hair", hairs);
+        new GameObject("LoadGameLaunch").AddComponent<LoadGameLaunch>();
+    }
+
+    /// <summary>
+    /// Records the scenes a start from the title loads; "LoadGameLaunch" holds its objects, with the maker's two
+    /// default bodies for a start that never opened the maker.
+    /// </summary>
+    public static List<string> FollowScenesFromTitle()
+    {
+        Prefab("CharaMakeBoy/Boku(Make", null, null, typeof(Animator));
+        Prefab("CharaMakeGirl/tamakiItokoBody(Make", null, null, typeof(Animator));
+        List<string> loaded = new List<string>();
+        UnityEngine.SceneManagement.SceneManager.SceneBuilder = name =>
+        {
+            loaded.Add(name);
+            if (name == "LoadGameLaunch") LoadGameLaunchScene();
+        };
+        return loaded;
     }
 }

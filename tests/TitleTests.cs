@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -93,28 +94,26 @@ public class TitleTests : TestScene
     }
 
     [Fact]
-    public void NewGameAndLoadSetTheLoadFlagAndFadeToTheLaunchScene()
+    public void NewGameAndLoadSetTheLoadFlagAndFadeThroughLoadGameLaunchToTheGame()
     {
-        string loaded = null;
         LoadTitle();
         Engine.Step();
-        SceneManager.SceneBuilder = name => loaded = name;
+        List<string> loaded = GameSceneHelper.FollowScenesFromTitle();
 
         Scene.Wired["buttonload1gameontitle"].onClick.Invoke();
         Assert.True(LoadGameManager.Instance.LoadFlag);
         Assert.Equal(0, LoadGameManager.Instance.LoadSlot);
-        Assert.Null(loaded);
-        Engine.StepSeconds(1.5f);
-        Assert.Equal("LoadGameLaunch", loaded);
+        Assert.Empty(loaded);
+        Engine.StepSeconds(3f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(new[] { "LoadGameLaunch", "Launch" }, loaded);
 
-        loaded = null;
-        Engine.StepSeconds(1.5f);
         LoadTitle();
         Engine.Step();
-        SceneManager.SceneBuilder = name => loaded = name;
+        loaded = GameSceneHelper.FollowScenesFromTitle();
         Scene.Wired["buttonstart"].onClick.Invoke();
-        Engine.StepSeconds(1f);
-        Assert.Equal("LoadGameLaunch", loaded);
+        Engine.StepSeconds(3f);
+        Assert.Equal(new[] { "LoadGameLaunch", "Launch" }, loaded);
         Assert.False(LoadGameManager.Instance.LoadFlag);
     }
 }
