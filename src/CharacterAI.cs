@@ -786,6 +786,20 @@ public class CharacterAI : MonoBehaviour
         if (m_TalkWait > 0f) return;
         m_TalkWait = Random.Range(20f, 40f);
         if (SystemManager.Instance.GetDistancePlayer(transform.position) > 8f) return;
+        // With another idle character beside it, the two talk one topic: this one says the line and
+        // the other replies. Alone, it mutters a monologue line.
+        for (int i = 0; i < s_All.Count; i++)
+        {
+            CharacterAI ai = s_All[i];
+            if (ai == this || !ai.isActiveAndEnabled || !ai.Alive || ai.m_Hidden || ai.isPlayerChara) continue;
+            if (ai.m_Chat == null || !ai.m_Chat.enabled || (ai.isMoveMode != MoveMode.Idle && ai.isMoveMode != MoveMode.Action)) continue;
+            if (ai.Dist(transform.position) > 3f) continue;
+            int topic = Random.Range(0, ChatEvent.GetChatZatudanMax());
+            m_Chat.Chat(ChatEvent.GetChatZatudan(topic, 0), 4f);
+            ai.m_Chat.Chat(ChatEvent.GetChatZatudan(topic, 1), 4f);
+            ai.m_TalkWait = m_TalkWait;
+            return;
+        }
         m_Chat.Chat(ChatEvent.GetChatHitorigoto(Random.Range(0, ChatEvent.GetChatHitorigotoMax())), 4f);
     }
 

@@ -247,8 +247,9 @@ public class SchoolLifeTests : TestScene
     public void IdleNpcMuttersAMonologueLineOnlyWithThePlayerNearAndGossipComesInPairs()
     {
         Hub(out _);
-        ChatEvent near = Npc("Near", 5, Vector3.right, ""), far = Npc("Far", 6, V(9f), "");
-        Set(Localize.Instance, "chat", new[] { new Localize.Word { Key = "おなかすいた。", English = "I'm hungry." }, new Localize.Word { Key = "昨日のあのドラマ見た？", English = "Seen that drama?" } });
+        ChatEvent near = Npc("Near", 5, V(-5f), ""), far = Npc("Far", 6, V(9f), "");
+        ChatEvent a = Npc("A", 7, V(2f), ""), b = Npc("B", 8, V(2f, 2f), "");
+        Set(Localize.Instance, "chat", new[] { new Localize.Word { Key = "おなかすいた。", English = "I'm hungry." } });
         Localize.Instance.CurrentLanguage = "English";
         string[] lines = Enumerable.Range(0, ChatEvent.GetChatHitorigotoMax()).Select(ChatEvent.GetChatHitorigoto).ToArray();
         Assert.Equal(9, lines.Length);
@@ -256,10 +257,13 @@ public class SchoolLifeTests : TestScene
         Engine.Step();
 
         Assert.Null(Says(near, () => Engine.StepSeconds(19.5f)));
-        Assert.Contains(Says(near, () => Engine.StepSeconds(1f)), lines);
+        string said = null, replied = null;
+        Assert.Contains(Says(near, () => replied = Says(b, () => said = Says(a, () => Engine.StepSeconds(1f)))), lines);
+        // The pair talk one topic of the gossip table: A says its line, B answers with the reply.
+        int topic = Enumerable.Range(0, ChatEvent.GetChatZatudanMax()).First(t => ChatEvent.GetChatZatudan(t, 0) == said);
+        Assert.Equal(ChatEvent.GetChatZatudan(topic, 1), replied);
+        Assert.DoesNotContain(said, lines);
         Assert.Null(Says(far, () => Engine.StepSeconds(41f)));
-        Assert.Equal(47, ChatEvent.GetChatZatudanMax());
-        Assert.Equal("Seen that drama?", ChatEvent.GetChatZatudan(0, 0));
     }
 
     [Fact]
