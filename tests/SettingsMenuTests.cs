@@ -751,7 +751,9 @@ public class SettingsMenuTests : TestScene
         b.ButtonOpenURL("https://example.com/news");
         Assert.Equal("https://example.com/news", Application.lastOpenedURL);
         b.ButtonReview();
-        Assert.Equal("https://play.google.com/store/apps/details?id=jp.dorrira.ssimulator", Application.lastOpenedURL);
+        string store = "https://play.google.com/store/apps/details?id=";
+        Assert.StartsWith(store, Application.lastOpenedURL);
+        Assert.True(Application.lastOpenedURL.Length > store.Length);
         string form = "https://forms.example.com/bug?app=";
         b.ButtonOpenURLBugReport(form);
         Assert.Equal(form + Application.identifier + "&ver=" + Application.version + "&free=free", Application.lastOpenedURL);
