@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Ads and rewarded unlocks (JOBS.md 13.1-13.3, 13.5-13.7) and props and shared services (15.2-15.6).</summary>
+/// <summary>Ads and rewarded unlocks, and props and shared services.</summary>
 public class AdsAndPropsTests : TestScene
 {
     public AdsAndPropsTests()

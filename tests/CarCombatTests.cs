@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using W = Opsive.ThirdPersonController.Wrappers;
 
-/// <summary>Cars and driving (JOBS.md 8.1-8.6, 8.8) and combat, ragdolls, effects and weapons (9.1-9.6).</summary>
+/// <summary>Cars and driving, and combat, ragdolls, effects and weapons.</summary>
 public class CarCombatTests : TestScene
 {
     static T Of<T>(GameObject go) where T : Component => go.GetComponent<T>();

@@ -8,7 +8,7 @@ using Xunit;
 using static GameSceneHelper;
 using Object = UnityEngine.Object;
 
-/// <summary>The character maker (JOBS.md 2.1-2.3) and unlocking its items by video (13.4).</summary>
+/// <summary>The character maker and unlocking its items by video.</summary>
 public class CharaMakeTests : TestScene
 {
     // Placeholder art by name: the materials the maker recolours are the prefabs' own, so a test reads them here.

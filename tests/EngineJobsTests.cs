@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using SwimAbility = Opsive.ThirdPersonController.Wrappers.Abilities.Swim;
 
-/// <summary>Jobs whose files need none of the game's missing classes (JOBS.md 7.12, 8.7, 10.3, 11.1, 15.1).</summary>
+/// <summary>Jobs whose files need none of the game's missing classes: the swimming zone, skid marks, the chapel bell, the spinning cup ride and the chase camera with billboards.</summary>
 public class EngineJobsTests : TestScene
 {
     [Fact]

@@ -13,7 +13,7 @@ using RbController = Opsive.ThirdPersonController.Wrappers.RigidbodyCharacterCon
 using SitAbility = Opsive.ThirdPersonController.Wrappers.Abilities.Sit;
 using W = Opsive.ThirdPersonController.Wrappers;
 
-/// <summary>Town events (JOBS.md 10.1-10.11 but 10.3) and the amusement park and playground rides (11.2-11.7).</summary>
+/// <summary>Town events and the amusement park and playground rides.</summary>
 public class EventsRidesTests : TestScene
 {
     // ---- the scene's parts ----

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Saving and loading the game (JOBS.md 3.3, 3.4, 3.5) in the scene "Game" that SaveScene builds.</summary>
+/// <summary>Saving and loading the game in the scene "Game" that SaveScene builds.</summary>
 public class SaveLoadTests : TestScene, IDisposable
 {
     const string Hint = "想要获得武器就去【山口组】吧！  [菜单]→[场景传送]";

@@ -9,7 +9,7 @@ using Move = CharacterAI_Time.NextMove;
 using Mode = CharacterAI.MoveMode;
 using W = Opsive.ThirdPersonController.Wrappers;
 
-/// <summary>Talk, chat and likability (JOBS.md 6.1-6.6); school life and town population (7.1-7.11).</summary>
+/// <summary>Talk, chat and likability; school life and town population.</summary>
 public class SchoolLifeTests : TestScene
 {
     static Vector3 V(float x, float z = 0f) { return new Vector3(x, 0f, z); }

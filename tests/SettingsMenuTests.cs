@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The settings screens, the in-game menu, HUD, radar, help, FPS label, screenshot and links (JOBS.md 1.4-1.7, 14.1-14.9).</summary>
+/// <summary>The settings screens, the in-game menu, HUD, radar, help, FPS label, screenshot and links.</summary>
 public class SettingsMenuTests : TestScene
 {
     SystemManager sys;

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The Title scene (JOBS.md 1.1-1.3) and leaving it for a game (3.1).</summary>
+/// <summary>The Title scene and leaving it for a game.</summary>
 public class TitleTests : TestScene
 {
     static T Find<T>(string name) where T : Component

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using SitAbility = Opsive.ThirdPersonController.Wrappers.Abilities.Sit;
 
-/// <summary>Trophies (JOBS.md 4.1-4.5), shops and money (5.1-5.4) and the sushi shop (12.1-12.3).</summary>
+/// <summary>Trophies, shops and money, and the sushi shop.</summary>
 public class TrophyShopTests : TestScene
 {
     // ---- the game scene's part that these jobs use ----
