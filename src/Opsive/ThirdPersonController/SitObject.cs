@@ -16,6 +16,7 @@ namespace Opsive.ThirdPersonController
         private static readonly List<SitObject> s_Seats = new List<SitObject>();
 
         public UnityEvent SitEvent = new UnityEvent();
+        public bool SitEventInstantON;
 
         private Sit m_LastSitter;
         private bool m_EventPending;

@@ -8,7 +8,6 @@ namespace Opsive.ThirdPersonController
     {
         [Tooltip("Where the seated character is placed and parented; this object's own transform when empty")]
         public Transform SitPosition;
-        public bool SitEventInstantON;
 
         [System.NonSerialized] private Sit m_Sitter;
 

@@ -11,8 +11,25 @@ namespace Opsive.ThirdPersonController.Abilities
     /// </summary>
     public class GenericAnime : GenericAnimeBase
     {
+        private string m_StateName = string.Empty;
+        private string m_UpperStateName = string.Empty;
+        private bool m_AllowMovement;
+        private bool m_StopByInput;
         private Animator m_Animator;
         private PlayerInput m_PlayerInput;
+
+        public string StateName
+        {
+            get { return m_StateName; }
+        }
+
+        public override void SetAnime(string stateName, string upperStateName, bool allowMovement, bool allowRotation, bool stopByInput)
+        {
+            m_StateName = stateName ?? string.Empty;
+            m_UpperStateName = upperStateName ?? string.Empty;
+            m_AllowMovement = allowMovement;
+            m_StopByInput = stopByInput;
+        }
 
         protected override void Awake()
         {
@@ -24,7 +41,29 @@ namespace Opsive.ThirdPersonController.Abilities
         // Only the controller starts it, with the states to play.
         public override bool CanStartAbility()
         {
-            return !string.IsNullOrEmpty(StateName) || !string.IsNullOrEmpty(UpperStateName);
+            return !string.IsNullOrEmpty(m_StateName) || !string.IsNullOrEmpty(m_UpperStateName);
+        }
+
+        public override bool Move()
+        {
+            return m_AllowMovement;
+        }
+
+        public override string GetDestinationState(int layer)
+        {
+            if (m_AnimatorMonitor == null)
+            {
+                return string.Empty;
+            }
+            if (layer == m_AnimatorMonitor.BaseLayerIndex)
+            {
+                return m_StateName;
+            }
+            if (layer == m_AnimatorMonitor.UpperLayerIndex)
+            {
+                return m_UpperStateName;
+            }
+            return string.Empty;
         }
 
         private void Update()
@@ -33,14 +72,14 @@ namespace Opsive.ThirdPersonController.Abilities
             {
                 return;
             }
-            if (StopByInput && m_PlayerInput != null && m_PlayerInput.enabled
+            if (m_StopByInput && m_PlayerInput != null && m_PlayerInput.enabled
                 && (Mathf.Abs(m_PlayerInput.GetAxis("Horizontal")) > 0.1f || Mathf.Abs(m_PlayerInput.GetAxis("Vertical")) > 0.1f))
             {
                 StopAbility();
                 return;
             }
             // The base layer's state times the animation; the upper one when the base plays none.
-            if (!string.IsNullOrEmpty(StateName) ? Finished(StateName, false) : Finished(UpperStateName, true))
+            if (!string.IsNullOrEmpty(m_StateName) ? Finished(m_StateName, false) : Finished(m_UpperStateName, true))
             {
                 StopAbility();
             }
