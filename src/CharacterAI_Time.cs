@@ -109,11 +109,6 @@ public class CharacterAI_Time : MonoBehaviour
         return m_NextMove.Count;
     }
 
-    public NextMove GetNowMove()
-    {
-        return NowState >= 0 && NowState < m_NextMove.Count ? m_NextMove[NowState] : null;
-    }
-
     // Retimes one entry; an index out of range is ignored.
     public void SetTimeNextMove(int num, Times begin, Times end)
     {

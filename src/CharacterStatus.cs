@@ -11,12 +11,6 @@ public class CharacterStatus : MonoBehaviour
 {
     public enum Personality
     {
-        Normal,
-        Kind,
-        Shy,
-        Cheerful,
-        Cool,
-        Wild
     }
 
     public enum CharmType
@@ -28,7 +22,6 @@ public class CharacterStatus : MonoBehaviour
 
     public enum Club
     {
-        None,
         BaseBall,
         Basket,
         Rikujo,
@@ -48,7 +41,6 @@ public class CharacterStatus : MonoBehaviour
     public bool NameChange;
     public int Sex;                     // 0 male, 1 female
     public int ClassRoom;               // grade*10+room, e.g. 21 for 2-1
-    public Club isClub;
     public Personality isPersonality;
     public int isMood;
     public short[] Likability = new short[MaxID];
@@ -137,7 +129,6 @@ public class CharacterStatus : MonoBehaviour
         ID = cs.ID;
         Sex = cs.Sex;
         ClassRoom = cs.ClassRoom;
-        isClub = cs.isClub;
         isPersonality = cs.isPersonality;
         isMood = cs.isMood;
         Likability = cs.Likability != null ? (short[])cs.Likability.Clone() : new short[MaxID];

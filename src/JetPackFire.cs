@@ -12,8 +12,6 @@ namespace JetPackFireN
         [SerializeField] private GameObject[] FireObjs = new GameObject[0];
         [SerializeField] private AudioSource FireSound;
 
-        public bool isFiring { get; private set; }
-
         void Awake()
         {
             if (FireObjs.Length == 0)
@@ -39,7 +37,6 @@ namespace JetPackFireN
 
         public void SetFire(bool bl)
         {
-            isFiring = bl;
             for (int i = 0; i < FireObjs.Length; i++)
             {
                 if (FireObjs[i] != null)

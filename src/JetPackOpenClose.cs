@@ -11,8 +11,6 @@ public class JetPackOpenClose : MonoBehaviour
     [SerializeField] private GameObject OpenObj;
     [SerializeField] private GameObject CloseObj;
 
-    public bool isOpen { get; private set; }
-
     void Awake()
     {
         if (animator == null)
@@ -34,7 +32,6 @@ public class JetPackOpenClose : MonoBehaviour
 
     public void SetOpen(bool bl)
     {
-        isOpen = bl;
         if (animator != null)
         {
             animator.SetBool(OpenParameter, bl);

@@ -18,7 +18,7 @@ public class SystemManager : MonoBehaviour
 
     // 場所 (0 = どこでもない)
     public enum PlaceID { None, SchoolIn, Yuhodo, Jutaku, Yuenchi, Susiya }
-    public enum BGM_MainID { Town, School, Night }
+    public enum BGM_MainID { }
 
     [Serializable]
     public class PlaceArea

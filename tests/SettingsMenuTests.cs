@@ -494,13 +494,13 @@ public class SettingsMenuTests : TestScene
         b.OnClickNextTime();
         Assert.Equal(30600f, sys.GameTime);
         Engine.Step();
-        Assert.Equal("Lesson", schedule.GetNowMove().Title);
+        Assert.Equal(1, schedule.NowState);
         sys.GameTime = 80000f;
         b.OnClickNextTime();
         Assert.Equal(28800f, sys.GameTime);
         Assert.Equal(1, sys.day);
         Engine.Step();
-        Assert.Equal("Goto", schedule.GetNowMove().Title);
+        Assert.Equal(0, schedule.NowState);
 
         b.OnClickCharaChange(1);
         Assert.Same(friend, sys.m_Character);
