@@ -12,8 +12,6 @@ public class ScrubManager : MonoBehaviour
     [SerializeField] private GameObject[] Scrubs = new GameObject[0];
     // How near (m) the player must come to pick one up.
     [SerializeField] private float PickDistance = 1.5f;
-    [SerializeField] private string Title = "Scrub-chan";
-    [SerializeField] private string AllFoundMessage = "Scrub-chan all found! Go back to Bijuu Mike.";
 
     public int CollectedScrub;
     public int MaxScrub;
@@ -71,17 +69,13 @@ public class ScrubManager : MonoBehaviour
         scrub.SetActive(false);
         CollectedScrub++;
         ShowCount();
-        if (CollectedScrub >= MaxScrub)
-        {
-            SystemManager.Instance.MessageAdd(Localize.Instance.FindKey(AllFoundMessage));
-        }
     }
 
     void ShowCount()
     {
         if (CollectionManager.Instance != null)
         {
-            CollectionManager.Instance.Show(Localize.Instance.FindKey(Title), CollectedScrub, MaxScrub);
+            CollectionManager.Instance.Show(string.Empty, CollectedScrub, MaxScrub);
         }
     }
 

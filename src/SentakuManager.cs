@@ -18,8 +18,7 @@ public class SentakuManager : MonoBehaviour
     private static SentakuManager instance;
 
     private Sentaku waiting = Sentaku.None;
-    // The character that asked (talker) and the switch object that opened the dialog.
-    private GameObject talkObj;
+    // The switch object that opened the dialog.
     private GameObject switchObj;
 
     // Made on first use when no scene holds one (it has nothing the scene must fill).
@@ -47,7 +46,6 @@ public class SentakuManager : MonoBehaviour
     public void SetSentaku(Sentaku sentaku, GameObject talk, GameObject sw)
     {
         waiting = sentaku;
-        talkObj = talk;
         switchObj = sw;
         // Waits for a fresh pick, not one left from an earlier dialog.
         SystemManager.Instance.ChoiceSentakusi = -1;
@@ -73,15 +71,10 @@ public class SentakuManager : MonoBehaviour
         switch (sentaku)
         {
             case Sentaku.BijuuMikeScrubCollect:
-                // "OK": the scrub hunt starts and she says so.
+                // "OK": the scrub hunt starts.
                 if (choice == 1)
                 {
                     ScrubManager.Instance.StartCollect();
-                    ChatEvent chat = talkObj != null ? talkObj.GetComponent<ChatEvent>() : null;
-                    if (chat != null)
-                    {
-                        chat.Chat(Localize.Instance.FindChat("Please find my scrub-chan!"), 5f);
-                    }
                 }
                 break;
             case Sentaku.SpeedUpDown:

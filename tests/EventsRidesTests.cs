@@ -429,7 +429,7 @@ public class EventsRidesTests : TestScene
         Choose(sm, 1);
         Assert.True(scrubs[1].activeSelf);
         Assert.Equal("0/2", t[3].text + t[4].text);
-        Assert.Equal("Please find my scrub-chan!", Said(mike));
+        Assert.True(tm.ScrubCollectRunning);
 
         foreach (GameObject s in scrubs)
         {
@@ -437,7 +437,7 @@ public class EventsRidesTests : TestScene
             Engine.Step(2);
         }
         Assert.Equal("2", t[3].text);
-        Assert.Equal("Scrub-chan all found! Go back to Bijuu Mike.", sm.MessageText.text);
+        Assert.True(scrubs.All(s => !s.activeSelf) && tm.ScrubCollectRunning);
         talk.Talk();
         Assert.Equal("ありがとう。これはお礼だよ。", Said(mike));
         Assert.Equal(10000, player.GetComponent<CharacterStatus>().Money);
