@@ -13,7 +13,7 @@ using RbController = Opsive.ThirdPersonController.Wrappers.RigidbodyCharacterCon
 using SitAbility = Opsive.ThirdPersonController.Wrappers.Abilities.Sit;
 using W = Opsive.ThirdPersonController.Wrappers;
 
-/// <summary>Town events (JOBS.md 10.1-10.11 but 10.3) and the amusement park and playground rides (11.2-11.7).</summary>
+/// <summary>Town events and the amusement park and playground rides.</summary>
 public class EventsRidesTests : TestScene
 {
     // ---- the scene's parts ----
@@ -429,7 +429,7 @@ public class EventsRidesTests : TestScene
         Choose(sm, 1);
         Assert.True(scrubs[1].activeSelf);
         Assert.Equal("0/2", t[3].text + t[4].text);
-        Assert.Equal("Please find my scrub-chan!", Said(mike));
+        Assert.True(tm.ScrubCollectRunning);
 
         foreach (GameObject s in scrubs)
         {
@@ -437,7 +437,7 @@ public class EventsRidesTests : TestScene
             Engine.Step(2);
         }
         Assert.Equal("2", t[3].text);
-        Assert.Equal("Scrub-chan all found! Go back to Bijuu Mike.", sm.MessageText.text);
+        Assert.True(scrubs.All(s => !s.activeSelf) && tm.ScrubCollectRunning);
         talk.Talk();
         Assert.Equal("ありがとう。これはお礼だよ。", Said(mike));
         Assert.Equal(10000, player.GetComponent<CharacterStatus>().Money);

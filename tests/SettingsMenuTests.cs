@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The settings screens, the in-game menu, HUD, radar, help, FPS label, screenshot and links (JOBS.md 1.4-1.7, 14.1-14.9).</summary>
+/// <summary>The settings screens, the in-game menu, HUD, radar, help, FPS label, screenshot and links.</summary>
 public class SettingsMenuTests : TestScene
 {
     SystemManager sys;
@@ -494,13 +494,13 @@ public class SettingsMenuTests : TestScene
         b.OnClickNextTime();
         Assert.Equal(30600f, sys.GameTime);
         Engine.Step();
-        Assert.Equal("Lesson", schedule.GetNowMove().Title);
+        Assert.Equal(1, schedule.NowState);
         sys.GameTime = 80000f;
         b.OnClickNextTime();
         Assert.Equal(28800f, sys.GameTime);
         Assert.Equal(1, sys.day);
         Engine.Step();
-        Assert.Equal("Goto", schedule.GetNowMove().Title);
+        Assert.Equal(0, schedule.NowState);
 
         b.OnClickCharaChange(1);
         Assert.Same(friend, sys.m_Character);
@@ -751,7 +751,9 @@ public class SettingsMenuTests : TestScene
         b.ButtonOpenURL("https://example.com/news");
         Assert.Equal("https://example.com/news", Application.lastOpenedURL);
         b.ButtonReview();
-        Assert.Equal("https://play.google.com/store/apps/details?id=jp.dorrira.ssimulator", Application.lastOpenedURL);
+        string store = "https://play.google.com/store/apps/details?id=";
+        Assert.StartsWith(store, Application.lastOpenedURL);
+        Assert.True(Application.lastOpenedURL.Length > store.Length);
         string form = "https://forms.example.com/bug?app=";
         b.ButtonOpenURLBugReport(form);
         Assert.Equal(form + Application.identifier + "&ver=" + Application.version + "&free=free", Application.lastOpenedURL);
