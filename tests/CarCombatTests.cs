@@ -122,6 +122,10 @@ public class CarCombatTests : TestScene
         Of<Sit>(player).SetHeight(Sit.CharacterHeightTypeID.Middle2);
         DriveEdyVehicle drive = Of<DriveEdyVehicle>(player);
         Collider second = car.transform.Find("Body/EnterTrigger2").GetComponent<Collider>();
+        PrimaryItemType pistolType = ScriptableObject.CreateInstance<PrimaryItemType>();
+        GameObject pistol = Go("Pistol", Go("RightHand", player.transform).transform);
+        pistol.AddComponent<ShootableWeapon>().ItemType = pistolType;
+        Of<Inventory>(player).PickupItem(pistolType.ID, 1, true, true);
 
         Assert.False(Drive(player));
         Send(drive, "OnTriggerEnter", Trigger(car));
@@ -148,8 +152,10 @@ public class CarCombatTests : TestScene
         Assert.Equal(50f, Camera.main.fieldOfView);
         Assert.Same(car.transform, CarManager.Instance.SpotLight.transform.parent);
         Assert.True(sm.CF2_CarLight.activeSelf && !sm.TPCCanvas_RightHandWeapon.activeSelf);
+        Assert.False(pistol.activeSelf);
 
         Assert.True(Drive(player, false));
+        Assert.True(pistol.activeSelf);
         Assert.Null(player.transform.parent);
         Assert.True(Of<CapsuleCollider>(player).enabled && Of<Rigidbody>(car).isKinematic);
         Assert.False(Of<VehicleStandardInput>(car).enabled || Of<VehicleTireEffects>(car).sirenON);

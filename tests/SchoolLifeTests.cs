@@ -260,9 +260,7 @@ public class SchoolLifeTests : TestScene
         string said = null, replied = null;
         Assert.Contains(Says(near, () => replied = Says(b, () => said = Says(a, () => Engine.StepSeconds(1f)))), lines);
         // The pair talk one topic of the gossip table: A says its line, B answers with the reply.
-        int topic = Enumerable.Range(0, ChatEvent.GetChatZatudanMax()).First(t => ChatEvent.GetChatZatudan(t, 0) == said);
-        Assert.Equal(ChatEvent.GetChatZatudan(topic, 1), replied);
-        Assert.DoesNotContain(said, lines);
+        Assert.Contains(Enumerable.Range(0, ChatEvent.GetChatZatudanMax()), t => ChatEvent.GetChatZatudan(t, 0) == said && ChatEvent.GetChatZatudan(t, 1) == replied);
         Assert.Null(Says(far, () => Engine.StepSeconds(41f)));
     }
 

@@ -182,6 +182,7 @@ namespace Opsive.ThirdPersonController
             return true;
         }
 
+        // The item is put away but stays current, so GetCurrentItem still names it and EquipItem takes it out again.
         public void UnequipCurrentItem()
         {
             EnsureOwned();
@@ -190,7 +191,6 @@ namespace Opsive.ThirdPersonController
                 return;
             }
             m_CurrentItem.gameObject.SetActive(false);
-            m_CurrentItem = null;
             EventHandler.ExecuteEvent<Item>(gameObject, "OnInventoryPrimaryItemChange", null);
         }
     }
