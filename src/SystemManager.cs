@@ -152,6 +152,7 @@ public class SystemManager : MonoBehaviour
     public bool FogBU;
     public GameObject Mesh_Machi, Mesh_School;
     public bool NightFogON = true;
+    private bool m_FogMidnight;
     public bool AutoDistance;
     public GameObject[] Lights_Midnight = new GameObject[0];
     public GameObject[] Trees = new GameObject[0];
@@ -684,10 +685,13 @@ public class SystemManager : MonoBehaviour
             if (susiyaOpen) SusiyaManager.Instance.OpenShop();
             else SusiyaManager.Instance.CloseShop();
         }
-        // The radar turns the fog off while it is open (FogOFF) and restores it on closing.
-        if (MapCamera.Instance == null || !MapCamera.Instance.gameObject.activeSelf) NightFog(NightFogON);
-        // The dance ends once the player has gone out of sight of it.
-        if (DanceTrigger.Instance != null && GetDistancePlayer(DanceTrigger.Instance.transform.position) > DisplayDistance) DanceTrigger.Instance.DanceEnd();
+        // The fog follows midnight when it comes or goes (the option sets it itself); fog turned
+        // off by FogOFF stays off until then or until the radar gives it back.
+        if (isMidnight() != m_FogMidnight)
+        {
+            m_FogMidnight = isMidnight();
+            NightFog(NightFogON);
+        }
     }
 
     //---------------- UI / 設定 ----------------
@@ -819,7 +823,7 @@ public class SystemManager : MonoBehaviour
         RenderSettings.fog = false;
     }
 
-    /// <summary>Night fog (and the midnight lights) while it is night and the option is on.</summary>
+    /// <summary>Night fog while it is night and the option is on.</summary>
     public void NightFog(bool bl)
     {
         NightFogON = bl;

@@ -492,10 +492,14 @@ public class CarCombatTests : TestScene
     public void MenuRepairPutsTheChosenOwnCarBackHomeMendedAndStill()
     {
         GameObject[] town = Town("CompactCar (White)", "Car_SportsCar1");
-        GameObject white = town[1], sports = town[2];
+        GameObject player = town[0], white = town[1], sports = town[2];
         Set(CarManager.Instance, "MyCars", new[] { white, sports });
         ButtonSetting menu = Go("ButtonCarRepair").AddComponent<ButtonSetting>();
-        Engine.Step();
+        SystemManager.Instance.GameTime = 80000f;
+        Engine.Step(30);
+        Assert.True(RenderSettings.fog);
+        Send(Of<DriveEdyVehicle>(player), "OnTriggerEnter", Trigger(white));
+        Assert.True(Drive(player));
         Wreck(sports);
         Dent(sports);
         Of<Rigidbody>(sports).velocity = new Vector3(3f, 0f, 0f);
@@ -510,6 +514,9 @@ public class CarCombatTests : TestScene
         Assert.Equal(Vector3.zero, Of<Rigidbody>(sports).velocity);
         Assert.Equal(new Vector3(5f, 0f, 5f), white.transform.position);
         Assert.Equal("itemmodesem", PlayedSe());
+        // Repairing while driving turns the night fog off, and it stays off.
+        Engine.Step(60);
+        Assert.False(RenderSettings.fog);
         NoErrors();
     }
 

@@ -597,9 +597,11 @@ public class EventsRidesTests : TestScene
         Engine.Step(2);
         Assert.True(Playing("Unite In The Sky (short)"));
 
-        // The dance ends once the player is out of sight of it.
+        // The player going far away leaves the dance on; the scene's event ends it.
         player.transform.position = new Vector3(0f, 0f, SystemManager.DisplayDistance + 1f);
         Engine.StepSeconds(0.7f);
+        Assert.True(dance != null && Playing("Unite In The Sky (short)"));
+        dance.DanceEnd();
         Assert.True(Playing("town"));
         Engine.StepSeconds(0.6f);
         Assert.True(dance == null && ai.enabled && !anime.IsActive && npc.GetComponent<CharacterStatus>().m_IsRendered.enabled);
