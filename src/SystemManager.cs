@@ -730,6 +730,7 @@ public class SystemManager : MonoBehaviour
         if (DanceTrigger.Instance != null) DanceTrigger.Instance.BGMPause();
         if (CanvasSystemSetting != null) CanvasSystemSetting.SetActive(false);
         if (CanvasGameSetting != null) CanvasGameSetting.SetActive(true);
+        if (CanvasGameSettingManager.Instance != null) CanvasGameSettingManager.Instance.UnlockRedraw();
         Time.timeScale = 0f;
         SousaCanvasActive(false);
     }

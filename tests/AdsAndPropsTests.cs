@@ -247,6 +247,9 @@ public class AdsAndPropsTests : TestScene
         LoadGame();
         Assert.True(SaveGameManager.Instance.Unlock_Chara[2]);
         Assert.False(SaveGameManager.Instance.Unlock_Chara[4]);
+        SystemManager.Instance.ShowGameSetting();
+        Assert.False(CanvasGameSettingManager.Instance.AdsMark_Child.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(CanvasGameSettingManager.Instance.AdsMark_Cat.transform.GetChild(0).gameObject.activeSelf);
         Assert.False(ES3.KeyExists("Unlock_Chara_Slot1"));
     }
 
