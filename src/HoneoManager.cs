@@ -337,8 +337,8 @@ public class HoneoManager : MonoBehaviour
         //HPReturn
         for (int a = 0; a < m_EnemyHealth.Count; a++)
         {
-            // Positional: index 0 goes to HoneoPoint, 1 to TyoukokuPoint and 2 to BronzePoint.
-            // Later entries are not respawned here.
+            // Index 0 is the skeleton, sent to HoneoPoint; the statues' healths, in m_ZouHealth,
+            // go to TyoukokuPoint and BronzePoint. Later entries are not respawned here.
             if (a == 0)
             {
                 m_EnemyHealth[a].GetComponent<CharacterRespawner>().SpawnLocal(
@@ -346,12 +346,12 @@ public class HoneoManager : MonoBehaviour
             }
             if (a == 1)
             {
-                m_EnemyHealth[a].GetComponent<CharacterRespawner>().SpawnLocal(
+                m_ZouHealth[a - 1].GetComponent<CharacterRespawner>().SpawnLocal(
                     TyoukokuPoint.position, TyoukokuPoint.rotation);//ホネオの像座標移動
             }
             if (a == 2)
             {
-                m_EnemyHealth[a].GetComponent<CharacterRespawner>().SpawnLocal(
+                m_ZouHealth[a - 1].GetComponent<CharacterRespawner>().SpawnLocal(
                     BronzePoint.position, BronzePoint.rotation);//銅像座標移動
             }
         }

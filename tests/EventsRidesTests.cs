@@ -327,6 +327,8 @@ public class EventsRidesTests : TestScene
         Assert.True(blocker.activeSelf && !door.GetComponent<Collider>().enabled && copies.All(c => c == null) && !honeo.activeSelf && !plaster.activeSelf);
         Assert.True(frozen[0].gameObject.activeSelf && !frozen[0].ON);
         Assert.Equal("bronz_pose_01", bronze.GetComponent<GenericAnime>().StateName);
+        // The statues are back at their points with full health for the next night.
+        Assert.True(new[] { plaster, bronze }.All(z => z.GetComponent<Health>().CurrentHealth == z.GetComponent<Health>().MaxHealth));
         Assert.Empty(Engine.Exceptions);
     }
 
