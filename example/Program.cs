@@ -19,6 +19,7 @@ public static class Program
         SceneManager.SceneBuilder = name =>
         {
             Scene.Wired.Clear();
+            Scene.Controls.Clear();
             if (name == "Title") TitleScene.Build();
             else unbuilt = name;
         };
@@ -40,6 +41,17 @@ public static class Program
 
     static void Press(string[] words)
     {
+        // A slider's handler moves the slider, a toggle's flips the toggle; the value change calls the handler.
+        Selectable control;
+        if (Scene.Controls.TryGetValue(words[0].ToLowerInvariant(), out control) && control.gameObject.activeInHierarchy)
+        {
+            Slider slider = control as Slider;
+            Toggle toggle = control as Toggle;
+            if (slider != null && words.Length == 2) slider.value = float.Parse(words[1], CultureInfo.InvariantCulture);
+            else if (toggle != null && words.Length == 1) toggle.isOn = !toggle.isOn;
+            else Console.WriteLine("No handler " + words[0] + " with " + (words.Length - 1) + " argument(s) on the screen.");
+            return;
+        }
         if (Scene.Wired.TryGetValue(string.Join(" ", words).ToLowerInvariant(), out Button button) && button != null && button.gameObject.activeInHierarchy)
         {
             button.onClick.Invoke();

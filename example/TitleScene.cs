@@ -52,7 +52,7 @@ public static class TitleScene
         SystemSettingManager settings = new GameObject("SystemSettingManager").AddComponent<SystemSettingManager>();
         settings.farCliptext = Scene.Text("FarClipText", system, "140m");
         settings.ZZZToggle = Scene.Toggle("ZZZToggle", system);
-        settings.MemorySave = Scene.Toggle("MemorySaveToggle", system);
+        settings.MemorySave = Scene.Toggle("MemorySaveToggle", system, "MemorySave");
         system.SetActive(false);
     }
 }

@@ -40,6 +40,9 @@ public class TitleTests : TestScene
         Scene.Wired["buttonshowsystemsettingontitle true"].onClick.Invoke();
         Assert.Equal(0.7f, TitleManager.Instance.Sliders[0].value);
         TitleManager.Instance.Sliders[0].value = 0.25f;
+        Find<Toggle>("MemorySaveToggle").isOn = true;
+        Assert.True(SettingManager.Instance.MemorySave && ES3.Load<bool>("MemorySave"));
+        Assert.Equal(1, QualitySettings.masterTextureLimit);
         Localize.Instance.CurrentLanguage = "English";
         Scene.Wired["buttonshowsystemsettingontitle false"].onClick.Invoke();
         Assert.False(TitleManager.Instance.CanvasSystem.activeSelf);
