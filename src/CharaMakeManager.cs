@@ -917,8 +917,8 @@ public class CharaMakeManager : MonoBehaviour
 				ChangeHair(hairb[cnum]);
 			}
 
-			// Points EditingMate at the hair material so that ChangeColor, with the canvas
-			// unresolved, recolours the hair.
+			// Points EditingMate at the hair material so that ChangeColor, given the hair type,
+			// recolours the hair.
 			EditingMaterialSetHair(false);
 			if (cnum == 0)
             {

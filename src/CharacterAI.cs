@@ -162,7 +162,10 @@ public class CharacterAI : MonoBehaviour
         }
     }
 
-    private void OnDisable() => StopAgent();
+    private void OnDisable()
+    {
+        StopAgent();
+    }
 
     private void KeepInitial()
     {
@@ -177,12 +180,24 @@ public class CharacterAI : MonoBehaviour
         return mode == MoveMode.Runaway || mode == MoveMode.Chase || mode == MoveMode.Attack;
     }
 
-    private bool Alive => m_Health == null || m_Health.IsAlive();
-    private bool InBattleMode => IsBattle(isMoveMode);
+    private bool Alive
+    {
+        get { return m_Health == null || m_Health.IsAlive(); }
+    }
+    private bool InBattleMode
+    {
+        get { return IsBattle(isMoveMode); }
+    }
     // The calm mode the character started in.
-    private MoveMode InitCalmMode => IsBattle(m_InitMoveMode) ? MoveMode.Idle : m_InitMoveMode;
+    private MoveMode InitCalmMode
+    {
+        get { return IsBattle(m_InitMoveMode) ? MoveMode.Idle : m_InitMoveMode; }
+    }
     // Busy characters keep schedule moves for later.
-    private bool Busy => InBattleMode || isMoveMode == MoveMode.Defend || m_DanceTrigger != null;
+    private bool Busy
+    {
+        get { return InBattleMode || isMoveMode == MoveMode.Defend || m_DanceTrigger != null; }
+    }
 
     // --- Frame loop ---
 
@@ -272,7 +287,10 @@ public class CharacterAI : MonoBehaviour
 
     // --- Moving ---
 
-    private float Dist(Vector3 p) => Vector3.Distance(transform.position, p);
+    private float Dist(Vector3 p)
+    {
+        return Vector3.Distance(transform.position, p);
+    }
 
     private void MoveTo(Vector3 pos, bool run)
     {
@@ -328,7 +346,10 @@ public class CharacterAI : MonoBehaviour
         }
     }
 
-    public void NavMeshOFF() => NavMeshSwitch(false, false);
+    public void NavMeshOFF()
+    {
+        NavMeshSwitch(false, false);
+    }
 
     // agentOn switches the NavMeshAgent, bridgeOn the kit's bridge that feeds it to the controller.
     public void NavMeshSwitch(bool agentOn, bool bridgeOn)

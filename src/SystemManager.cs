@@ -560,7 +560,8 @@ public class SystemManager : MonoBehaviour
     {
         if (speaker == null || ChatPrefab == null) return;
         Transform parent = anchor != null ? anchor : speaker.transform;
-        if (Chats.TryGetValue(speaker, out GameObject old) && old != null) Destroy(old);
+        GameObject old;
+        if (Chats.TryGetValue(speaker, out old) && old != null) Destroy(old);
         GameObject chat = Instantiate(ChatPrefab, parent);
         chat.transform.localPosition = new Vector3(0f, offsetY, 0f);
         Text t = chat.GetComponentInChildren<Text>(true);
