@@ -5,35 +5,15 @@ namespace UnityEngine
 {
     public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
-    public class AnimatorControllerParameter
-    {
-        public string name { get; set; }
-        public int nameHash => Animator.StringToHash(name);
-        public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
-    }
 
     public struct AnimatorStateInfo
     {
         internal int m_FullPath, m_Short, m_Tag;
         internal float m_Normalized, m_Length, m_Speed, m_SpeedMultiplier;
-        internal bool m_Loop;
 
-        public int fullPathHash => m_FullPath;
-        public int nameHash => m_FullPath;
-        public int shortNameHash => m_Short;
-        public int tagHash => m_Tag;
         public float normalizedTime => m_Normalized;
-        public float length => m_Length;
         public float speed => m_Speed;
-        public float speedMultiplier => m_SpeedMultiplier;
-        public bool loop => m_Loop;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Short; }
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
 
     public class Animator : Behaviour
@@ -90,29 +70,9 @@ namespace UnityEngine
         }
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public bool fireEvents { get; set; } = true;
-        public bool logWarnings { get; set; } = true;
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public bool stabilizeFeet { get; set; }
-        public float feetPivotActive { get; set; }
-        public bool layersAffectMassCenter { get; set; }
-        public bool isHuman => avatar != null && avatar.isHuman;
-        public bool hasRootMotion => applyRootMotion;
-        public bool isInitialized => runtimeAnimatorController != null;
-        public float humanScale => 1f;
-        public Vector3 deltaPosition => Vector3.zero;
-        public Quaternion deltaRotation => Quaternion.identity;
-        public Vector3 velocity => Vector3.zero;
-        public Vector3 angularVelocity => Vector3.zero;
-        public Vector3 rootPosition { get => transform.position; set => transform.position = value; }
-        public Quaternion rootRotation { get => transform.rotation; set => transform.rotation = value; }
-        public Vector3 bodyPosition { get; set; }
-        public Quaternion bodyRotation { get; set; } = Quaternion.identity;
 
         public static int StringToHash(string name)
         {
@@ -123,54 +83,14 @@ namespace UnityEngine
 
         private static string NameOf(int hash) { return s_Names.TryGetValue(hash, out string n) ? n : null; }
 
-        // ---- parameters ----
-        private T Get<T>(int id) { return D.parameters.TryGetValue(id, out object v) && v is T t ? t : default; }
         public void SetFloat(string name, float value) { D.parameters[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { D.parameters[id] = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
-        public void SetFloat(int id, float value, float dampTime, float deltaTime)
-        {
-            float cur = GetFloat(id);
-            D.parameters[id] = dampTime <= 0f ? value : cur + (value - cur) * Mathf.Clamp01(deltaTime / dampTime);
-        }
-        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-        public float GetFloat(int id) { return Get<float>(id); }
-        public void SetInteger(string name, int value) { D.parameters[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { D.parameters[id] = value; }
-        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-        public int GetInteger(int id) { return Get<int>(id); }
         public void SetBool(string name, bool value) { D.parameters[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { D.parameters[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { object v; return D.parameters.TryGetValue(id, out v) && (v is bool b ? b : v is Trigger t && t.set); }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { D.parameters[id] = new Trigger { set = true }; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { D.parameters[id] = new Trigger { set = false }; }
 
         private class Trigger { public bool set; }
-
-        public int parameterCount => D.parameters.Count;
-
-        public AnimatorControllerParameter[] parameters
-        {
-            get
-            {
-                List<AnimatorControllerParameter> r = new List<AnimatorControllerParameter>();
-                foreach (KeyValuePair<int, object> p in D.parameters)
-                {
-                    AnimatorControllerParameter a = new AnimatorControllerParameter { name = NameOf(p.Key) ?? p.Key.ToString() };
-                    if (p.Value is float f) { a.type = AnimatorControllerParameterType.Float; a.defaultFloat = f; }
-                    else if (p.Value is int i) { a.type = AnimatorControllerParameterType.Int; a.defaultInt = i; }
-                    else if (p.Value is bool b) { a.type = AnimatorControllerParameterType.Bool; a.defaultBool = b; }
-                    else a.type = AnimatorControllerParameterType.Trigger;
-                    r.Add(a);
-                }
-                return r.ToArray();
-            }
-        }
-
-        public AnimatorControllerParameter GetParameter(int index) { return parameters[index]; }
 
         // ---- states ----
         private float Clock => updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time;
@@ -209,33 +129,6 @@ namespace UnityEngine
         private static float Offset(float t) { return float.IsNegativeInfinity(t) || float.IsNaN(t) ? 0f : t; }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Start(stateName, 0, layer, Offset(normalizedTime), false, 0f); }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { Start(null, stateNameHash, layer, Offset(normalizedTime), false, 0f); }
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) { Start(stateName, 0, layer, Offset(fixedTime), true, 0f); }
-        public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) { Start(null, stateNameHash, layer, Offset(fixedTime), true, 0f); }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
-        {
-            Start(stateName, 0, layer, Offset(normalizedTimeOffset), false, 0f);
-            LayerState s = D.layers[Mathf.Max(0, layer)];
-            s.transition = normalizedTransitionDuration * LengthOf(s);
-        }
-
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
-        {
-            Start(null, stateHashName, layer, Offset(normalizedTimeOffset), false, 0f);
-            LayerState s = D.layers[Mathf.Max(0, layer)];
-            s.transition = normalizedTransitionDuration * LengthOf(s);
-        }
-
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
-        {
-            Start(stateName, 0, layer, Offset(fixedTimeOffset), true, fixedTransitionDuration);
-        }
-
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
-        {
-            Start(null, stateHashName, layer, Offset(fixedTimeOffset), true, fixedTransitionDuration);
-        }
 
         private AnimatorStateInfo Info(LayerState s)
         {
@@ -256,71 +149,9 @@ namespace UnityEngine
         private LayerState Layer(int layerIndex) { return D.layers.TryGetValue(layerIndex, out LayerState s) ? s : null; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(Layer(layerIndex)); }
-        public bool IsInTransition(int layerIndex) { LayerState s = Layer(layerIndex); return s != null && Seconds(s) < s.transition; }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return IsInTransition(layerIndex) ? Info(Layer(layerIndex)) : default; }
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
-        {
-            LayerState s = Layer(layerIndex);
-            if (s == null || runtimeAnimatorController == null) return new AnimatorClipInfo[0];
-            foreach (AnimationClip c in runtimeAnimatorController.animationClips)
-                if (c != null && s.name != null && c.name == s.name.Substring(s.name.LastIndexOf('.') + 1)) return new[] { new AnimatorClipInfo(c, 1f) };
-            return new AnimatorClipInfo[0];
-        }
 
         // Advances the played states by deltaTime, as a manual Animator update does.
         public void Update(float deltaTime) { foreach (LayerState s in D.layers.Values) s.manual += deltaTime * speed; }
-
-        // Back to the start: no state played, parameters cleared.
-        public void Rebind() { D.layers.Clear(); D.parameters.Clear(); }
-
-        // ---- layers ----
-        public int layerCount
-        {
-            get
-            {
-                int n = 1;
-                foreach (int k in D.weights.Keys) n = Mathf.Max(n, k + 1);
-                foreach (int k in D.layers.Keys) n = Mathf.Max(n, k + 1);
-                return n;
-            }
-        }
-
-        public float GetLayerWeight(int layerIndex) { return D.weights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f; }
-        public void SetLayerWeight(int layerIndex, float weight) { D.weights[layerIndex] = weight; }
-
-        // ---- IK and bones ----
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { Vector4 v = IK((int)goal); D.ik[(int)goal] = new Vector4(goalPosition.x, goalPosition.y, goalPosition.z, v.w); }
-        public Vector3 GetIKPosition(AvatarIKGoal goal) { Vector4 v = IK((int)goal); return new Vector3(v.x, v.y, v.z); }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { Vector4 v = IK((int)goal); v.w = value; D.ik[(int)goal] = v; }
-        public float GetIKPositionWeight(AvatarIKGoal goal) { return IK((int)goal).w; }
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { D.ikRot[(int)goal] = goalRotation; }
-        public Quaternion GetIKRotation(AvatarIKGoal goal) { return D.ikRot.TryGetValue((int)goal, out Quaternion q) ? q : Quaternion.identity; }
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { D.ikRotWeights[(int)goal] = value; }
-        public float GetIKRotationWeight(AvatarIKGoal goal) { return D.ikRotWeights.TryGetValue((int)goal, out float w) ? w : 0f; }
-        public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { Vector4 v = IK(10 + (int)hint); D.ik[10 + (int)hint] = new Vector4(hintPosition.x, hintPosition.y, hintPosition.z, v.w); }
-        public Vector3 GetIKHintPosition(AvatarIKHint hint) { Vector4 v = IK(10 + (int)hint); return new Vector3(v.x, v.y, v.z); }
-        public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { Vector4 v = IK(10 + (int)hint); v.w = value; D.ik[10 + (int)hint] = v; }
-        public float GetIKHintPositionWeight(AvatarIKHint hint) { return IK(10 + (int)hint).w; }
-        public void SetLookAtPosition(Vector3 lookAtPosition) { Vector4 v = IK(20); D.ik[20] = new Vector4(lookAtPosition.x, lookAtPosition.y, lookAtPosition.z, v.w); }
-        public void SetLookAtWeight(float weight, float bodyWeight = 0f, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f)
-        {
-            Vector4 v = IK(20); v.w = weight; D.ik[20] = v;
-            D.ik[21] = new Vector4(bodyWeight, headWeight, eyesWeight, clampWeight);
-        }
-        private Vector4 IK(int key) { return D.ik.TryGetValue(key, out Vector4 v) ? v : default; }
-
-        // Stand-in only: where SetLookAtPosition/SetLookAtWeight were last aimed.
-        public Vector3 lookAtPosition { get { Vector4 v = IK(20); return new Vector3(v.x, v.y, v.z); } }
-        public float lookAtWeight => IK(20).w;
-
-        public void SetBoneLocalRotation(HumanBodyBones humanBoneId, Quaternion rotation)
-        {
-            Transform t = GetBoneTransform(humanBoneId);
-            if (t != null) t.localRotation = rotation;
-        }
-
-        // Stand-in only: tells the animator which transform is a humanoid bone (a rig would map it).
-        public void SetBoneTransform(HumanBodyBones humanBoneId, Transform bone) { D.bones[humanBoneId] = bone; }
 
         // Common Mixamo names for the bones whose names differ from the enum.
         private static readonly Dictionary<string, HumanBodyBones> s_Aliases = new Dictionary<string, HumanBodyBones>(System.StringComparer.OrdinalIgnoreCase)
@@ -362,14 +193,5 @@ namespace UnityEngine
             if (D.bones.TryGetValue(humanBoneId, out Transform t) && t != null) return t;
             return humanBoneId == HumanBodyBones.LastBone ? null : Search(transform, humanBoneId);
         }
-    }
-
-    public struct AnimatorClipInfo
-    {
-        private readonly AnimationClip m_Clip;
-        private readonly float m_Weight;
-        internal AnimatorClipInfo(AnimationClip clip, float weight) { m_Clip = clip; m_Weight = weight; }
-        public AnimationClip clip => m_Clip;
-        public float weight => m_Weight;
     }
 }

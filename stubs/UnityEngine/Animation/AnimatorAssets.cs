@@ -15,27 +15,8 @@ namespace UnityEngine
         public AnimationClip[] animationClips { get; protected set; } = new AnimationClip[0];
     }
 
-    public class Avatar : Object
-    {
-        // Stand-in only: an avatar built for a rig; humanoid unless told otherwise.
-        public Avatar(string name, bool isHuman = true)
-        {
-            this.name = name;
-            this.isHuman = isHuman;
-        }
-
-        public bool isHuman { get; private set; }
-    }
-
     public abstract class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -54,11 +35,7 @@ namespace UnityEngine
         }
 
         public float length => m_Length;
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
         public bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
-        public bool empty => m_Length <= 0f;
-        public Bounds localBounds { get; set; }
     }
 }

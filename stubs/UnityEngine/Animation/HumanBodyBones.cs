@@ -14,7 +14,4 @@ namespace UnityEngine
         RightLittleProximal, RightLittleIntermediate, RightLittleDistal,
         UpperChest, LastBone
     }
-
-    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-    public enum AvatarIKHint { LeftKnee = 0, RightKnee = 1, LeftElbow = 2, RightElbow = 3 }
 }

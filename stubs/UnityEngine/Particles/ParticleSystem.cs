@@ -2,24 +2,16 @@
 namespace UnityEngine
 {
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
-    public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
-    public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
-    public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
 
     public struct MinMaxCurve
     {
         public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; constantMin = constantMax = constant; curveMultiplier = 1f; }
-        public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1f; }
-        public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; curveMax = curve; }
 
         public ParticleSystemCurveMode mode { get; set; }
-        public float constant { get => constantMax; set { constantMax = value; constantMin = value; } }
         public float constantMin { get; set; }
         public float constantMax { get; set; }
         public float curveMultiplier { get; set; }
-        public AnimationCurve curve { get => curveMax; set => curveMax = value; }
         public AnimationCurve curveMin { get; set; }
         public AnimationCurve curveMax { get; set; }
 
@@ -41,20 +33,6 @@ namespace UnityEngine
         public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
     }
 
-    public struct MinMaxGradient
-    {
-        public MinMaxGradient(Color color) : this() { mode = ParticleSystemGradientMode.Color; colorMin = colorMax = color; }
-        public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
-
-        public ParticleSystemGradientMode mode { get; set; }
-        public Color color { get => colorMax; set { colorMax = value; colorMin = value; } }
-        public Color colorMin { get; set; }
-        public Color colorMax { get; set; }
-        public Color Evaluate(float time, float lerpFactor = 1f) { return mode == ParticleSystemGradientMode.TwoColors ? Color.Lerp(colorMin, colorMax, lerpFactor) : colorMax; }
-
-        public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
-    }
-
     public class ParticleSystem : Component
     {
         internal class Settings
@@ -62,24 +40,11 @@ namespace UnityEngine
             public ParticleSystem owner;
             public float duration = 5f;
             public bool loop = true;
-            public bool prewarm;
             public MinMaxCurve startDelay = 0f;
             public MinMaxCurve startLifetime = 5f;
-            public MinMaxCurve startSpeed = 5f;
-            public MinMaxCurve startSize = 1f;
-            public MinMaxCurve startRotation = 0f;
-            public MinMaxGradient startColor = Color.white;
-            public MinMaxCurve gravityModifier = 0f;
             public float simulationSpeed = 1f;
             public bool useUnscaledTime;
-            public ParticleSystemSimulationSpace simulationSpace;
-            public ParticleSystemScalingMode scalingMode = ParticleSystemScalingMode.Local;
             public bool playOnAwake = true;
-            public int maxParticles = 1000;
-            public ParticleSystemStopAction stopAction;
-            public bool emissionEnabled = true;
-            public MinMaxCurve rateOverTime = 10f;
-            public MinMaxCurve rateOverDistance = 0f;
             public object Clone() { return MemberwiseClone(); }
         }
 
@@ -104,9 +69,6 @@ namespace UnityEngine
         private int m_Emitted;
 
         public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
-        public bool useAutoRandomSeed { get; set; } = true;
-        public uint randomSeed { get; set; }
 
         private float Clock => (m_Settings.useUnscaledTime ? Time.unscaledTime : Time.time) * m_Settings.simulationSpeed;
         private float Elapsed => (m_Paused ? m_PausedAt : Clock) - m_StartClock + m_Advance;
@@ -117,8 +79,6 @@ namespace UnityEngine
 
         public bool isPlaying => Woken && !m_Paused && (Emitting || ParticlesAlive);
         public bool isEmitting => Woken && !m_Paused && Emitting;
-        public bool isPaused => Woken && m_Paused;
-        public bool isStopped => !m_Paused && !isPlaying;
 
         private bool ParticlesAlive
         {
@@ -127,33 +87,6 @@ namespace UnityEngine
                 if (Emitting) return true;
                 bool emitted = m_Emitted > 0 || m_Playing || !float.IsNegativeInfinity(m_StoppedAt);
                 return emitted && (m_Paused ? m_PausedAt : Clock) < EmissionEnd + Lifetime;
-            }
-        }
-
-        public float time
-        {
-            get
-            {
-                if (!m_Playing && !m_Paused) return 0f;
-                float t = Mathf.Max(0f, Elapsed - m_Settings.startDelay.Max);
-                return m_Settings.loop && m_Settings.duration > 0f ? t % m_Settings.duration : Mathf.Min(t, m_Settings.duration);
-            }
-            set { m_StartClock = (m_Paused ? m_PausedAt : Clock) - value - m_Settings.startDelay.Max; m_Advance = 0f; }
-        }
-
-        // Particles emitted by Emit, plus the rate's share of the time emitted so far, while alive; capped at maxParticles.
-        public int particleCount
-        {
-            get
-            {
-                if (Woken && !ParticlesAlive && !m_Paused) return 0;
-                float rated = 0f;
-                if (m_Settings.emissionEnabled && (m_Playing || m_Paused))
-                {
-                    float emittedFor = Mathf.Clamp(Elapsed - m_Settings.startDelay.Max, 0f, m_Settings.loop ? Lifetime : Mathf.Min(m_Settings.duration, Lifetime));
-                    rated = m_Settings.rateOverTime.Max * emittedFor;
-                }
-                return Mathf.Min(m_Settings.maxParticles, m_Emitted + (int)rated);
             }
         }
 
@@ -191,24 +124,10 @@ namespace UnityEngine
             if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ClearSelf();
         }
 
-        public void Pause(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Targets(withChildren))
-                if (!p.m_Paused) { p.m_Woken = true; p.m_Paused = true; p.m_PausedAt = p.Clock; }
-        }
-
-        public void Clear(bool withChildren = true) { foreach (ParticleSystem p in Targets(withChildren)) p.ClearSelf(); }
-
         private void ClearSelf()
         {
             m_Emitted = 0;
             if (!m_Playing) m_StoppedAt = float.NegativeInfinity;
-        }
-
-        public void Emit(int count)
-        {
-            m_Emitted = Mathf.Min(m_Settings.maxParticles, m_Emitted + Mathf.Max(0, count));
-            if (!m_Playing) m_StoppedAt = Clock;
         }
 
         public bool IsAlive(bool withChildren = true)
@@ -216,19 +135,6 @@ namespace UnityEngine
             foreach (ParticleSystem p in Targets(withChildren))
                 if (p.Woken && (p.m_Paused || p.ParticlesAlive)) return true;
             return false;
-        }
-
-        // Moves the system's clock on by t seconds (restart: from zero), leaving it paused as Unity does.
-        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
-        {
-            foreach (ParticleSystem p in Targets(withChildren))
-            {
-                p.m_Woken = true;
-                if (restart || !p.m_Playing) { p.m_Playing = true; p.m_StartClock = p.Clock; p.m_Advance = 0f; p.m_StoppedAt = float.NegativeInfinity; }
-                p.m_Advance += t;
-                p.m_Paused = true;
-                p.m_PausedAt = p.Clock;
-            }
         }
 
         // Unity starts a playOnAwake system when its object first wakes. Non-script components get no
@@ -258,33 +164,8 @@ namespace UnityEngine
 
             public float duration { get => S.duration; set => S.duration = value; }
             public bool loop { get => S.loop; set => S.loop = value; }
-            public bool prewarm { get => S.prewarm; set => S.prewarm = value; }
-            public MinMaxCurve startDelay { get => S.startDelay; set => S.startDelay = value; }
             public MinMaxCurve startLifetime { get => S.startLifetime; set => S.startLifetime = value; }
-            public MinMaxCurve startSpeed { get => S.startSpeed; set => S.startSpeed = value; }
-            public MinMaxCurve startSize { get => S.startSize; set => S.startSize = value; }
-            public MinMaxCurve startRotation { get => S.startRotation; set => S.startRotation = value; }
-            public MinMaxGradient startColor { get => S.startColor; set => S.startColor = value; }
-            public MinMaxCurve gravityModifier { get => S.gravityModifier; set => S.gravityModifier = value; }
-            public float simulationSpeed { get => S.simulationSpeed; set => S.simulationSpeed = value; }
-            public bool useUnscaledTime { get => S.useUnscaledTime; set => S.useUnscaledTime = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get => S.simulationSpace; set => S.simulationSpace = value; }
-            public ParticleSystemScalingMode scalingMode { get => S.scalingMode; set => S.scalingMode = value; }
             public bool playOnAwake { get => S.playOnAwake; set => S.playOnAwake = value; }
-            public int maxParticles { get => S.maxParticles; set => S.maxParticles = value; }
-            public ParticleSystemStopAction stopAction { get => S.stopAction; set => S.stopAction = value; }
-        }
-
-        public struct EmissionModule
-        {
-            private readonly ParticleSystem m_System;
-            internal EmissionModule(ParticleSystem system) { m_System = system; }
-            private Settings S => m_System.m_Settings;
-
-            public bool enabled { get => S.emissionEnabled; set => S.emissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => S.rateOverTime; set => S.rateOverTime = value; }
-            public MinMaxCurve rateOverDistance { get => S.rateOverDistance; set => S.rateOverDistance = value; }
         }
     }
-
 }

@@ -24,17 +24,7 @@ namespace UnityEngine
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
         public Vector3 relativeVelocity { get; set; }
-        public Vector3 impulse { get; set; }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) { return contacts[index]; }
-
-        public int GetContacts(ContactPoint[] output)
-        {
-            int n = Mathf.Min(output.Length, contacts.Length);
-            for (int i = 0; i < n; i++) output[i] = contacts[i];
-            return n;
-        }
     }
 
     public struct ContactPoint
@@ -57,15 +47,5 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; set; }
-        public Vector3 barycentricCoordinate { get; set; }
-        public int triangleIndex { get; set; }
-        public Vector2 textureCoord { get; set; }
-        public Vector2 lightmapCoord { get; set; }
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
     }
 }

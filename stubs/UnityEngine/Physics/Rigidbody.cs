@@ -27,35 +27,16 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get => m_Mass; set => m_Mass = Mathf.Max(value, 1e-7f); }
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 centerOfMass { get; set; }
         public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
         public Vector3 inertiaTensor { get; set; } = Vector3.one;
         public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
-        public bool detectCollisions { get; set; } = true;
-        public float maxAngularVelocity { get; set; } = 7f;
-        public float maxDepenetrationVelocity { get; set; } = 1e10f;
-        public float sleepThreshold { get; set; } = 0.005f;
-        public int solverIterations { get; set; } = 6;
-        public int solverVelocityIterations { get; set; } = 1;
-
-        public bool freezeRotation
-        {
-            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
-            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
-        }
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-        public void Sleep() { m_Sleeping = true; }
         public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() { return m_Sleeping; }
-        public void ResetCenterOfMass() { centerOfMass = Vector3.zero; }
         public void ResetInertiaTensor() { inertiaTensor = Vector3.one; inertiaTensorRotation = Quaternion.identity; }
 
         private Vector3 Change(Vector3 amount, ForceMode mode)
@@ -76,9 +57,7 @@ namespace UnityEngine
             velocity += Change(force, mode);
         }
 
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-        public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeForce(new Vector3(x, y, z), mode); }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
@@ -86,9 +65,6 @@ namespace UnityEngine
             m_Sleeping = false;
             angularVelocity += Change(torque, mode);
         }
-
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
@@ -105,14 +81,6 @@ namespace UnityEngine
             if (explosionRadius > 0f && dist > explosionRadius) return;
             float scale = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
             AddForce(dir.normalized * (explosionForce * scale), mode);
-        }
-
-        public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
-        public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(transform.TransformPoint(relativePoint)); }
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            Collider c = GetComponentInChildren<Collider>();
-            return c != null ? c.ClosestPointOnBounds(position) : transform.position;
         }
     }
 }
