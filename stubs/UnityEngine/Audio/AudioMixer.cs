@@ -17,13 +17,10 @@ namespace UnityEngine.Audio
             AddSnapshot("Snapshot");
         }
 
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
-
         // Stand-in only: the snapshot last transitioned to.
         public AudioMixerSnapshot currentSnapshot { get; internal set; }
 
         public bool SetFloat(string name, float value) { m_Params[name] = value; return true; }
-        public bool ClearFloat(string name) { return m_Params.Remove(name); }
 
         public bool GetFloat(string name, out float value)
         {
@@ -46,24 +43,6 @@ namespace UnityEngine.Audio
             if (currentSnapshot == null) currentSnapshot = s;
             return s;
         }
-
-        // Groups whose path contains the sub-path, as Unity matches them.
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            List<AudioMixerGroup> r = new List<AudioMixerGroup>();
-            foreach (AudioMixerGroup g in m_Groups)
-                if (string.IsNullOrEmpty(subPath) || g.path.Contains(subPath)) r.Add(g);
-            return r.ToArray();
-        }
-
-        public AudioMixerSnapshot FindSnapshot(string name) { return m_Snapshots.Find(s => s.name == name); }
-
-        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
-        {
-            int best = -1;
-            for (int i = 0; i < snapshots.Length; i++) if (best < 0 || weights[i] > weights[best]) best = i;
-            if (best >= 0) currentSnapshot = snapshots[best];
-        }
     }
 
     public class AudioMixerGroup : Object
@@ -77,6 +56,5 @@ namespace UnityEngine.Audio
     {
         internal AudioMixerSnapshot(AudioMixer mixer, string name) { audioMixer = mixer; this.name = name; }
         public AudioMixer audioMixer { get; private set; }
-        public void TransitionTo(float timeToReach) { audioMixer.currentSnapshot = this; }
     }
 }

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine's AudioSource and AudioListener (no sound device here): a source keeps its clip and settings, and plays for the clip's length on the unscaled clock.
 namespace UnityEngine
 {
-    public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
-
     public class AudioSource : Behaviour
     {
         private bool m_Playing;
@@ -18,23 +16,7 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
-        public float spread { get; set; }
-        public float panStereo { get; set; }
-        public float dopplerLevel { get; set; } = 1f;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public int priority { get; set; } = 128;
-        public float reverbZoneMix { get; set; } = 1f;
-        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
-        public bool bypassEffects { get; set; }
-        public bool bypassListenerEffects { get; set; }
-        public bool bypassReverbZones { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-
-        // Stand-in only: the clips started with PlayOneShot, in order.
-        public System.Collections.Generic.List<AudioClip> oneShots { get; } = new System.Collections.Generic.List<AudioClip>();
 
         private static float Clock => Time.unscaledTime;
         private bool Woken { get { Wake(); return true; } }
@@ -53,50 +35,12 @@ namespace UnityEngine
 
         public bool isPlaying => Woken && ClipRunning || (!m_Paused && Clock < m_OneShotEnd);
 
-        public float time
-        {
-            get
-            {
-                Wake();
-                if (!m_Playing || clip == null) return 0f;
-                float t = Elapsed * Rate;
-                return loop && clip.length > 0f ? t % clip.length : Mathf.Min(t, clip.length);
-            }
-            set
-            {
-                float at = Rate > 0f ? value / Rate : 0f;
-                m_StartClock = (m_Paused ? m_PausedAt : Clock) - at;
-            }
-        }
-
-        public int timeSamples
-        {
-            get => clip != null ? (int)(time * clip.frequency) : 0;
-            set { if (clip != null && clip.frequency > 0) time = (float)value / clip.frequency; }
-        }
-
         public void Play()
         {
             m_Woken = true;
             m_Playing = true;
             m_Paused = false;
             m_StartClock = Clock;
-        }
-
-        public void Play(ulong delay) { PlayDelayed(clip != null && clip.frequency > 0 ? (float)delay / clip.frequency : 0f); }
-
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            m_StartClock = Clock + delay;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null) return;
-            oneShots.Add(clip);
-            float rate = Rate > 0f ? Rate : 1f;
-            m_OneShotEnd = Mathf.Max(m_OneShotEnd, Clock + clip.length / rate);
         }
 
         public void Stop()
@@ -150,5 +94,4 @@ namespace UnityEngine
             Object.Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
         }
     }
-
 }

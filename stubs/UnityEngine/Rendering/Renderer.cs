@@ -5,13 +5,10 @@ using UnityEngine.Rendering;
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2, CustomProvided = 4 }
-    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
 }
 
 namespace UnityEngine
 {
-
     public class Renderer : Component
     {
         // A fresh array on every change, so copies made by Instantiate never share one.
@@ -19,17 +16,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
-        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int lightmapIndex { get; set; } = -1;
-        public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
-        public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
-        public bool allowOcclusionWhenDynamic { get; set; } = true;
-        public bool forceRenderingOff { get; set; }
-        public Transform probeAnchor { get; set; }
 
         public Material sharedMaterial
         {
@@ -40,12 +26,6 @@ namespace UnityEngine
                 m[0] = value;
                 m_Materials = m;
             }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set => m_Materials = value != null ? (Material[])value.Clone() : new Material[0];
         }
 
         // Reading material(s) gives this renderer its own copies, as Unity does.
@@ -73,18 +53,6 @@ namespace UnityEngine
             set => sharedMaterial = value;
         }
 
-        public Material[] materials
-        {
-            get
-            {
-                Material[] m = (Material[])m_Materials.Clone();
-                for (int i = 0; i < m.Length; i++) Own(i, m);
-                m_Materials = m;
-                return (Material[])m.Clone();
-            }
-            set => sharedMaterials = value;
-        }
-
         internal virtual Bounds LocalBounds()
         {
             MeshFilter f = GetComponent<MeshFilter>();
@@ -108,28 +76,15 @@ namespace UnityEngine
                 return new Bounds((min + max) * 0.5f, max - min);
             }
         }
-
-        public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
     }
 
     public class MeshRenderer : Renderer
     {
-        public Mesh additionalVertexStreams { get; set; }
     }
 
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh
-        {
-            get
-            {
-                if (sharedMesh == null) sharedMesh = new Mesh();
-                return sharedMesh;
-            }
-            set => sharedMesh = value;
-        }
     }
 
     public class SkinnedMeshRenderer : Renderer
@@ -138,10 +93,7 @@ namespace UnityEngine
         private WeightData m_Weights = new WeightData();
 
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
         public bool updateWhenOffscreen { get; set; }
-        public bool skinnedMotionVectors { get; set; } = true;
         public Bounds localBounds { get; set; }
 
         // Weights belong to one renderer; a copy made by Instantiate starts from the original's values.
@@ -162,16 +114,6 @@ namespace UnityEngine
         {
             if (localBounds.size != Vector3.zero) return localBounds;
             return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
-        }
-
-        public void BakeMesh(Mesh mesh)
-        {
-            mesh.Clear();
-            if (sharedMesh == null) return;
-            mesh.vertices = sharedMesh.vertices;
-            mesh.triangles = sharedMesh.triangles;
-            mesh.normals = sharedMesh.normals;
-            mesh.uv = sharedMesh.uv;
         }
     }
 }

@@ -2,25 +2,16 @@
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGBFloat = 11 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
     }
 
     public class Texture2D : Texture
     {
         private Color[] m_Pixels;
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -35,19 +26,7 @@ namespace UnityEngine
         public TextureFormat format { get; private set; }
         public int mipmapCount { get; private set; }
 
-        private int Index(int x, int y)
-        {
-            if (wrapMode == TextureWrapMode.Repeat) { x = ((x % width) + width) % width; y = ((y % height) + height) % height; }
-            else { x = Mathf.Clamp(x, 0, width - 1); y = Mathf.Clamp(y, 0, height - 1); }
-            return y * width + x;
-        }
-
-        public Color GetPixel(int x, int y) { return width == 0 || height == 0 ? default : m_Pixels[Index(x, y)]; }
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
-        public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
         public void SetPixels(Color[] colors) { System.Array.Copy(colors, m_Pixels, Mathf.Min(colors.Length, m_Pixels.Length)); }
-        public Color32[] GetPixels32() { Color32[] r = new Color32[m_Pixels.Length]; for (int i = 0; i < r.Length; i++) r[i] = m_Pixels[i]; return r; }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++) m_Pixels[i] = colors[i]; }
 
         // Pixels already live in memory, so uploading changes nothing else.
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { appliedCount++; }
@@ -100,38 +79,6 @@ namespace UnityEngine
             BigEndian(c, 0, (int)crc);
             s.Write(c, 0, 4);
         }
-
-        public bool Reinitialize(int width, int height)
-        {
-            base.width = width;
-            base.height = height;
-            m_Pixels = new Color[width * height];
-            return true;
-        }
-    }
-
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default)
-        {
-            base.width = width;
-            base.height = height;
-            this.depth = depth;
-            this.format = format;
-            name = "";
-        }
-
-        public static RenderTexture active { get; set; }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public bool IsCreated() { return m_Created; }
-        public bool Create() { m_Created = true; return true; }
-        public void Release() { m_Created = false; }
-        private bool m_Created;
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) { return new RenderTexture(width, height, depthBuffer, format); }
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
     }
 
     internal static class Crc32
