@@ -26,13 +26,6 @@ namespace UnityEngine
         Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
 
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
-    }
-
     public enum LogType
     {
         Error = 0,
@@ -58,13 +51,7 @@ namespace UnityEngine
         public static string companyName { get { return "DefaultCompany"; } }
         public static string identifier { get { return "com." + companyName + "." + productName; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get; set; } = LanguageOf(CultureInfo.CurrentUICulture);
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
 
         public static string persistentDataPath
         {
@@ -75,26 +62,6 @@ namespace UnityEngine
                 {
                     path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity3d", companyName, productName);
                 }
-                Directory.CreateDirectory(path);
-                return path;
-            }
-        }
-
-        public static string dataPath
-        {
-            get { return Path.Combine(AppContext.BaseDirectory, productName + "_Data"); }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets"); }
-        }
-
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string path = Path.Combine(Path.GetTempPath(), companyName, productName);
                 Directory.CreateDirectory(path);
                 return path;
             }
@@ -144,23 +111,6 @@ namespace UnityEngine
             }
             catch (Exception)
             {
-            }
-        }
-
-        static SystemLanguage LanguageOf(CultureInfo culture)
-        {
-            switch (culture.TwoLetterISOLanguageName)
-            {
-                case "ja": return SystemLanguage.Japanese;
-                case "zh": return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-                case "ko": return SystemLanguage.Korean;
-                case "fr": return SystemLanguage.French;
-                case "de": return SystemLanguage.German;
-                case "es": return SystemLanguage.Spanish;
-                case "it": return SystemLanguage.Italian;
-                case "pt": return SystemLanguage.Portuguese;
-                case "ru": return SystemLanguage.Russian;
-                default: return SystemLanguage.English;
             }
         }
 

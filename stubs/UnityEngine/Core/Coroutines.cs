@@ -19,14 +19,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -80,36 +72,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
@@ -139,29 +101,7 @@ namespace UnityEngine
             get { return m_IsDone; }
         }
 
-        public float progress
-        {
-            get { return m_IsDone ? 1f : (allowSceneActivation ? 0f : 0.9f); }
-        }
-
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone)
-                {
-                    value(this);
-                }
-                else
-                {
-                    m_Completed += value;
-                }
-            }
-            remove { m_Completed -= value; }
-        }
 
         // finishes at the start of the next frame
         internal static AsyncOperation Begin(Action onDone)
@@ -201,7 +141,7 @@ namespace UnityEngine
 
     internal static class Coroutines
     {
-        internal enum Wait { NextFrame, Seconds, EndOfFrame, FixedUpdate, Other, Operation }
+        internal enum Wait { NextFrame, Seconds, Other, Operation }
 
         static readonly List<Coroutine> s_All = new List<Coroutine>();
 
@@ -264,14 +204,6 @@ namespace UnityEngine
                         c.m_Wait = Wait.Seconds;
                         c.m_Until = Time.s_Time + w.m_Seconds;
                         return;
-                    case WaitForEndOfFrame _:
-                        c.m_Wait = Wait.EndOfFrame;
-                        c.m_Frame = Engine.s_Phase < Engine.Phase.EndOfFrame ? Time.frameCount : Time.frameCount + 1;
-                        return;
-                    case WaitForFixedUpdate _:
-                        c.m_Wait = Wait.FixedUpdate;
-                        c.m_Frame = Engine.s_FixedSteps;
-                        return;
                     case Coroutine other:
                         if (other.m_Done)
                         {
@@ -312,10 +244,6 @@ namespace UnityEngine
                     return phase == Engine.Phase.Update && Time.frameCount >= c.m_Frame;
                 case Wait.Seconds:
                     return phase == Engine.Phase.Update && Time.s_Time + 1e-6 >= c.m_Until;
-                case Wait.EndOfFrame:
-                    return phase == Engine.Phase.EndOfFrame && Time.frameCount >= c.m_Frame;
-                case Wait.FixedUpdate:
-                    return phase == Engine.Phase.Fixed && Engine.s_FixedSteps > c.m_Frame;
                 case Wait.Other:
                     return phase == Engine.Phase.Update && ((Coroutine)c.m_WaitFor).m_Done;
                 case Wait.Operation:
@@ -344,23 +272,6 @@ namespace UnityEngine
                 }
             }
             s_All.RemoveAll(c => c.m_Done);
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine, string methodName)
-        {
-            foreach (Coroutine c in s_All)
-            {
-                if (!ReferenceEquals(c.m_Owner, owner) || c.m_Done)
-                {
-                    continue;
-                }
-                if (routine != null && ReferenceEquals(c.m_Routine, routine)
-                    || coroutine != null && ReferenceEquals(c, coroutine)
-                    || methodName != null && c.m_MethodName == methodName)
-                {
-                    c.m_Done = true;
-                }
-            }
         }
 
         internal static void StopAll(MonoBehaviour owner)
@@ -420,18 +331,6 @@ namespace UnityEngine
                     e.cancelled = true;
                 }
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            foreach (Entry e in s_Entries)
-            {
-                if (!e.cancelled && ReferenceEquals(e.owner, owner) && (name == null || e.name == name))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         internal static void Run()

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal enum Phase { Idle, Start, Fixed, Update, Late, EndOfFrame }
 
         internal static Phase s_Phase = Phase.Idle;
-        internal static int s_FixedSteps;
         internal static GameObject s_Constructing;
         static int s_Building;
         internal static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
@@ -21,7 +20,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
         static readonly List<(Object obj, double time)> s_PendingDestroy = new List<(Object, double)>();
         internal static readonly List<ScriptableObject> s_Scriptables = new List<ScriptableObject>();
-        static readonly Dictionary<Type, int> s_Order = new Dictionary<Type, int>();
 
         // stand-in: exceptions thrown by scripts during messages, coroutines and invokes (also logged)
         public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -78,7 +76,6 @@ namespace UnityEngine
                 Time.s_FixedAccumulator -= fixedStep;
                 Time.s_FixedTime += fixedStep;
                 Time.s_InFixed = true;
-                s_FixedSteps++;
                 steps++;
                 CallAll("FixedUpdate");
                 Coroutines.Run(Phase.Fixed);
@@ -173,7 +170,6 @@ namespace UnityEngine
             SceneManager.Reset();
             PlayerPrefs.Forget();
             Application.ResetStandIn();
-            s_FixedSteps = 0;
             s_Building = 0;
             s_Phase = Phase.Idle;
             Exceptions.Clear();
@@ -320,26 +316,6 @@ namespace UnityEngine
             }
         }
 
-        internal static int RootIndex(GameObject go)
-        {
-            return IndexOfRef(Roots(go.m_SceneHandle), go);
-        }
-
-        internal static void SetRootIndex(GameObject go, int index)
-        {
-            List<GameObject> roots = Roots(go.m_SceneHandle);
-            RemoveRef(roots, go);
-            RemoveRef(s_Objects, go);
-            if (index < 0 || index >= roots.Count)
-            {
-                s_Objects.Add(go);
-            }
-            else
-            {
-                s_Objects.Insert(IndexOfRef(s_Objects, roots[index]), go);
-            }
-        }
-
         internal static IEnumerable<Object> FindObjects(Type type)
         {
             if (type == null)
@@ -382,25 +358,9 @@ namespace UnityEngine
 
         // ---- lifecycle ----
 
-        static int ExecutionOrder(Type t)
-        {
-            if (!s_Order.TryGetValue(t, out int order))
-            {
-                var attr = (DefaultExecutionOrder)Attribute.GetCustomAttribute(t, typeof(DefaultExecutionOrder), true);
-                order = attr == null ? 0 : attr.order;
-                s_Order[t] = order;
-            }
-            return order;
-        }
-
         internal static void AddBehaviour(MonoBehaviour mb)
         {
-            int order = ExecutionOrder(mb.GetType());
             int i = s_Behaviours.Count;
-            while (i > 0 && ExecutionOrder(s_Behaviours[i - 1].GetType()) > order)
-            {
-                i--;
-            }
             s_Behaviours.Insert(i, mb);
         }
 

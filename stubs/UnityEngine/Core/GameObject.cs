@@ -60,11 +60,6 @@ namespace UnityEngine
             get { return m_Transform; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public string tag
         {
             get { return m_Tag; }
@@ -74,11 +69,6 @@ namespace UnityEngine
         public bool CompareTag(string tag)
         {
             return m_Tag == tag;
-        }
-
-        public Scene scene
-        {
-            get { return new Scene(m_SceneHandle); }
         }
 
         public bool activeSelf
@@ -215,25 +205,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            CollectComponents(type, list);
-            return list.ToArray();
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -291,13 +262,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
-            return list.ToArray();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -351,11 +315,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T), false);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
         public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
         {
             var list = new List<Component>();
@@ -390,73 +349,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            var targets = new List<GameObject>();
-            CollectActive(this, targets);
-            foreach (GameObject go in targets)
-            {
-                if (go.IsLive && Messages.Send(go, methodName, parameter))
-                {
-                    received = true;
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver && targets.Count > 0)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        static void CollectActive(GameObject go, List<GameObject> list)
-        {
-            if (!go.IsLive)
-            {
-                return;
-            }
-            list.Add(go);
-            foreach (Transform child in go.m_Transform.m_Children)
-            {
-                CollectActive(child.m_GameObject, list);
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            var targets = new List<GameObject>();
-            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                targets.Add(t.m_GameObject);
-            }
-            foreach (GameObject go in targets)
-            {
-                if (go.IsLive && Messages.Send(go, methodName, value))
-                {
-                    received = true;
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver && IsLive)
-            {
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
         // ---- static lookups ----
 
         public static GameObject Find(string name)
@@ -489,23 +381,6 @@ namespace UnityEngine
                 t = t.m_Parent;
             }
             return !rooted || ReferenceEquals(t, null);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.m_Tag == tag && go.IsLive)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -10,23 +10,11 @@ namespace UnityEngine
         internal bool m_Started;
         internal bool m_EnableCalled;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         // ---- Invoke ----
 
         public void Invoke(string methodName, float time)
         {
             Invoker.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invoker.Add(this, methodName, time, repeatRate);
         }
 
         public void CancelInvoke()
@@ -37,16 +25,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Invoker.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invoker.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invoker.IsInvoking(this, methodName);
         }
 
         // ---- coroutines ----
@@ -70,26 +48,6 @@ namespace UnityEngine
                 return null;
             }
             return Coroutines.Start(this, routine, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine, null, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, null, routine, null);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, null, null, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
         }
     }
 }

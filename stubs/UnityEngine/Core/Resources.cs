@@ -98,71 +98,9 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var list = new List<T>();
-            foreach (Object o in LoadAll(path, typeof(T)))
-            {
-                list.Add((T)o);
-            }
-            return list.ToArray();
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            string folder = Normalize(path);
-            var found = new List<Object>();
-            var seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            string dir = Path.Combine(AppContext.BaseDirectory, "Resources", folder);
-            if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && Directory.Exists(dir))
-            {
-                foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-                {
-                    if (Array.IndexOf(s_TextExtensions, Path.GetExtension(file).ToLowerInvariant()) < 0)
-                    {
-                        continue;
-                    }
-                    string rel = Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Resources"), file).Replace('\\', '/');
-                    string key = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    if (!s_Assets.ContainsKey(key))
-                    {
-                        TextAsset text = ReadText(key);
-                        if (!ReferenceEquals(text, null))
-                        {
-                            s_Assets[key] = text;
-                        }
-                    }
-                }
-            }
-            foreach (KeyValuePair<string, Object> kv in new List<KeyValuePair<string, Object>>(s_Assets))
-            {
-                bool inFolder = folder.Length == 0 || kv.Key.Equals(folder, StringComparison.OrdinalIgnoreCase)
-                    || kv.Key.StartsWith(folder + "/", StringComparison.OrdinalIgnoreCase);
-                if (!inFolder || !kv.Value || !seen.Add(kv.Key))
-                {
-                    continue;
-                }
-                Object match = Match(kv.Value, systemTypeInstance);
-                if (!ReferenceEquals(match, null))
-                {
-                    found.Add(match);
-                }
-            }
-            return found.ToArray();
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             return AsyncOperation.Begin(null);
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
     }
 }

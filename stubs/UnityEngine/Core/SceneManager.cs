@@ -20,20 +20,13 @@ namespace UnityEngine.SceneManagement
             m_Handle = handle;
         }
 
-        public int handle { get { return m_Handle; } }
         public string name { get { return SceneManager.Info(m_Handle)?.name; } }
-        public int buildIndex { get { return SceneManager.Info(m_Handle)?.buildIndex ?? -1; } }
-        public bool isLoaded { get { return SceneManager.Info(m_Handle)?.loaded ?? false; } }
-        public bool IsValid() { return SceneManager.Info(m_Handle) != null; }
-        public int rootCount { get { return Engine.Roots(m_Handle).Count; } }
 
         public GameObject[] GetRootGameObjects()
         {
             return Engine.Roots(m_Handle).ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
         public bool Equals(Scene other) { return m_Handle == other.m_Handle; }
         public override bool Equals(object other) { return other is Scene s && Equals(s); }
         public override int GetHashCode() { return m_Handle; }
@@ -102,46 +95,9 @@ namespace UnityEngine.SceneManagement
             return handle;
         }
 
-        public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return ScenesInBuild.Count; } }
-
         public static Scene GetActiveScene()
         {
             return new Scene(s_Active);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!s_Loaded.Contains(scene.handle))
-            {
-                return false;
-            }
-            Scene old = GetActiveScene();
-            s_Active = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return index >= 0 && index < s_Loaded.Count ? new Scene(s_Loaded[index]) : default;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (int h in s_Loaded)
-            {
-                if (s_Scenes[h].name == name)
-                {
-                    return new Scene(h);
-                }
-            }
-            return default;
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            return buildIndex >= 0 && buildIndex < ScenesInBuild.Count ? GetSceneByName(ScenesInBuild[buildIndex]) : default;
         }
 
         public static void LoadScene(string sceneName)
@@ -190,59 +146,6 @@ namespace UnityEngine.SceneManagement
             {
                 Raise(() => activeSceneChanged?.Invoke(old, scene));
             }
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= ScenesInBuild.Count)
-            {
-                Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            LoadScene(ScenesInBuild[sceneBuildIndex], mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return AsyncOperation.Begin(() => LoadScene(sceneName, mode));
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return AsyncOperation.Begin(() => LoadScene(sceneBuildIndex, mode));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            return UnloadSceneAsync(GetSceneByName(sceneName));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            int h = scene.handle;
-            return AsyncOperation.Begin(() =>
-            {
-                if (!s_Loaded.Contains(h))
-                {
-                    return;
-                }
-                foreach (GameObject go in Engine.Roots(h))
-                {
-                    Engine.DestroyNow(go);
-                }
-                s_Scenes[h].loaded = false;
-                s_Loaded.Remove(h);
-                if (s_Active == h && s_Loaded.Count > 0)
-                {
-                    s_Active = s_Loaded[0];
-                }
-                sceneUnloaded?.Invoke(new Scene(h));
-            });
         }
 
         static void Raise(Action a)

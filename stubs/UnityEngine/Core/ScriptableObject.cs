@@ -26,22 +26,6 @@ namespace UnityEngine
             return (T)CreateInstance(typeof(T));
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                foreach (Type t in asm.GetTypes())
-                {
-                    if ((t.Name == className || t.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(t))
-                    {
-                        return CreateInstance(t);
-                    }
-                }
-            }
-            Debug.LogError("Instance of " + className + " couldn't be created because there is no script with that name.");
-            return null;
-        }
-
         internal static void Created(ScriptableObject so)
         {
             Engine.s_Scriptables.Add(so);

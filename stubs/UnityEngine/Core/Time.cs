@@ -26,20 +26,12 @@ namespace UnityEngine
         static int s_FrameCount;
 
         public static float time { get { return s_InFixed ? (float)s_FixedTime : (float)s_Time; } }
-        public static double timeAsDouble { get { return s_InFixed ? s_FixedTime : s_Time; } }
         public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
         public static float fixedDeltaTime { get; set; } = FrameSeconds;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-        public static double realtimeSinceStartupAsDouble { get { return s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static bool inFixedTimeStep { get { return s_InFixed; } }
 
         public static float timeScale
         {

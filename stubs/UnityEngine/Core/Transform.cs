@@ -128,20 +128,6 @@ namespace UnityEngine
             this.rotation = rotation;
         }
 
-        public Matrix4x4 localToWorldMatrix
-        {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
-                return ReferenceEquals(m_Parent, null) ? local : m_Parent.localToWorldMatrix * local;
-            }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
         // ---- conversions ----
 
         public Vector3 TransformPoint(Vector3 p)
@@ -150,52 +136,15 @@ namespace UnityEngine
             return ReferenceEquals(m_Parent, null) ? v : m_Parent.TransformPoint(v);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 local = ReferenceEquals(m_Parent, null) ? p : m_Parent.InverseTransformPoint(p);
             return Divide(Quaternion.Inverse(m_LocalRotation) * (local - m_LocalPosition), m_LocalScale);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 TransformDirection(Vector3 d)
         {
             return rotation * d;
-        }
-
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public Vector3 InverseTransformDirection(float x, float y, float z)
-        {
-            return InverseTransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 w = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
-            return ReferenceEquals(m_Parent, null) ? w : m_Parent.TransformVector(w);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 local = ReferenceEquals(m_Parent, null) ? v : m_Parent.InverseTransformVector(v);
-            return Divide(Quaternion.Inverse(m_LocalRotation) * local, m_LocalScale);
         }
 
         static Vector3 Divide(Vector3 v, Vector3 s)
@@ -204,26 +153,6 @@ namespace UnityEngine
         }
 
         // ---- movement ----
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position += ReferenceEquals(relativeTo, null) ? translation : relativeTo.TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z, Transform relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -243,19 +172,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
         }
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = m_LocalRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -266,11 +182,6 @@ namespace UnityEngine
         public void LookAt(Transform target)
         {
             LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -414,41 +325,6 @@ namespace UnityEngine
                 }
             }
             return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return ReferenceEquals(m_Parent, null) ? Engine.RootIndex(m_GameObject) : Engine.IndexOfRef(m_Parent.m_Children, this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (ReferenceEquals(m_Parent, null))
-            {
-                Engine.SetRootIndex(m_GameObject, index);
-                return;
-            }
-            List<Transform> list = m_Parent.m_Children;
-            Engine.RemoveRef(list, this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         public IEnumerator GetEnumerator()
