@@ -12,7 +12,6 @@ namespace UnityEngine
         internal float m_Normalized, m_Length, m_Speed, m_SpeedMultiplier;
 
         public float normalizedTime => m_Normalized;
-        public float speed => m_Speed;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Short; }
     }
 

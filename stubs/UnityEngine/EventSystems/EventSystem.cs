@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
         private bool m_PointerOver;
 
         public int pixelDragThreshold = 10;
-        public bool sendNavigationEvents = true;
         public GameObject firstSelectedGameObject;
 
         // The first enabled EventSystem, as in Unity; setting moves the given one to the front.
@@ -29,11 +28,6 @@ namespace UnityEngine.EventSystems
                     s_Systems.Insert(0, value);
                 }
             }
-        }
-
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_Selected != null ? m_Selected : null; }
         }
 
         public bool alreadySelecting { get; private set; }
@@ -77,21 +71,9 @@ namespace UnityEngine.EventSystems
             alreadySelecting = false;
         }
 
-        // No pointer hovers the UI unless a host or test says so with SetPointerOverGameObject.
-        public bool IsPointerOverGameObject()
-        {
-            return m_PointerOver;
-        }
-
         public bool IsPointerOverGameObject(int pointerId)
         {
             return m_PointerOver;
-        }
-
-        // Stand-in only: tells the game that the pointer is (or is not) over a UI element.
-        public void SetPointerOverGameObject(bool over)
-        {
-            m_PointerOver = over;
         }
     }
 }

@@ -3,10 +3,5 @@ namespace UnityEngine.Jobs
 {
     public struct TransformAccess
     {
-        public Vector3 position { get; set; }
-        public Quaternion rotation { get; set; }
-        public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; }
-        public Vector3 localScale { get; set; }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
             get { return m_Text; }
         }
 
-        public byte[] bytes
-        {
-            get { return Encoding.UTF8.GetBytes(m_Text); }
-        }
-
         public override string ToString()
         {
             return m_Text;

@@ -9,21 +9,9 @@ namespace UnityEngine.UI
         private Color m_Color = Color.white;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get; set; } = true;
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
-
-        public Canvas canvas
-        {
-            get { return GetComponentInParent<Canvas>(); }
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 }

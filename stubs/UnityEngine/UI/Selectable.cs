@@ -6,13 +6,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-
-        public Image image
-        {
-            get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
-        }
 
         // Interactable unless switched off here or by a CanvasGroup above it, as in Unity.
         public virtual bool IsInteractable()
@@ -37,15 +30,6 @@ namespace UnityEngine.UI
                 }
             }
             return true;
-        }
-
-        public virtual void Select()
-        {
-            EventSystem es = EventSystem.current;
-            if (es != null && !es.alreadySelecting)
-            {
-                es.SetSelectedGameObject(gameObject);
-            }
         }
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     [Serializable]
     public struct Vector2 : IEquatable<Vector2>, IFormattable
     {
-        public const float kEpsilon = 1e-5f;
-
         public float x;
         public float y;
 
