@@ -3,11 +3,5 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        public static bool initialized { get; private set; }
-
-        public static void Init()
-        {
-            initialized = true;
-        }
     }
 }

@@ -51,11 +51,6 @@ public static class ES3
         return value == null || value.Type == JTokenType.Null ? default(T) : value.ToObject<T>(serializer);
     }
 
-    public static T Load<T>(string key, T defaultValue)
-    {
-        return KeyExists(key) ? Load<T>(key) : defaultValue;
-    }
-
     public static bool KeyExists(string key)
     {
         return KeyExists(key, DefaultFileName);
@@ -64,20 +59,6 @@ public static class ES3
     private static bool KeyExists(string key, string filePath)
     {
         return ReadFile(filePath)[key] != null;
-    }
-
-    public static void DeleteKey(string key)
-    {
-        DeleteKey(key, DefaultFileName);
-    }
-
-    private static void DeleteKey(string key, string filePath)
-    {
-        JObject root = ReadFile(filePath);
-        if (root.Remove(key))
-        {
-            WriteFile(filePath, root);
-        }
     }
 
     // Relative paths are under persistentDataPath, read at each call so a changed setting is followed.

@@ -106,11 +106,5 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        public string AdUnitId { get; }
-
-        public InterstitialAd(string adUnitId)
-        {
-            AdUnitId = adUnitId;
-        }
     }
 }

@@ -23,11 +23,6 @@ namespace SWS
         private int direction = 1;
         private bool moving;
 
-        public bool isMoving
-        {
-            get { return moving; }
-        }
-
         public void StartMove()
         {
             if (pathContainer == null)
@@ -48,11 +43,6 @@ namespace SWS
                 index = points.Length > 1 ? 1 : 0;
             }
             moving = true;
-        }
-
-        public void Stop()
-        {
-            moving = false;
         }
 
         void Update()

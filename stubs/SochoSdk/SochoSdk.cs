@@ -15,11 +15,6 @@ public class SochoSdk
     public bool BigNativeVisible { get; private set; }
     public int InterstitialShownCount { get; private set; }
 
-    public static bool IsPlayingVideo
-    {
-        get { return pendingVideo != null; }
-    }
-
     // The callback runs only when the video is watched to the end.
     public static void PlayVideo(Action onFinished)
     {

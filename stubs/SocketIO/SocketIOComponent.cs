@@ -5,6 +5,5 @@ namespace SocketIO
 {
     public class SocketIOComponent : MonoBehaviour
     {
-        public string url;
     }
 }

@@ -23,9 +23,7 @@ namespace Opsive.ThirdPersonController
 
         public int BaseLayerIndex { get { return 0; } }
         public int UpperLayerIndex { get { return 1; } }
-        public int AdditiveLayerIndex { get { return 2; } }
         public float ForwardInputValue { get { return m_ForwardInputValue; } }
-        public float HorizontalInputValue { get { return m_HorizontalInputValue; } }
 
         protected virtual void Awake()
         {

@@ -27,7 +27,6 @@ namespace Opsive.ThirdPersonController
         public Transform Anchor { get { return m_Anchor; } set { m_Anchor = value; } }
         public Transform DeathAnchor { get { return m_DeathAnchor; } set { m_DeathAnchor = value; } }
         public Transform FadeTransform { get { return m_FadeTransform; } set { m_FadeTransform = value; } }
-        public bool CharacterDead { get { return m_CharacterDead; } }
 
         protected virtual void Awake()
         {
@@ -115,10 +114,5 @@ namespace Opsive.ThirdPersonController
 
     public class CameraState : ScriptableObject
     {
-        [SerializeField] protected Vector3 m_CameraOffset = new Vector3(0.5f, 1.6f, -2.5f);
-        [SerializeField] protected float m_FieldOfView = 60f;
-
-        public Vector3 CameraOffset { get { return m_CameraOffset; } set { m_CameraOffset = value; } }
-        public float FieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
     }
 }

@@ -24,19 +24,9 @@ namespace Opsive.ThirdPersonController
             m_LookAtHeadWeight = Mathf.Clamp01(weight);
         }
 
-        public float GetHeadWeight()
-        {
-            return m_LookAtHeadWeight;
-        }
-
         public void SetEyesWeight(float weight)
         {
             m_LookAtEyesWeight = Mathf.Clamp01(weight);
-        }
-
-        public float GetEyesWeight()
-        {
-            return m_LookAtEyesWeight;
         }
     }
 }

@@ -69,8 +69,6 @@ namespace Opsive.ThirdPersonController
     {
         private bool m_AllowGameplayInput = true;
 
-        public bool AllowGameplayInput { get { return m_AllowGameplayInput; } }
-
         protected virtual void Awake()
         {
             EventHandler.RegisterEvent<bool>(gameObject, "OnAllowGameplayInput", OnAllowGameplayInput);

@@ -13,9 +13,6 @@ namespace Opsive.ThirdPersonController
     public class Interactable : MonoBehaviour
     {
         [SerializeField] protected MonoBehaviour m_Target;
-        [SerializeField] protected int m_ID;
-
-        public int ID { get { return m_ID; } set { m_ID = value; } }
 
         protected IInteractableTarget Target
         {

@@ -10,20 +10,10 @@ namespace Opsive.ThirdPersonController
             return Object.Instantiate(original, position, rotation);
         }
 
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Object.Instantiate(original, position, rotation, parent);
-        }
-
         // Spawn is the networked form of Instantiate; without a network it creates the object locally.
         public static GameObject Spawn(GameObject original, Vector3 position, Quaternion rotation)
         {
             return Instantiate(original, position, rotation);
-        }
-
-        public static GameObject Spawn(GameObject original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Instantiate(original, position, rotation, parent);
         }
 
         public static void Destroy(GameObject instance)

@@ -11,12 +11,6 @@ namespace Opsive.ThirdPersonController
         public int Amount = 1;
 
         public ItemAmount() { }
-
-        public ItemAmount(ItemType itemType, int amount)
-        {
-            ItemType = itemType;
-            Amount = amount;
-        }
     }
 
     public class ItemPickup : MonoBehaviour

@@ -12,7 +12,6 @@ namespace Opsive.ThirdPersonController
 
         protected GameObject m_Originator;
 
-        public GameObject Originator { get { return m_Originator; } }
         protected virtual bool ExplodeOnImpact { get { return true; } }
 
         public virtual void Initialize(GameObject originator)

@@ -21,8 +21,6 @@ namespace Opsive.ThirdPersonController
 
         public float RotationSpeed { get { return m_RotationSpeed; } set { m_RotationSpeed = value; } }
         public bool Grounded { get { return m_Grounded; } set { m_Grounded = value; } }
-        public Vector3 InputVector { get { return m_InputVector; } }
-        public Quaternion LookRotation { get { return m_LookRotation; } }
 
         public CapsuleCollider CapsuleCollider
         {

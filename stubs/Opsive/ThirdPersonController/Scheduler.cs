@@ -63,11 +63,6 @@ namespace Opsive.ThirdPersonController
             return e;
         }
 
-        public static ScheduledEvent Schedule<T>(float delay, Action<T> callback, T arg)
-        {
-            return Schedule(delay, () => callback(arg));
-        }
-
         public static void Cancel(ScheduledEvent scheduledEvent)
         {
             if (scheduledEvent == null)

@@ -143,11 +143,6 @@ namespace UnityEngine
             return Cloner.Instantiate(original, null, false, true, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, true, position, rotation);
-        }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             return Cloner.Instantiate(original, parent, false, false, default, default);
@@ -161,11 +156,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object

@@ -13,8 +13,6 @@ namespace Opsive.ThirdPersonController.UI
         private GameObject m_EventCharacter;
         private Health m_Health;
 
-        public GameObject Character { get { return m_Character; } }
-
         protected virtual void Start()
         {
             if (m_Character != null && m_EventCharacter == null)
