@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator (no animation is evaluated): keeps parameters, the state last played on each layer with its time, layer weights, IK targets; finds bones by name.
+// Stand-in for UnityEngine's Animator (no animation is evaluated): keeps parameters, the state last played on each layer with its time; finds bones by name.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,8 +8,8 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal int m_FullPath, m_Short, m_Tag;
-        internal float m_Normalized, m_Length, m_Speed, m_SpeedMultiplier;
+        internal int m_FullPath, m_Short;
+        internal float m_Normalized;
 
         public float normalizedTime => m_Normalized;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Short; }
@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             public string name;
             public int fullPath, shortName;
-            public float startClock, offset, manual, transition;
+            public float startClock, offset, manual;
             public bool fixedTime;
             public LayerState Clone() { return (LayerState)MemberwiseClone(); }
         }
@@ -33,10 +33,6 @@ namespace UnityEngine
             public Animator owner;
             public Dictionary<int, object> parameters = new Dictionary<int, object>();
             public Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
-            public Dictionary<int, float> weights = new Dictionary<int, float>();
-            public Dictionary<int, Vector4> ik = new Dictionary<int, Vector4>();
-            public Dictionary<int, Quaternion> ikRot = new Dictionary<int, Quaternion>();
-            public Dictionary<int, float> ikRotWeights = new Dictionary<int, float>();
             public Dictionary<HumanBodyBones, Transform> bones = new Dictionary<HumanBodyBones, Transform>();
 
             public Data Copy()
@@ -44,10 +40,6 @@ namespace UnityEngine
                 Data d = new Data
                 {
                     parameters = new Dictionary<int, object>(parameters),
-                    weights = new Dictionary<int, float>(weights),
-                    ik = new Dictionary<int, Vector4>(ik),
-                    ikRot = new Dictionary<int, Quaternion>(ikRot),
-                    ikRotWeights = new Dictionary<int, float>(ikRotWeights),
                     bones = new Dictionary<HumanBodyBones, Transform>(bones),
                 };
                 foreach (KeyValuePair<int, LayerState> l in layers) d.layers[l.Key] = l.Value.Clone();
@@ -107,9 +99,9 @@ namespace UnityEngine
 
         private float Seconds(LayerState s) { return (Clock - s.startClock) * speed + s.manual; }
 
-        private void Start(string name, int hash, int layer, float offset, bool fixedTime, float transition)
+        private void Start(string name, int hash, int layer, float offset, bool fixedTime)
         {
-            LayerState s = new LayerState { name = name, startClock = Clock, offset = offset, fixedTime = fixedTime, transition = transition };
+            LayerState s = new LayerState { name = name, startClock = Clock, offset = offset, fixedTime = fixedTime };
             if (name != null)
             {
                 int dot = name.LastIndexOf('.');
@@ -127,7 +119,7 @@ namespace UnityEngine
 
         private static float Offset(float t) { return float.IsNegativeInfinity(t) || float.IsNaN(t) ? 0f : t; }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Start(stateName, 0, layer, Offset(normalizedTime), false, 0f); }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { Start(stateName, 0, layer, Offset(normalizedTime), false); }
 
         private AnimatorStateInfo Info(LayerState s)
         {
@@ -139,9 +131,6 @@ namespace UnityEngine
                 m_FullPath = s.fullPath,
                 m_Short = s.shortName,
                 m_Normalized = startNorm + Seconds(s) / len,
-                m_Length = len,
-                m_Speed = 1f,
-                m_SpeedMultiplier = speed,
             };
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's animation assets: RuntimeAnimatorController, Avatar, StateMachineBehaviour and AnimationClip (no animation data here; they keep names and lengths).
+// Stand-in for UnityEngine's animation assets: RuntimeAnimatorController, StateMachineBehaviour and AnimationClip (no animation data here; they keep names and lengths).
 namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's humanoid enums: HumanBodyBones (in Unity's order), AvatarIKGoal, AvatarIKHint, AvatarTarget.
+// Stand-in for UnityEngine's humanoid enum HumanBodyBones (in Unity's order).
 namespace UnityEngine
 {
     public enum HumanBodyBones

@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine's AudioClip (no audio data decoded here): a named clip with its length, samples and any data set on it.
+// Stand-in for UnityEngine's AudioClip (no audio data decoded here): a named clip with its length and samples.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        private float[] m_Data;
-
         // Stand-in only: a named clip of the given length in seconds (44.1 kHz stereo).
         public AudioClip(string name, float length = 1f) : this(name, Mathf.Max(0, (int)(length * 44100f)), 2, 44100) { }
 
@@ -14,7 +12,6 @@ namespace UnityEngine
             samples = lengthSamples;
             this.channels = channels;
             this.frequency = frequency;
-            m_Data = new float[lengthSamples * channels];
         }
 
         public int samples { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's AudioSource and AudioListener (no sound device here): a source keeps its clip and settings, and plays for the clip's length on the unscaled clock.
+// Stand-in for UnityEngine's AudioSource (no sound device here): a source keeps its clip and settings, and plays for the clip's length on the unscaled clock.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine core (engine not available here): Application facts of a Linux player, paths and log events.
+// Stand-in for Unity's engine core (engine not available here): Application facts of a Linux player and paths.
 using System;
 using System.Globalization;
 using System.IO;
@@ -37,11 +37,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        public static event LogCallback logMessageReceived;
-        public static event Action quitting;
-
         // stand-in: the last URL passed to OpenURL, and whether Quit was called
         public static string lastOpenedURL;
         public static bool isQuitting;
@@ -84,33 +79,9 @@ namespace UnityEngine
                 return;
             }
             isQuitting = true;
-            try
-            {
-                quitting?.Invoke();
-            }
-            catch (Exception e)
-            {
-                Engine.Report(e);
-            }
             foreach (Object o in Engine.FindObjects(typeof(MonoBehaviour)))
             {
                 Messages.Call(o, "OnApplicationQuit");
-            }
-        }
-
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            LogCallback handler = logMessageReceived;
-            if (handler == null)
-            {
-                return;
-            }
-            try
-            {
-                handler(condition, stackTrace, type);
-            }
-            catch (Exception)
-            {
             }
         }
 
@@ -118,8 +89,6 @@ namespace UnityEngine
         {
             lastOpenedURL = null;
             isQuitting = false;
-            logMessageReceived = null;
-            quitting = null;
         }
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
             {
                 Console.WriteLine((type == LogType.Warning ? "Warning: " : "") + text);
             }
-            Application.RaiseLog(text, "", type);
         }
 
         public static void Log(object message) { Write(LogType.Log, message, null); }

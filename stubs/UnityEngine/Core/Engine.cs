@@ -8,9 +8,8 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        internal enum Phase { Idle, Start, Fixed, Update, Late, EndOfFrame }
+        internal enum Phase { Fixed, Update, EndOfFrame }
 
-        internal static Phase s_Phase = Phase.Idle;
         internal static GameObject s_Constructing;
         static int s_Building;
         internal static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
@@ -43,7 +42,6 @@ namespace UnityEngine
         {
             Time.BeginFrame();
 
-            s_Phase = Phase.Start;
             foreach (MonoBehaviour mb in s_PendingStart.ToArray())
             {
                 if (mb.m_Destroyed || mb.m_Started)
@@ -67,7 +65,6 @@ namespace UnityEngine
                 }
             }
 
-            s_Phase = Phase.Fixed;
             int steps = 0;
             double fixedStep = Time.FixedStep;
             int maxSteps = Math.Max(1, (int)Math.Ceiling(Time.maximumDeltaTime / fixedStep - 1e-6));
@@ -86,19 +83,15 @@ namespace UnityEngine
                 Time.s_FixedAccumulator = Math.Min(Time.s_FixedAccumulator, fixedStep);
             }
 
-            s_Phase = Phase.Update;
             CallAll("Update");
             Invoker.Run();
             Coroutines.Run(Phase.Update);
 
-            s_Phase = Phase.Late;
             CallAll("LateUpdate");
 
-            s_Phase = Phase.EndOfFrame;
             Coroutines.Run(Phase.EndOfFrame);
             RunDestroys();
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
-            s_Phase = Phase.Idle;
         }
 
         static void CallAll(string message)
@@ -171,7 +164,6 @@ namespace UnityEngine
             PlayerPrefs.Forget();
             Application.ResetStandIn();
             s_Building = 0;
-            s_Phase = Phase.Idle;
             Exceptions.Clear();
         }
 

@@ -86,7 +86,7 @@ namespace UnityEngine
             }
             if (result is IEnumerator routine && target is MonoBehaviour mb)
             {
-                Coroutines.Start(mb, routine, m.Name);
+                Coroutines.Start(mb, routine);
             }
             return result;
         }

@@ -37,8 +37,6 @@ namespace UnityEngine.SceneManagement
         internal sealed class Record
         {
             internal string name;
-            internal int buildIndex;
-            internal bool loaded;
         }
 
         internal const int DontDestroyHandle = -1;
@@ -51,12 +49,7 @@ namespace UnityEngine.SceneManagement
         // stand-in: called with the scene name after the old scene is unloaded, so the host can create the new scene's objects
         public static Action<string> SceneBuilder;
 
-        // stand-in: the scenes of the build settings, in build-index order (LoadScene(int) and Scene.buildIndex use it)
-        public static readonly List<string> ScenesInBuild = new List<string>();
-
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         static SceneManager()
         {
@@ -77,20 +70,18 @@ namespace UnityEngine.SceneManagement
         {
             s_Scenes.Clear();
             s_Loaded.Clear();
-            s_Scenes[DontDestroyHandle] = new Record { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true };
+            s_Scenes[DontDestroyHandle] = new Record { name = "DontDestroyOnLoad" };
             s_NextHandle = 0;
             s_Building = 0;
             s_Active = NewScene("");
             SceneBuilder = null;
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
         }
 
         static int NewScene(string name)
         {
             int handle = ++s_NextHandle;
-            s_Scenes[handle] = new Record { name = name, buildIndex = ScenesInBuild.IndexOf(name), loaded = true };
+            s_Scenes[handle] = new Record { name = name };
             s_Loaded.Add(handle);
             return handle;
         }
@@ -107,7 +98,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            Scene old = GetActiveScene();
             if (mode == LoadSceneMode.Single)
             {
                 foreach (int h in s_Loaded.ToArray())
@@ -119,16 +109,13 @@ namespace UnityEngine.SceneManagement
                             Engine.DestroyNow(go);
                         }
                     }
-                    s_Scenes[h].loaded = false;
                     s_Loaded.Remove(h);
-                    Raise(() => sceneUnloaded?.Invoke(new Scene(h)));
                 }
             }
             int handle = NewScene(sceneName);
             if (mode == LoadSceneMode.Single)
             {
                 s_Active = handle;
-                Time.s_LevelLoadTime = Time.s_Time;
             }
             int saved = s_Building;
             s_Building = handle;
@@ -142,10 +129,6 @@ namespace UnityEngine.SceneManagement
             }
             var scene = new Scene(handle);
             Raise(() => sceneLoaded?.Invoke(scene, mode));
-            if (mode == LoadSceneMode.Single)
-            {
-                Raise(() => activeSceneChanged?.Invoke(old, scene));
-            }
         }
 
         static void Raise(Action a)

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static double s_Time;
         internal static double s_Unscaled;
         internal static double s_FixedTime;
-        internal static double s_LevelLoadTime;
         internal static double s_FixedAccumulator;
         internal static float s_DeltaTime;
         internal static float s_UnscaledDeltaTime;
@@ -52,7 +51,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_Unscaled = s_FixedTime = s_LevelLoadTime = s_FixedAccumulator = 0;
+            s_Time = s_Unscaled = s_FixedTime = s_FixedAccumulator = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_InFixed = false;
             s_TimeScale = 1f;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Canvas and RenderMode: keeps its sorting and render settings; nothing is drawn.
+// Stand-in for UnityEngine.Canvas: keeps its sorting order; nothing is drawn.
 namespace UnityEngine
 {
     [RequireComponent(typeof(RectTransform))]

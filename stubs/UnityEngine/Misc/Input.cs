@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input, Touch and TouchPhase: no device here, so nothing is pressed unless a host or test sets it.
+// Stand-in for UnityEngine.Input and Touch: no device here, so nothing is pressed unless a host or test sets it.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Jobs: src only imports the namespace; TransformAccess holds a transform's values for a job.
+// Stand-in for UnityEngine.Jobs: src only imports the namespace, which TransformAccess keeps in being.
 namespace UnityEngine.Jobs
 {
     public struct TransformAccess

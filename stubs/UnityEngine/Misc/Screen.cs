@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Screen, Resolution, ScreenOrientation, FullScreenMode and SleepTimeout: a 1920x1080 screen that keeps what is set.
+// Stand-in for UnityEngine.Screen, ScreenOrientation and FullScreenMode: a 1920x1080 screen that keeps what is set.
 namespace UnityEngine
 {
     public enum ScreenOrientation
@@ -21,8 +21,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        private static int s_RefreshRate = 60;
-
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static float dpi { get; set; } = 96f;
@@ -34,16 +32,12 @@ namespace UnityEngine
             SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed, 0);
         }
 
-        // The screen takes the size and mode at once; a refresh rate of 0 keeps the current one.
+        // The screen takes the size and mode at once.
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate)
         {
             Screen.width = width;
             Screen.height = height;
             fullScreenMode = fullscreenMode;
-            if (preferredRefreshRate > 0)
-            {
-                s_RefreshRate = preferredRefreshRate;
-            }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SystemInfo and DeviceType: plain values of a desktop PC, which hosts and tests may change.
+// Stand-in for UnityEngine.SystemInfo: plain values of a desktop PC, which hosts and tests may change.
 using System;
 
 namespace UnityEngine

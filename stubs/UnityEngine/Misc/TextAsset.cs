@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.TextAsset: the text (and its UTF-8 bytes) of a text file asset.
+// Stand-in for UnityEngine.TextAsset: the text of a text file asset.
 using System.Text;
 
 namespace UnityEngine

@@ -20,7 +20,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         private float m_Mass = 1f;
-        private bool m_Sleeping;
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
@@ -36,7 +35,7 @@ namespace UnityEngine
         public Vector3 position { get => transform.position; set => transform.position = value; }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
-        public void WakeUp() { m_Sleeping = false; }
+        public void WakeUp() { }
         public void ResetInertiaTensor() { inertiaTensor = Vector3.one; inertiaTensorRotation = Quaternion.identity; }
 
         private Vector3 Change(Vector3 amount, ForceMode mode)
@@ -53,7 +52,6 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            m_Sleeping = false;
             velocity += Change(force, mode);
         }
 
@@ -62,7 +60,6 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            m_Sleeping = false;
             angularVelocity += Change(torque, mode);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Camera (nothing is drawn): keeps its settings and does the real projection math against Screen's size.
+// Stand-in for UnityEngine's Camera (nothing is drawn): keeps its settings.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Projector, LineRenderer, TrailRenderer, OcclusionPortal, LODGroup and ReflectionProbe (nothing is drawn): they keep what is set.
+// Stand-in for UnityEngine's Projector, LineRenderer and OcclusionPortal (nothing is drawn): they keep what is set.
 using System.Collections.Generic;
 
 namespace UnityEngine

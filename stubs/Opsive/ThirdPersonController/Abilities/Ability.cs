@@ -18,7 +18,6 @@ namespace Opsive.ThirdPersonController.Abilities
         protected RigidbodyCharacterController m_Controller;
         protected AnimatorMonitor m_AnimatorMonitor;
         protected Transform m_Transform;
-        protected GameObject m_GameObject;
         private bool m_Active;
 
         public AbilityStartType StartType { get { return m_StartType; } set { m_StartType = value; } }
@@ -28,7 +27,6 @@ namespace Opsive.ThirdPersonController.Abilities
 
         protected virtual void Awake()
         {
-            m_GameObject = gameObject;
             m_Transform = transform;
             m_Controller = GetComponent<RigidbodyCharacterController>();
             m_AnimatorMonitor = GetComponent<AnimatorMonitor>();
@@ -43,7 +41,6 @@ namespace Opsive.ThirdPersonController.Abilities
         {
             if (m_Transform == null)
             {
-                m_GameObject = gameObject;
                 m_Transform = transform;
             }
             if (m_Controller == null)
