@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine core (engine not available here): Application facts of a Linux player and paths.
 using System;
-using System.Globalization;
 using System.IO;
 
 namespace UnityEngine

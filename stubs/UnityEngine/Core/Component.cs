@@ -1,7 +1,4 @@
 // Stand-in for Unity's engine core (engine not available here): Component and Behaviour.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Component : Object

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Input and Touch: no device here, so nothing is pressed unless a host or test sets it.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.SystemInfo: plain values of a desktop PC, which hosts and tests may change.
-using System;
-
 namespace UnityEngine
 {
     public static class SystemInfo

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.TextAsset: the text of a text file asset.
-using System.Text;
-
 namespace UnityEngine
 {
     public class TextAsset : Object

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Renderer, MeshRenderer, SkinnedMeshRenderer and MeshFilter (nothing is drawn): they keep materials, switches and blend-shape weights.
 using System.Collections.Generic;
-using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
