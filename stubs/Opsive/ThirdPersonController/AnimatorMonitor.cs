@@ -19,7 +19,6 @@ namespace Opsive.ThirdPersonController
         private string[] m_States;
         private int m_StatesOwner;
         private float m_ForwardInputValue;
-        private float m_HorizontalInputValue;
 
         public int BaseLayerIndex { get { return 0; } }
         public int UpperLayerIndex { get { return 1; } }
@@ -113,7 +112,6 @@ namespace Opsive.ThirdPersonController
 
         public void SetHorizontalInputValue(float value)
         {
-            m_HorizontalInputValue = value;
             if (Animator != null)
             {
                 Animator.SetFloat(m_HorizontalInputParameter, value);

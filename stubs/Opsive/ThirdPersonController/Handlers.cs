@@ -1,4 +1,4 @@
-// Stand-in for the Opsive Third Person Controller kit's input handlers: ControllerHandler feeds PlayerInput to the controller and its abilities; Inventory/Item handlers follow "OnAllowGameplayInput".
+// Stand-in for the Opsive Third Person Controller kit's input handlers: ControllerHandler feeds PlayerInput to the controller and its abilities; Inventory/Item handlers are plain bases.
 using UnityEngine;
 using Opsive.ThirdPersonController.Abilities;
 using Opsive.ThirdPersonController.Input;
@@ -67,22 +67,6 @@ namespace Opsive.ThirdPersonController
 
     public class InventoryHandler : MonoBehaviour
     {
-        private bool m_AllowGameplayInput = true;
-
-        protected virtual void Awake()
-        {
-            EventHandler.RegisterEvent<bool>(gameObject, "OnAllowGameplayInput", OnAllowGameplayInput);
-        }
-
-        protected virtual void OnDestroy()
-        {
-            EventHandler.UnregisterEvent<bool>(gameObject, "OnAllowGameplayInput", OnAllowGameplayInput);
-        }
-
-        private void OnAllowGameplayInput(bool allow)
-        {
-            m_AllowGameplayInput = allow;
-        }
     }
 
     public class ItemHandler : MonoBehaviour { }

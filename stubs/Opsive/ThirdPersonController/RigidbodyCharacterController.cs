@@ -16,7 +16,6 @@ namespace Opsive.ThirdPersonController
         private CapsuleCollider m_CapsuleCollider;
         private AnimatorMonitor m_AnimatorMonitor;
         private Vector3 m_InputVector;
-        private Quaternion m_LookRotation = Quaternion.identity;
         private bool m_Grounded = true;
 
         public float RotationSpeed { get { return m_RotationSpeed; } set { m_RotationSpeed = value; } }
@@ -197,7 +196,6 @@ namespace Opsive.ThirdPersonController
         // Movement input from the handler; an active ability whose Move() returns false takes over.
         public void Move(float horizontalMovement, float forwardMovement, Quaternion lookRotation)
         {
-            m_LookRotation = lookRotation;
             foreach (var ability in AbilityList)
             {
                 if (ability.IsActive && !ability.Move())
