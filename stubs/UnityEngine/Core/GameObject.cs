@@ -16,7 +16,6 @@ namespace UnityEngine
         string m_Tag = "Untagged";
 
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public GameObject() : this("New Game Object")
         {
@@ -50,7 +49,6 @@ namespace UnityEngine
             m_Name = source.m_Name;
             m_Tag = source.m_Tag;
             layer = source.layer;
-            isStatic = source.isStatic;
             hideFlags = source.hideFlags;
             m_ActiveSelf = source.m_ActiveSelf;
         }

@@ -29,14 +29,12 @@ namespace UnityEngine
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 centerOfMass { get; set; }
         public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
-        public Vector3 inertiaTensor { get; set; } = Vector3.one;
-        public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
         public void WakeUp() { }
-        public void ResetInertiaTensor() { inertiaTensor = Vector3.one; inertiaTensorRotation = Quaternion.identity; }
+        public void ResetInertiaTensor() { }
 
         private Vector3 Change(Vector3 amount, ForceMode mode)
         {

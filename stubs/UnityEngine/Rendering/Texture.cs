@@ -17,22 +17,14 @@ namespace UnityEngine
         {
             base.width = width;
             base.height = height;
-            format = textureFormat;
-            mipmapCount = mipChain ? 1 + (int)System.Math.Log(System.Math.Max(System.Math.Max(width, height), 1), 2) : 1;
             m_Pixels = new Color[width * height];
             name = "";
         }
 
-        public TextureFormat format { get; private set; }
-        public int mipmapCount { get; private set; }
-
         public void SetPixels(Color[] colors) { System.Array.Copy(colors, m_Pixels, Mathf.Min(colors.Length, m_Pixels.Length)); }
 
         // Pixels already live in memory, so uploading changes nothing else.
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { appliedCount++; }
-
-        // Stand-in only: how many times Apply was called.
-        public int appliedCount { get; private set; }
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
         // A real PNG (8-bit RGBA) of the pixels, top row first as image files store them.
         public byte[] EncodeToPNG()
