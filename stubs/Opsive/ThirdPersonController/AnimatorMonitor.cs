@@ -19,13 +19,10 @@ namespace Opsive.ThirdPersonController
         private string[] m_States;
         private int m_StatesOwner;
         private float m_ForwardInputValue;
-        private float m_HorizontalInputValue;
 
         public int BaseLayerIndex { get { return 0; } }
         public int UpperLayerIndex { get { return 1; } }
-        public int AdditiveLayerIndex { get { return 2; } }
         public float ForwardInputValue { get { return m_ForwardInputValue; } }
-        public float HorizontalInputValue { get { return m_HorizontalInputValue; } }
 
         protected virtual void Awake()
         {
@@ -115,7 +112,6 @@ namespace Opsive.ThirdPersonController
 
         public void SetHorizontalInputValue(float value)
         {
-            m_HorizontalInputValue = value;
             if (Animator != null)
             {
                 Animator.SetFloat(m_HorizontalInputParameter, value);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's humanoid enums: HumanBodyBones (in Unity's order), AvatarIKGoal, AvatarIKHint, AvatarTarget.
+// Stand-in for UnityEngine's humanoid enum HumanBodyBones (in Unity's order).
 namespace UnityEngine
 {
     public enum HumanBodyBones
@@ -14,7 +14,4 @@ namespace UnityEngine
         RightLittleProximal, RightLittleIntermediate, RightLittleDistal,
         UpperChest, LastBone
     }
-
-    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-    public enum AvatarIKHint { LeftKnee = 0, RightKnee = 1, LeftElbow = 2, RightElbow = 3 }
 }

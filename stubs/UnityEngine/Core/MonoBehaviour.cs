@@ -10,23 +10,11 @@ namespace UnityEngine
         internal bool m_Started;
         internal bool m_EnableCalled;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         // ---- Invoke ----
 
         public void Invoke(string methodName, float time)
         {
             Invoker.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invoker.Add(this, methodName, time, repeatRate);
         }
 
         public void CancelInvoke()
@@ -39,21 +27,11 @@ namespace UnityEngine
             Invoker.Cancel(this, methodName);
         }
 
-        public bool IsInvoking()
-        {
-            return Invoker.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invoker.IsInvoking(this, methodName);
-        }
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Coroutines.Start(this, routine, null);
+            return Coroutines.Start(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -69,27 +47,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return Coroutines.Start(this, routine, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine, null, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, null, routine, null);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, null, null, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
+            return Coroutines.Start(this, routine);
         }
     }
 }

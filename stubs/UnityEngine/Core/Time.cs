@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static double s_Time;
         internal static double s_Unscaled;
         internal static double s_FixedTime;
-        internal static double s_LevelLoadTime;
         internal static double s_FixedAccumulator;
         internal static float s_DeltaTime;
         internal static float s_UnscaledDeltaTime;
@@ -26,20 +25,12 @@ namespace UnityEngine
         static int s_FrameCount;
 
         public static float time { get { return s_InFixed ? (float)s_FixedTime : (float)s_Time; } }
-        public static double timeAsDouble { get { return s_InFixed ? s_FixedTime : s_Time; } }
         public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
         public static float fixedDeltaTime { get; set; } = FrameSeconds;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-        public static double realtimeSinceStartupAsDouble { get { return s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static bool inFixedTimeStep { get { return s_InFixed; } }
 
         public static float timeScale
         {
@@ -60,7 +51,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_Unscaled = s_FixedTime = s_LevelLoadTime = s_FixedAccumulator = 0;
+            s_Time = s_Unscaled = s_FixedTime = s_FixedAccumulator = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_InFixed = false;
             s_TimeScale = 1f;

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.TextAsset: the text (and its UTF-8 bytes) of a text file asset.
-using System.Text;
-
+// Stand-in for UnityEngine.TextAsset: the text of a text file asset.
 namespace UnityEngine
 {
     public class TextAsset : Object
@@ -19,11 +17,6 @@ namespace UnityEngine
         public string text
         {
             get { return m_Text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return Encoding.UTF8.GetBytes(m_Text); }
         }
 
         public override string ToString()
