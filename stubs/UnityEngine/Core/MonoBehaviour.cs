@@ -49,5 +49,10 @@ namespace UnityEngine
             }
             return Coroutines.Start(this, routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            Coroutines.StopAll(this);
+        }
     }
 }
