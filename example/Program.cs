@@ -47,10 +47,16 @@ public static class Program
         {
             Slider slider = control as Slider;
             Toggle toggle = control as Toggle;
-            if (slider != null && words.Length == 2) slider.value = float.Parse(words[1], CultureInfo.InvariantCulture);
-            else if (toggle != null && words.Length == 1) toggle.isOn = !toggle.isOn;
-            else Console.WriteLine("No handler " + words[0] + " with " + (words.Length - 1) + " argument(s) on the screen.");
-            return;
+            if (slider != null && words.Length == 2)
+            {
+                slider.value = float.Parse(words[1], CultureInfo.InvariantCulture);
+                return;
+            }
+            if (toggle != null && words.Length == 1)
+            {
+                toggle.isOn = !toggle.isOn;
+                return;
+            }
         }
         if (Scene.Wired.TryGetValue(string.Join(" ", words).ToLowerInvariant(), out Button button) && button != null && button.gameObject.activeInHierarchy)
         {

@@ -812,7 +812,7 @@ public class CharacterAI : MonoBehaviour
         for (int i = 0; i < s_All.Count; i++)
         {
             CharacterAI ai = s_All[i];
-            if (ai == this || !ai.isActiveAndEnabled || !ai.Alive || ai.m_Hidden || ai.isPlayerChara) continue;
+            if (ai == null || ai == this || !ai.isActiveAndEnabled || !ai.Alive || ai.m_Hidden || ai.isPlayerChara) continue;
             if (ai.m_Chat == null || !ai.m_Chat.enabled || (ai.isMoveMode != MoveMode.Idle && ai.isMoveMode != MoveMode.Action)) continue;
             if (ai.Dist(transform.position) > 3f) continue;
             int topic = Random.Range(0, ChatEvent.GetChatZatudanMax());

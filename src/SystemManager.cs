@@ -688,9 +688,10 @@ public class SystemManager : MonoBehaviour
         }
         // The fog follows midnight when it comes or goes (the option sets it itself); fog turned
         // off by FogOFF stays off until then or until the radar gives it back.
-        if (isMidnight() != m_FogMidnight)
+        bool midnight = isMidnight();
+        if (midnight != m_FogMidnight)
         {
-            m_FogMidnight = isMidnight();
+            m_FogMidnight = midnight;
             NightFog(NightFogON);
         }
     }
