@@ -65,6 +65,8 @@ public class CarManager : MonoBehaviour
     {
         for (int i = 0; i < PatrolCars.GetLength(0); i++)
         {
+            // The minivan's entry is null once DestroyMinibanObj has removed it.
+            if (PatrolCars[i] == null) continue;
             var m_CarAttack = PatrolCars[i].GetComponent<CarAttack>();
 
             if (m_CarAttack.GetAttacker() == null) continue;
@@ -155,10 +157,22 @@ public class CarManager : MonoBehaviour
         }
 
         //パトロールカーをスタート地点にワープさせてステータスを元に戻してリセット
+        var m_VehicleController = CarObj.GetComponent<EVP.VehicleController>();
+        if (m_VehicleController != null)
+        {
+            m_VehicleController.enabled = true;
+        }
+
         CarHealth m_CarHp = CarObj.GetComponent<CarHealth>();
+        // A car at zero health was frozen by CarHealth and may be hidden by it; the repair undoes both.
+        bool isWreck = m_CarHp != null && m_CarHp.CurrentHealth <= 0f;
         if (m_CarHp != null)
         {
-            // Healing by the full maximum also stops the smoke and fire effects.
+            // A hidden wreck is shown again, and its pending hide is dropped.
+            if (isWreck) CarObj.SetActive(true);
+            m_CarHp.CancelInvoke();
+            // Healing by the full maximum also stops the smoke and fire effects, and with the
+            // controller already on it turns the vehicle audio back on.
             m_CarHp.Heal(m_CarHp.MaxHealth);
         }
 
@@ -169,17 +183,35 @@ public class CarManager : MonoBehaviour
         m_Rigidbody.ResetInertiaTensor();
 
 
-        var m_VehicleController = CarObj.GetComponent<EVP.VehicleController>();
-        if (m_VehicleController != null)
-        {
-            m_VehicleController.enabled = true;
-        }
-
         var m_CarAttack = CarObj.GetComponent<CarAttack>();
 
         if (m_CarAttack != null)
         {
             m_CarAttack.enabled = true;
+        }
+
+        // The wreck froze an AI car's body and stopped its AI, so both come back.
+        var m_AgentController = CarObj.GetComponent<AgentController>();
+        if (isWreck && m_AgentController != null)
+        {
+            m_Rigidbody.isKinematic = false;
+            m_AgentController.enabled = true;
+
+            var m_AICarDriver = CarObj.GetComponent<AICarDriver>();
+            if (m_AICarDriver != null)
+            {
+                m_AICarDriver.enabled = true;
+            }
+            var m_AgentPolice = CarObj.GetComponent<AgentPolice>();
+            if (m_AgentPolice != null)
+            {
+                m_AgentPolice.enabled = true;
+            }
+            var m_USR_AICar = CarObj.GetComponent<USR_AICar>();
+            if (m_USR_AICar != null)
+            {
+                m_USR_AICar.enabled = true;
+            }
         }
 
         //IKの持ち手を変更を戻す
