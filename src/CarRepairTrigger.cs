@@ -24,10 +24,6 @@ public class CarRepairTrigger : MonoBehaviour
             {
                 // A car at full health leaves without charge.
                 if (xCarHealth.CurrentHealth == xCarHealth.MaxHealth) return;
-                if (xCarHealth.DamagedEffectON)
-                {
-                    xCarHealth.Heal(xCarHealth.MaxHealth);
-                }
             }
 
             //壊れ状態初期化
@@ -48,6 +44,12 @@ public class CarRepairTrigger : MonoBehaviour
                 SystemManager.Instance.MessageAdd(Localize.Instance.FindKey("Car Repaired!") + "\n-￥" + Price_CarRepair);
                 // The price is taken by adding its negative.
                 SystemManager.Instance.MoneyAddPay(-Price_CarRepair, true);
+            }
+
+            // The heal comes after the money check, so a refused repair heals nothing.
+            if (xCarHealth != null && xCarHealth.DamagedEffectON)
+            {
+                xCarHealth.Heal(xCarHealth.MaxHealth);
             }
         }
     }
