@@ -99,6 +99,7 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
                 }
                 m_VehicleAudio = m_VehicleController.GetComponent<VehicleAudio>();
                 if (m_VehicleAudio == null) {
+                    m_VehicleController = null;
                     return;
                 }
                 // The count is only raised when both VehicleController and VehicleAudio were
@@ -230,7 +231,9 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
             // This runs both when entering and when leaving. AbilityStopped then sets the attacker
             // back to the car after this call, so the car is the final attacker once the character
             // leaves.
-            carAttack.SetAttacker(gameObject);
+            if (carAttack != null) {
+                carAttack.SetAttacker(gameObject);
+            }
 
             var emitter = m_CameraHandler as Behaviour;
             m_CameraController.enabled = characterActive;
@@ -246,8 +249,8 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
             }
             if (carAttack != null) {
                 carAttack.AttackSwitch(!characterActive, true);
+                carAttack.enabled = true;
             }
-            carAttack.enabled = true;
 
             m_CarSitPoint = m_VehicleController.gameObject.GetComponent<CarSitPoint>();
             if (SystemManager.Instance.BlobShadow != null) {
@@ -338,7 +341,9 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
                     if (sittest != null) {
                         sittest.StopAbility();
                     }
-                    carAttack.ChatOFF();
+                    if (carAttack != null) {
+                        carAttack.ChatOFF();
+                    }
                 }
             }
             m_Rigidbody.isKinematic = !characterActive;
@@ -366,7 +371,10 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
             SwitchControllers(true);
             SystemManager.Instance.CF2_ChangeButtonVisible_Adventure();
             SystemManager.Instance.ShowCarSpeed(false);
-            m_VehicleController.gameObject.GetComponent<VehicleTireEffects>().SirenOFF();
+            var emitter = m_VehicleController.gameObject.GetComponent<VehicleTireEffects>();
+            if (emitter != null) {
+                emitter.SirenOFF();
+            }
 
             CarAttack carAttack = m_VehicleController.GetComponent<CarAttack>();
             if (carAttack != null)
