@@ -41,6 +41,7 @@ public class CarAttack : DestructableS
     {
         m_VehicleController = GetComponent<EVP.VehicleController>();
         m_Rigidbody = GetComponent<Rigidbody>();
+        m_AICarDriver = GetComponent<AICarDriver>();
         if (m_Originator == null) {
             m_Originator = this.gameObject;
         }
