@@ -107,13 +107,17 @@ public class CarCombatTests : TestScene
     [Fact]
     public void PlayerInReachOfAnyCarTriggerTakesAPoliceCarFromItsDriverSitsByBodyTypeAndGetsOutBesideIt()
     {
-        GameObject player = null, car = null, driver = null, keikan = null;
+        GameObject player = null, car = null, driver = null, keikan = null, silent = null, bare = null;
         SystemManager sm = null;
         Engine.Build(() =>
         {
             sm = Game(player = Player());
             sm.GameTime = 80000f;
             car = Car("PatoCar(Compact)1", driver = Npc("Driver", true));
+            Object.Destroy(Of<VehicleAudio>(silent = Car("SedanCar1")));
+            bare = Car("KeitoraCar1");
+            Object.Destroy(Of<CarAttack>(bare));
+            Object.Destroy(Of<VehicleTireEffects>(bare));
             Object.Instantiate(Trigger(car).gameObject, Trigger(car).transform.parent).name = "EnterTrigger2";
             Set(Go("PoliceManager").AddComponent<PoliceManager>(), "Keikans", new List<GameObject> { (keikan = Npc("KeikanMan")) });
         });
@@ -128,6 +132,9 @@ public class CarCombatTests : TestScene
         Of<Inventory>(player).PickupItem(pistolType.ID, 1, true, true);
 
         Assert.False(Drive(player));
+        Send(drive, "OnTriggerEnter", Trigger(silent));
+        Assert.False(Drive(player));
+        Send(drive, "OnTriggerExit", Trigger(silent));
         Send(drive, "OnTriggerEnter", Trigger(car));
         Send(drive, "OnTriggerEnter", second);
         Send(drive, "OnTriggerExit", Trigger(car));
@@ -163,6 +170,10 @@ public class CarCombatTests : TestScene
         Assert.Equal(40f, Camera.main.fieldOfView);
         Assert.True(!sm.CF2_CarLight.activeSelf && sm.TPCCanvas_RightHandWeapon.activeSelf);
         Assert.False(Drive(player));
+        // A car without attack or tyre effects is entered and left whole.
+        Send(drive, "OnTriggerEnter", Trigger(bare));
+        Assert.True(Drive(player) && Drive(player, false));
+        Assert.True(player.transform.parent == null && Camera.main.fieldOfView == 40f && !Drive(player));
         NoErrors();
     }
 
@@ -481,7 +492,7 @@ public class CarCombatTests : TestScene
         Assert.Equal(100f, health.CurrentHealth);
         Engine.StepSeconds(5f);
         Send(shop, "OnTriggerEnter", Trigger(car));
-        Assert.True(Of<VehicleDamage>(car).isDamaged);
+        Assert.True(Of<VehicleDamage>(car).isDamaged && health.CurrentHealth == 100f);
         Assert.Equal(2000, Of<CharacterStatus>(player).Money);
         Assert.EndsWith("You dont have enough money", sm.MessageText.text);
         Assert.Equal("buis", PlayedSe());
@@ -517,6 +528,13 @@ public class CarCombatTests : TestScene
         // Repairing while driving turns the night fog off, and it stays off.
         Engine.Step(60);
         Assert.False(RenderSettings.fog);
+        // The wreck's pending hide is dropped; a wreck already hidden comes back.
+        Engine.StepSeconds(60f);
+        Assert.True(sports.activeSelf);
+        Wreck(sports);
+        Engine.StepSeconds(61f);
+        menu.OnClick_CarRepair(1);
+        Assert.True(sports.activeSelf);
         NoErrors();
     }
 
@@ -532,7 +550,8 @@ public class CarCombatTests : TestScene
             Game(Player());
             drivers = new[] { Npc("KeikanMan"), Npc("Kyukyu"), Npc("MinibanMan") };
             cm = Object.FindObjectOfType<CarManager>();
-            Set(cm, "PatrolCars", new[] { patrol = Car("PatoCar(Compact)1"), ambulance = Car("KyukyuSyaNew1"), miniban = Car("MiniBanCar1") });
+            Set(cm, "PatrolCars", new[] { patrol = Car("PatoCar(Compact)1"), ambulance = Car("KyukyuSyaNew1"), miniban = Health(Car("MiniBanCar1")).gameObject });
+            miniban.AddComponent<AgentController>();
             Set(cm, "Driver", drivers);
             Set(cm, "MyCars", new GameObject[0]);
         });
@@ -544,12 +563,21 @@ public class CarCombatTests : TestScene
         Assert.Same(drivers[1], Of<CarAttack>(ambulance).GetAttacker());
         Assert.Same(drivers[2], Of<CarAttack>(miniban).GetAttacker());
         Assert.Equal(new Vector3(198.5f, 0.31f, -180.46f), ambulance.transform.position);
+        // A wrecked AI minivan comes back driving and stays.
+        Wreck(miniban);
+        cm.ResetPatrolCars();
+        Engine.StepSeconds(31f);
+        Assert.True(miniban.activeSelf && Of<AgentController>(miniban).enabled && !Of<Rigidbody>(miniban).isKinematic);
 
         cm.VisibleMinibanObj(false);
         Assert.False(miniban.activeSelf);
         cm.DestroyMinibanObj(true);
         Engine.Step();
         Assert.True(miniban == null);
+        patrol.transform.position = Vector3.zero;
+        cm.ResetAll();
+        Engine.Step(3);
+        Assert.Equal(new Vector3(236.65f, -0.015f, -229.42f), patrol.transform.position);
         NoErrors();
     }
 
