@@ -371,9 +371,9 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
             SwitchControllers(true);
             SystemManager.Instance.CF2_ChangeButtonVisible_Adventure();
             SystemManager.Instance.ShowCarSpeed(false);
-            var emitter = m_VehicleController.gameObject.GetComponent<VehicleTireEffects>();
-            if (emitter != null) {
-                emitter.SirenOFF();
+            var tireEffects = m_VehicleController.gameObject.GetComponent<VehicleTireEffects>();
+            if (tireEffects != null) {
+                tireEffects.SirenOFF();
             }
 
             CarAttack carAttack = m_VehicleController.GetComponent<CarAttack>();
