@@ -257,6 +257,7 @@ public class RagdollGenerater : MonoBehaviour
         {
             Destroy(m_Rigidbodies[i]);
         }
+        LegPartsStill();
 
         if (m_CharacterStatus != null)
         {
@@ -376,8 +377,32 @@ public class RagdollGenerater : MonoBehaviour
         {
             Destroy(m_Rigidbodies[i]);
         }
+        LegPartsStill();
 		isRagDollDestroy = true;
     }
+	/// <summary>
+	/// Leg and knee bones that carried their own CapsuleCollider or Rigidbody before RagdollON
+	/// are switched off and held still again, as the right knee is at rest.
+	/// </summary>
+	private void LegPartsStill()
+	{
+		Transform[] Legs = { LegL_T, KneeL_T, LegR_T, KneeR_T };
+		for (int i = 0; i < Legs.Length; i++)
+		{
+			CapsuleCollider Legcol = Legs[i].GetComponent<CapsuleCollider>();
+			if (Legcol != null && !m_Colliders.Contains(Legcol))
+			{
+				Legcol.enabled = false;
+			}
+			Rigidbody Legrb = Legs[i].GetComponent<Rigidbody>();
+			if (Legrb != null && !m_Rigidbodies.Contains(Legrb))
+			{
+				Legrb.isKinematic = true;
+				Legrb.useGravity = false;
+				Legrb.constraints = RigidbodyConstraints.FreezeAll;
+			}
+		}
+	}
     void Update()
     {
 
@@ -393,9 +418,9 @@ public class RagdollGenerater : MonoBehaviour
 					{
 						if (RagdollCount < 5)
 						{
-							// RagdollCount grows by one frame's deltaTime per checked frame, not
-							// per real second, so reaching 5 takes longer than 5 seconds.
-							RagdollCount += Time.deltaTime;
+							// Checked frames come every fifteenth frame, so each one adds fifteen
+							// frames' time and 5 is reached after about 5 seconds.
+							RagdollCount += Time.deltaTime * 15;
 							return;
 						}
 						var oya = Hip_T.transform.position;
@@ -492,7 +517,7 @@ public class RagdollGenerater : MonoBehaviour
 			{
 				// Leg and knee bones that already carry a CapsuleCollider keep it and are only
 				// enabled; they get no new collider, so nothing for them is added to m_Colliders
-				// and RagdollOFF will not destroy it.
+				// and RagdollOFF switches it off again instead of destroying it.
 				if ((i==(int)TrmName.LegL)||
 					(i == (int)TrmName.LegR) ||
 					(i == (int)TrmName.KneeL) ||
@@ -510,9 +535,15 @@ public class RagdollGenerater : MonoBehaviour
 					var target = TrmObjecttC[i].GetComponent<BoxCollider>();
 					if (!target)
 					{
-						// If the template hip has no BoxCollider the method returns here, after
-						// isRagDoll is set and a BoxCollider was already added to the hip; the
-						// later steps (rigidbodies, joints, Animator off) do not run.
+						// If the template hip has no BoxCollider no ragdoll is built: the colliders
+						// added so far come off again and isRagDoll is cleared before returning, so
+						// the later steps (rigidbodies, joints, Animator off) do not run.
+						Destroy(newCollider);
+						for (int n = 0; n < m_Colliders.Count; n++)
+						{
+							Destroy(m_Colliders[n]);
+						}
+						isRagDoll = false;
 						return;
 					}
 					newCollider.center = target.center;
@@ -570,8 +601,8 @@ public class RagdollGenerater : MonoBehaviour
 					case (int)TrmName.KneeR:
 						Rigidbody Legrb = TrmObject[i].gameObject.GetComponent<Rigidbody>();
 						// A leg bone that already has a Rigidbody is switched to dynamic in place
-						// and is not added to m_Rigidbodies, so RagdollOFF, ResetVelocity and
-						// AddExplosionForceRigidbodies never touch it.
+						// and is not added to m_Rigidbodies, so ResetVelocity and
+						// AddExplosionForceRigidbodies never touch it; RagdollOFF holds it still again.
 						if (Legrb != null)
 						{
 							Legrb.isKinematic = false;
@@ -712,6 +743,8 @@ public class RagdollGenerater : MonoBehaviour
 
 
 			//タイマー終了後、ラグドールをOFFにする。
+			// A timer left by an earlier ragdoll that was ended early is dropped first.
+			CancelInvoke("RagdollOFF");
 			if (OffTimer>0)
             {
 				// Invoke uses the method name as a string, so renaming RagdollOFF silently stops

@@ -306,6 +306,10 @@ public class CarCombatTests : TestScene
         Engine.Step();
         RagdollGenerater rg = Of<RagdollGenerater>(npc);
         Transform hips = BoneOf(npc, HumanBodyBones.Hips), foreArm = BoneOf(npc, HumanBodyBones.LeftLowerArm);
+        Transform knee = BoneOf(npc, HumanBodyBones.LeftLowerLeg);
+        knee.gameObject.AddComponent<CapsuleCollider>().enabled = false;
+        Rigidbody kneeBody = knee.gameObject.AddComponent<Rigidbody>();
+        kneeBody.isKinematic = true;
 
         rg.RagdollON(5f);
         Assert.True(rg.isRagDoll);
@@ -320,6 +324,7 @@ public class CarCombatTests : TestScene
         Assert.True(Of<Animator>(npc).enabled && Of<CapsuleCollider>(npc).enabled && Of<CharacterAI>(npc).enabled);
         Assert.Equal(new Vector3(2f, 0.1f, 3f), npc.transform.position);
         Assert.True(Of<GenericAnime>(npc).IsActive && Of<AnimatorMonitor>(npc).GetLayerState(0) == "getup_A2");
+        Assert.True(kneeBody.isKinematic && !kneeBody.useGravity && !knee.GetComponent<CapsuleCollider>().enabled);
 
         Of<Health>(dead).Damage(1000f, Vector3.zero, Vector3.zero);
         Of<RagdollGenerater>(dead).RagdollON(5f);
