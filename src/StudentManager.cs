@@ -262,15 +262,15 @@ public class StudentManager : MonoBehaviour
 		Outc2_2[0, 1] = 2;
 		Outc2_2[0, 2] = 9;
 		Outc2_2[1, 0] = 7;
-		Outc2_2[1, 4] = 14;
+		Outc2_2[1, 1] = 14;
 		Outc2_2[2, 0] = 4;
 		Outc2_2[2, 1] = 13;
-		Outc2_2[3, 3] = 12;
+		Outc2_2[3, 2] = 12;
 		Outc2_2[3, 0] = 3;
 		Outc2_2[3, 1] = 11;
 		Outc2_2[4, 0] = 6;
 		Outc2_2[4, 1] = 8;
-		Outc2_2[4, 1] = 10;
+		Outc2_2[4, 2] = 10;
 		Outc3_1[0, 0] = 5;
 		Outc3_1[0, 1] = 7;
 		Outc3_1[0, 2] = 9;
@@ -683,7 +683,7 @@ public class StudentManager : MonoBehaviour
 		{
 			// If the object is gone the entry is dropped and count moves on. Removing shifts the
 			// later entries down, so one entry is stepped over on this pass.
-			if (((Component)WakeUp[count]).gameObject == null)
+			if (WakeUp[count] == null)
 			{
 				WakeUp.Remove(WakeUp[count]);
 				count++;
