@@ -183,9 +183,8 @@ public class ChatEvent : MonoBehaviour {
                 //炎ダメージ用セリフ
                 if (str_DamageHot.GetLength(0) > 0)
                 {
-                    // Fire damage always uses the last line of str_DamageHot rather than a random
-                    // one.
-                    chatnew = SingletonMonoBehaviour<Localize>.Instance.FindDamage(str_DamageHot[str_DamageHot.GetLength(0) - 1]);
+                    // Fire damage picks a random line of str_DamageHot, as normal damage does.
+                    chatnew = SingletonMonoBehaviour<Localize>.Instance.FindDamage(str_DamageHot[UnityEngine.Random.Range(0, str_DamageHot.GetLength(0))]);
                     SystemManager.Instance.ChatNewText(this.gameObject, chatnew, ChatOffsetY, 4f, 15f);
                     str_Aisatu = chatnew;
                 }
@@ -691,6 +690,7 @@ public class ChatEvent : MonoBehaviour {
 		this.ForTime = ce.ForTime;
 
 		this.str_Aisatu = ce.str_Aisatu;
+		this.str_AisatuBU = ce.str_AisatuBU;
         this.str_Thankyou = ce.str_Thankyou;
         this.str_SitNearTalk = ce.str_SitNearTalk;
         this.str_NGPlaceNear = ce.str_NGPlaceNear;

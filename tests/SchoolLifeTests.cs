@@ -192,6 +192,7 @@ public class SchoolLifeTests : TestScene
         Hub(out GameObject player);
         ChatEvent npc = Npc("Student", 5, Vector3.right, "おはよう");
         npc.str_Damage = new[] { "Ouch!!" };
+        npc.str_DamageHot = new[] { "ふひっ、燃えてるぅ！" };
         CharacterStatus cs = npc.GetComponent<CharacterStatus>();
         cs.Likability[0] = 20;
         Health health = npc.GetComponent<Health>();
