@@ -318,7 +318,7 @@ public class ShoppingSentakuManager : MonoBehaviour
         if (AllNull == true)
         {
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("buis");
-            if (SystemManager.Instance.m_ShoppingTrigger.ShopCharacter != null)
+            if (SystemManager.Instance.m_ShoppingTrigger != null && SystemManager.Instance.m_ShoppingTrigger.ShopCharacter != null)
             {
                 var chatEvent = SystemManager.Instance.m_ShoppingTrigger.ShopCharacter.GetComponent<ChatEvent>();
                 chatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindShop("装填できる武器を持ってないぞ。"), 5f);

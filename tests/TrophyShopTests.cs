@@ -535,6 +535,11 @@ public class TrophyShopTests : TestScene
         table.gameObject.SetActive(true);
         SitObject chair = Seat("Chair", Vector3.zero, table.transform);
         SitOn(boy, chair);
+        CafeOrder bar = Make<CafeOrder>("Bar");
+        bar.itemsub.Add(Item("RocketBullet", "Rocket Bullet", 900, ItemSub.Type.Bullet, 2));
+        bar.gameObject.SetActive(true);
+        bar.OrderStart();
+        Assert.False(ShopList().gameObject.activeSelf);
 
         table.OrderStart();
         Assert.Same(clerk, SystemManager.Instance.m_ShopCharacter);
