@@ -3,8 +3,8 @@ using GoogleMobileAds.Api;
 using UnityEngine.Events;
 
 /// <summary>
-/// This is a persistent singleton. Each scene that holds one replaces Instance, and every copy
-/// survives scene loads.
+/// This is a persistent singleton. The first one is kept across scenes; a copy in a scene loaded
+/// later removes itself, so only one banner exists.
 /// </summary>
 public class AdmobManager : MonoBehaviour
 {
@@ -21,12 +21,22 @@ public class AdmobManager : MonoBehaviour
 
     private void Awake()
     {
+        if (Instance != null)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
         Instance = this;
         DontDestroyOnLoad(this.gameObject);
     }
 
     private void Start()
     {
+        // A copy that removed itself in Awake makes no banner of its own.
+        if (Instance != this)
+        {
+            return;
+        }
         appId = "ca-app-pub-XXXXXXXXXXXXXXXX~XXXXXXXXXX";
         // With Test set, the public sample app and banner IDs are used instead of the live ones.
         if (Test)
