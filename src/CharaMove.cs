@@ -101,14 +101,14 @@ public class CharaMove : MonoBehaviour
 		//very jelly is best
 		if (JellyAnime && JellyAnimeON)
 		{
-			// Each frame sets one absolute Y scale (0.9, 0.7, 0.67, 0.66, 0.8, then 1), so the
-			// squash lasts six updates and ignores OriginalH.
-			if (Jellyframe == 0) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.9f, this.transform.localScale.z); }
-			if (Jellyframe == 1) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.7f, this.transform.localScale.z); }
-			if (Jellyframe == 2) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.67f, this.transform.localScale.z); }
-			if (Jellyframe == 3) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.66f, this.transform.localScale.z); }
-			if (Jellyframe == 4) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.8f, this.transform.localScale.z); }
-			if (Jellyframe == 5) { this.transform.localScale = new Vector3(this.transform.localScale.x, 1f, this.transform.localScale.z); }
+			// Each frame sets one Y scale as a share of OriginalH (0.9, 0.7, 0.67, 0.66, 0.8, then 1),
+			// so the squash lasts six updates and ends at the starting height.
+			if (Jellyframe == 0) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.9f * OriginalH, this.transform.localScale.z); }
+			if (Jellyframe == 1) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.7f * OriginalH, this.transform.localScale.z); }
+			if (Jellyframe == 2) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.67f * OriginalH, this.transform.localScale.z); }
+			if (Jellyframe == 3) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.66f * OriginalH, this.transform.localScale.z); }
+			if (Jellyframe == 4) { this.transform.localScale = new Vector3(this.transform.localScale.x, 0.8f * OriginalH, this.transform.localScale.z); }
+			if (Jellyframe == 5) { this.transform.localScale = new Vector3(this.transform.localScale.x, OriginalH, this.transform.localScale.z); }
 			this.Jellyframe++;
 			// After the last step the counter rewinds and the flag clears, so only a new
 			// qualifying collision restarts the wobble.
