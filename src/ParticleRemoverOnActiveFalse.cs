@@ -15,6 +15,9 @@ public class ParticleRemoverOnActiveFalse : MonoBehaviour
     {
         // Allows one hide per activation; the later of the two scheduled calls then does nothing.
         CanHide = true;
+        // A hide still pending from the last activation or disable is dropped, so only this
+        // activation's own ten seconds count.
+        CancelInvoke("HideInvoke");
         Invoke("HideInvoke", 10f);
 
     }
