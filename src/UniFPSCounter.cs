@@ -29,13 +29,13 @@ public class UniFPSCounter : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
-    void FixedUpdate()
+    void Update()
     {
         //自作のFPS計算でインクリメント
         frameCount++;
         // Example: 31 counts over 0.52 s gives 59.6 after rounding to one decimal. The text shows
         // the truncated 59.
-        elapsedTime += Time.deltaTime;
+        elapsedTime += Time.unscaledDeltaTime;
 
         //自作のFPS計算は0.5秒ごとに結果求める
         if (elapsedTime > 0.5f)

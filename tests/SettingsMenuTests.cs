@@ -704,7 +704,7 @@ public class SettingsMenuTests : TestScene
     }
 
     [Fact]
-    public void FpsLabelShowsThePhysicsStepRateAndCanBeHidden()
+    public void FpsLabelShowsTheFrameRateAndCanBeHidden()
     {
         UniFPSCounter fps = null;
         Text label = null;
@@ -714,6 +714,7 @@ public class SettingsMenuTests : TestScene
             Set(fps = info.FPS.AddComponent<UniFPSCounter>(), "m_text", label);
         });
         SystemManager.NowFPS = 0;
+        Time.fixedDeltaTime = 0.04f;
         Engine.StepSeconds(1f);
         Assert.Equal(" 50", label.text);
         Assert.Equal(50.0, SystemManager.NowFPS);
