@@ -41,6 +41,7 @@ public class UIAnimation : MonoBehaviour
         gm = image.color.g;
         bm = image.color.b;
         am = image.color.a;
+        this.loop = loop;
         ColorAnime = true;
         enabled = true;
     }

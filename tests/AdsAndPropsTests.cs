@@ -187,6 +187,12 @@ public class AdsAndPropsTests : TestScene
         Assert.True(banner.isShowing);
         banner.StandInCloseAd();
         Assert.False(banner.isShowing);
+
+        SceneManager.SceneBuilder = n => Obj("AdmobManager", null, typeof(AdmobManager));
+        SceneManager.LoadScene("Title");
+        Engine.Step();
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AdmobManager>());
+        Assert.Same(banner, Get(AdmobManager.Instance, "bannerView"));
     }
 
     [Fact]
@@ -435,11 +441,12 @@ public class AdsAndPropsTests : TestScene
     [Fact]
     public void JellyPropSquashesOnlyOnAHardBumpAndHopsAtItsInterval()
     {
-        CharaMove jelly = null, hopper = null;
+        CharaMove jelly = null, hopper = null, tall = null;
         Engine.Build(() =>
         {
             Town();
             jelly = Prop("Jelly", Vector3.zero, c => c.JellyAnime = true);
+            tall = Prop("Tall", Vector3.zero, c => { c.JellyAnime = true; c.transform.localScale = new Vector3(1f, 2f, 1f); });
             hopper = Prop("Hopper", Vector3.zero, c => { c.AutoJump = true; c.JumpInterval = 1f; });
         });
         Engine.Step();
@@ -448,6 +455,7 @@ public class AdsAndPropsTests : TestScene
         Assert.Equal(1f, jelly.transform.localScale.y);
 
         Send(jelly, "OnCollisionEnter", new Collision(null, new Vector3(2f, 0f, 0f)));
+        Send(tall, "OnCollisionEnter", new Collision(null, new Vector3(2f, 0f, 0f)));
         var heights = new List<float> { 1f };
         for (int i = 0; i < 12; i++)
         {
@@ -456,11 +464,45 @@ public class AdsAndPropsTests : TestScene
             if (heights.Count == 0 || heights[heights.Count - 1] != y) heights.Add(y);
         }
         Assert.Equal(new[] { 1f, 0.9f, 0.7f, 0.67f, 0.66f, 0.8f, 1f }, heights);
+        Assert.Equal(2f, tall.transform.localScale.y);
 
         Rigidbody body = hopper.GetComponent<Rigidbody>();
         Assert.Equal(0f, body.velocity.y);
         Engine.StepSeconds(0.9f);
         Assert.Equal(2f, body.velocity.y, 3);
+    }
+
+    [Fact]
+    public void SleepingPropKeepsItsZzzForTenSecondsEachTimeItShowsAgain()
+    {
+        CharaMove cat = null;
+        Engine.Build(() =>
+        {
+            Town();
+            Obj("SettingManager", null, typeof(SettingManager));
+            Obj("ParticleManager", null, typeof(ParticleManager)).GetComponent<ParticleManager>().ZZZ = Engine.CreatePrefab("ZZZ", typeof(ParticleRemoverOnActiveFalse));
+            cat = Prop("Cat", Vector3.zero, c => c.ParticleZZZ = true);
+        });
+        Engine.StepSeconds(5f);
+        GameObject zzz = cat.transform.GetChild(0).gameObject;
+        cat.gameObject.SetActive(false);
+        cat.gameObject.SetActive(true);
+        Engine.StepSeconds(6f);
+        Assert.True(zzz.activeSelf && zzz.transform.parent == cat.transform);
+        Engine.StepSeconds(5f);
+        Assert.False(zzz.activeSelf);
+    }
+
+    [Fact]
+    public void ColourAnimationStopsAfterItsLoopCount()
+    {
+        UIAnimation flash = Obj("Flash", null, typeof(Image), typeof(UIAnimation)).GetComponent<UIAnimation>();
+        Engine.Step();
+        flash.ColorAnimeStart(1f, 0f, 0f, 1f, 1f, 3);
+        Engine.Step(2);
+        Assert.True(flash.enabled);
+        Engine.Step();
+        Assert.False(flash.enabled);
     }
 
     [Fact]
