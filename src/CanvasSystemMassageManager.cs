@@ -8,6 +8,7 @@ public class CanvasSystemMassageManager : MonoBehaviour {
 
     [HideInInspector] public Text textMes;
     public static CanvasSystemMassageManager Instance;
+    int showCount;
 
     private void Awake() {
         Instance = this;
@@ -17,9 +18,10 @@ public class CanvasSystemMassageManager : MonoBehaviour {
     public void Show(string mes, float time = 2f) {
         textMes.text = mes;
         gameObject.SetActive(true);
-        // Earlier delayed hides are not cancelled, so an older one can close a newer message
-        // early.
-        Invoker.InvokeDelayed(Hide, time);
+        // Only the latest Show's delayed hide closes the message, so an older one cannot close a
+        // newer message early.
+        int count = ++showCount;
+        Invoker.InvokeDelayed(() => { if (this != null && count == showCount) { Hide(); } }, time);
     }
     public void Hide() {
         gameObject.SetActive(false);
