@@ -17,7 +17,8 @@ public class CanvasTrophyMessageManager : MonoBehaviour {
     public void Show(string mes, float time = 3f) {
         textMes.text = mes;
         gameObject.SetActive(true);
-        // Earlier Invoke calls are not cancelled, so a quick second Show can be hidden early.
+        // An earlier pending Hide is cancelled, so a quick second Show keeps its full time.
+        CancelInvoke("Hide");
         Invoke("Hide", time);
     }
     public void Hide() {
