@@ -177,14 +177,13 @@ public class DoorOpen : MonoBehaviour
         {
             if (Open)
             {
-                if (Rotate[(int)moveXYZ] < RotateLimit)
+                if (Rotate[(int)moveXYZ] <= RotateLimit)
                 {
                     // At Speed 1.6 the angle grows by 320 degrees per second, so the default 95 is
                     // reached in about 0.3 s.
                     Rotate[(int)moveXYZ] += Time.deltaTime * Speed * 200;
-                    // OpenedWaitCnt only rises on frames where the angle overshoots the limit;
-                    // once clamped equal to RotateLimit, the outer check stops it from rising
-                    // further.
+                    // Once at the limit the angle overshoots and is clamped back every frame, so
+                    // OpenedWaitCnt rises each open frame, as for a sliding door.
                     if (Rotate[(int)moveXYZ] > RotateLimit)
                     {
                         Rotate[(int)moveXYZ] = RotateLimit;
