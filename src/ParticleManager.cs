@@ -310,9 +310,8 @@ public class ParticleManager : MonoBehaviour
                     Pool_Yuge[cntYuge].SetActive(true);
 
                     cntYuge++;
-                    // Wraps at Max - 1, so with Max 10 slots 0..8 are reused and slot 9 is only
-                    // used on creation.
-                    if (cntYuge >= Max - 1)
+                    // Wraps at Max, so with Max 10 slots 0..9 are reused in turn.
+                    if (cntYuge >= Max)
                     {
                         cntYuge = 0;
                     }
