@@ -78,9 +78,11 @@ public class TitleManager : MonoBehaviour
             SoundManager.Instance.SaveVolumeAll();//量はシステム設定が閉じたらセーブ
 
             //Reviewボタン再確認(JP<->EN言語変更時に親オブジェクトのアクティブ移動がないため値必要
+            bool reviewOn = ReviewButton.activeSelf;
             ReviewButton.SetActive(false);
-            // Turning the button off and on again forces it to refresh after a language change.
-            ReviewButton.SetActive(true);
+            // Turning the button off and back to its state forces it to refresh after a language
+            // change; a button hidden for lack of a save stays hidden.
+            ReviewButton.SetActive(reviewOn);
         }
         CanvasSystem.SetActive(bl);
     }
