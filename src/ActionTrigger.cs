@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// While the player is inside this zone, its GenericAction type is set to this zone's action, and
-/// it is reset to None on exit.
+/// it is reset to None on exit unless another zone has set its own since.
 /// </summary>
 public class ActionTrigger : MonoBehaviour
 {
@@ -29,9 +29,12 @@ public class ActionTrigger : MonoBehaviour
         if (!other.isTrigger && other.CompareTag("Player"))
         {
             GenericAction a = other.GetComponent<GenericAction>();
-            // Exit always resets to None, even if another zone the player is still inside set the
-            // type.
-            a.type = GenericAction.Type.None;
+            // Exit resets to None only while the type is still this zone's, so a zone entered
+            // since keeps its action.
+            if (a.type == atype)
+            {
+                a.type = GenericAction.Type.None;
+            }
         }
     }
 }
