@@ -52,9 +52,9 @@ public class MoneyActiveManager : MonoBehaviour
         {
             bool[] murobreaking = ES3.Load<bool[]>(key);
             ret = true;
-            // Copies only as many flags as were saved; if the saved array is longer than Moneys,
-            // this runs past the end of MoneyFlag.
-            for (int i = 0; i < murobreaking.GetLength(0); i++)
+            // Copies only as many flags as both the save and Moneys hold; extra saved flags are
+            // skipped.
+            for (int i = 0; i < murobreaking.GetLength(0) && i < MoneyFlag.GetLength(0); i++)
             {                
                 MoneyFlag[i] = murobreaking[i];
             }
