@@ -26,6 +26,9 @@ public class CupDodaiColls : MonoBehaviour{
     void OnCollisionEnter(Collision col){
         if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("Character 1")|| col.gameObject.CompareTag("Enemy")){
             int num = CheckChara(col,true);
+            if(num == -1){
+                return;
+            }
             bool hit=false;
             for(int i=Stage;i<Hits.GetLength(0)-1;i++){
                 if(Hits[num,i+1]>0){
@@ -65,6 +68,16 @@ public class CupDodaiColls : MonoBehaviour{
             if(Hits[num,Stage]==0 && !hit){    
                 col.transform.SetParent(null);
             }
+            // The slot is freed once the character touches no stage at all.
+            bool held=false;
+            for(int i=0;i<Hits.GetLength(1);i++){
+                if(Hits[num,i]>0){
+                    held=true;
+                }
+            }
+            if(!held){
+                hitChara[num] = null;
+            }
         }
     }
 
@@ -86,7 +99,7 @@ public class CupDodaiColls : MonoBehaviour{
 
     /// <summary>
     /// Returns the character's slot, or -1 when absent; with bl true an absent character takes the
-    /// first free slot.
+    /// first free slot, and -1 is returned when all ten are taken.
     /// </summary>
     public static int CheckChara(Collision col,bool bl = false){
         int noneNum = -1;
@@ -97,7 +110,7 @@ public class CupDodaiColls : MonoBehaviour{
                 noneNum = i;
             }
         }
-        if(bl){
+        if(bl && noneNum >= 0){
             hitChara[noneNum] = col.gameObject;
             return noneNum;
         }

@@ -92,6 +92,16 @@ public class EngineJobsTests : TestScene
         Assert.Null(player.transform.parent);
         Assert.False(player.GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(-1, CupDodaiColls.CheckChara(touch));
+
+        // Eleven others step on and off; the player still rides.
+        for (int i = 0; i < 11; i++)
+        {
+            Collision c = new Collision(new GameObject("Kid") { tag = "Enemy" }.AddComponent<CapsuleCollider>());
+            Send(floor.GetComponent<CupDodaiColls>(), "OnCollisionEnter", c);
+            Send(floor.GetComponent<CupDodaiColls>(), "OnCollisionExit", c);
+        }
+        Send(floor.GetComponent<CupDodaiColls>(), "OnCollisionEnter", touch);
+        Assert.Same(cup.transform, player.transform.parent);
     }
 
     [Fact]
