@@ -49,6 +49,7 @@ public class YuenchiKikyuMove : MonoBehaviour {
 			Hits[chcnt]--;
 			if (Hits[chcnt] <= 0) {
 				col.transform.SetParent(null);
+				hitChara[chcnt] = null;
 			}
 		}
 	}
@@ -87,8 +88,8 @@ public class YuenchiKikyuMove : MonoBehaviour {
 			if(hitChara[i] == col.gameObject) return i;
 			if (chcnt < 0 && hitChara[i] == null) chcnt = i;
 		}
-		if (bl){
-			// If all 10 slots are full chcnt is -1 and this throws.
+		// With all 10 slots full chcnt stays -1 and the rider gets no slot.
+		if (bl && chcnt >= 0){
 			hitChara[chcnt] = col.gameObject;
 			return chcnt;
 		}

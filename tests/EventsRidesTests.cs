@@ -646,6 +646,14 @@ public class EventsRidesTests : TestScene
         Assert.True(!balloon.enabled && burner.childCount == 0);
         Touch(balloon, player, "OnTriggerExit");
         Assert.Null(player.transform.parent);
+
+        // Twelve board at once and all step off; a later rider is let go too.
+        GameObject[] kids = Enumerable.Range(0, 13).Select(i => Person("Kid", 0, Vector3.zero)).ToArray();
+        foreach (GameObject k in kids.Take(12)) Touch(balloon, k);
+        foreach (GameObject k in kids) Touch(balloon, k, "OnTriggerExit");
+        Touch(balloon, kids[12]);
+        Touch(balloon, kids[12], "OnTriggerExit");
+        Assert.Null(kids[12].transform.parent);
         Assert.Empty(Engine.Exceptions);
     }
 
