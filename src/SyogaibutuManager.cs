@@ -154,9 +154,9 @@ public class SyogaibutuManager : MonoBehaviour
     }
     public void SegwayRide(bool bl)
     {
-        if (Checked >= 0)
+        // After the goal Checked equals CheckPoint.Length and no checkpoint is left to show.
+        if (Checked >= 0 && Checked < CheckPoint.GetLength(0))
         {
-            // Checked must be below CheckPoint.Length here, which does not hold after the goal.
             CheckPoint[Checked].SetActive(bl);
         }
     }

@@ -497,6 +497,7 @@ public class EventsRidesTests : TestScene
         Assert.Equal(14 + 11, Grenades());
         Touch(cps[2], player);
         Assert.True(course.Goaled);
+        course.SegwayRide(false);
 
         player.transform.position = V(300f, 300f);
         Engine.Step();
