@@ -94,7 +94,8 @@ public class YakuzaEventManager : MonoBehaviour {
 		WaitForSeconds wait5 = new WaitForSeconds(0.05f);
 		if (place == Place.Hiroma) {//広間の場合
 			// Each Hiroma point gets five clones, so four points give up to 20 entries; all places
-			// share the 50-slot DestroyObj array.
+			// share the 50-slot DestroyObj array, and the office and boss room spawn no more once it
+			// is full.
 			for (int i=0; i<SpawnPointHiroma.GetLength(0); i++) {
 				Vector3 Yposition = SpawnPointHiroma[i].position;
 				if (SystemManager.Instance.CharacterEnemy.activeSelf) {
@@ -127,7 +128,7 @@ public class YakuzaEventManager : MonoBehaviour {
 		// EnterJimusyo makes the office wave spawn once until Reset clears it.
 		if (place == Place.Jimusyo && !EnterJimusyo && SystemManager.Instance.CharacterEnemy.activeSelf) {//事務所に誰か入ったら事務所ザコ湧かせる
 			EnterJimusyo = true;
-			for (int i=0; i<SpawnPointJimusyo.GetLength(0); i++) {
+			for (int i=0; i<SpawnPointJimusyo.GetLength(0) && ObjCnt < DestroyObj.GetLength(0); i++) {
 				Vector3 Yposition = SpawnPointJimusyo[i].position;
 				DestroyObj[ObjCnt] = Instantiate(YakuzaObj, Yposition, q);
 				DestroyObj[ObjCnt].transform.parent = YakuzaParent;
@@ -159,7 +160,7 @@ public class YakuzaEventManager : MonoBehaviour {
 			kumityoAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
 			kumityoAI.NavMeshSwitch(true, true);
 
-			for (int i=0; i<SpawnPointKumityouShitsu.GetLength(0); i++) {
+			for (int i=0; i<SpawnPointKumityouShitsu.GetLength(0) && ObjCnt < DestroyObj.GetLength(0); i++) {
 				Vector3 Yposition = SpawnPointKumityouShitsu[i].position;
 				DestroyObj[ObjCnt] = Instantiate(YakuzaObj, Yposition, q);
 				DestroyObj[ObjCnt].transform.parent = YakuzaParent;
@@ -255,7 +256,7 @@ public class YakuzaEventManager : MonoBehaviour {
 			}
 			DestroyObj[i].GetComponent<CharacterAI>().loopWait = 5000;
 			DestroyObj[i].GetComponent<Animator>().enabled = false;
-			SphereCollider[] sc = DestroyObj[i].GetComponentsInParent<SphereCollider>();
+			SphereCollider[] sc = DestroyObj[i].GetComponentsInChildren<SphereCollider>();
 			foreach (SphereCollider WC in sc) {
 				WC.enabled = false;
 			}

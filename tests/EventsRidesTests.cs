@@ -183,6 +183,7 @@ public class EventsRidesTests : TestScene
         hq.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         hq.YakuzaObj = Chara("Yakuza", "Enemy", 0, V(10f, 10f));
         hq.YakuzaObj.GetComponent<CharacterStatus>().Name = "Yakuza";
+        Child("Fist", hq.YakuzaObj).AddComponent<SphereCollider>();
         hq.KumityouObj = Chara("Kumityo", "Enemy", 0, V(30f, 30f));
         GameObject gang = new GameObject("Gang");
         foreach (GameObject g in new[] { hq.YakuzaObj, hq.KumityouObj }) On(g.transform).SetParent(gang.transform);
@@ -220,9 +221,17 @@ public class EventsRidesTests : TestScene
         Engine.StepSeconds(0.5f);
         Assert.True(hq.KumityouObj.activeSelf && hq.KumityouObj.GetComponent<CharacterAI>().Agent_Target == player.transform);
         Assert.Equal(24, hq.DestroyObj.Count(o => o != null));
+        // Coming back to the boss room again and again fills all 50 slots.
+        for (int i = 0; i < 14; i++)
+        {
+            Touch(areas[2], player, "OnTriggerExit");
+            Touch(areas[3], player);
+            Engine.StepSeconds(0.2f);
+        }
+        Assert.True(hq.DestroyObj.All(o => o != null) && !hq.YakuzaObj.activeSelf);
 
         new GameObject("Menu").AddComponent<ButtonSetting>().OnClick_CharaOFF(0);
-        Assert.True(hq.DestroyObj.Take(24).All(g => g.GetComponent<CharacterAI>().loopWait > 4999f && !g.GetComponent<Animator>().enabled));
+        Assert.True(hq.DestroyObj.All(g => g.GetComponent<CharacterAI>().loopWait > 4999f && !g.GetComponent<Animator>().enabled && !g.GetComponentInChildren<SphereCollider>().enabled));
         Assert.Empty(Engine.Exceptions);
     }
 
