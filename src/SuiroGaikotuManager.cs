@@ -80,6 +80,11 @@ public class SuiroGaikotuManager : MonoBehaviour
     {
         for (int a = 0; a < HoneoObj.Count; a++)
         {
+            // Defeated enemies that Update already destroyed are skipped.
+            if (HoneoObj[a] == null)
+            {
+                continue;
+            }
             HoneoObj[a].GetComponent<CharacterAI>().enabled = false;
             SystemManager.Instance.BattleCntAdd(HoneoObj[a], false);
             if (a < m_EnemyHealth.Count)
@@ -90,6 +95,7 @@ public class SuiroGaikotuManager : MonoBehaviour
             }
             HoneoObj[a].SetActive(false);
         }
+        HoneoObj.Clear();
         m_EnemyHealth.Clear();
         Showed = false;
     }
@@ -119,6 +125,7 @@ public class SuiroGaikotuManager : MonoBehaviour
             }
             if (HoneoGoldClear)
             {
+                bool shown = false;
                 for (int b = 0; b < m_EnemyRendered.Count; b++)
                 {
                     if (m_EnemyRendered[b] != null && !m_EnemyRendered[b]._isRendered)
@@ -127,8 +134,16 @@ public class SuiroGaikotuManager : MonoBehaviour
                         // never sees them vanish.
                         Destroy(m_EnemyRendered[b].GetComponentInParent<CharacterStatus>().gameObject);
                     }
+                    else if (m_EnemyRendered[b] != null)
+                    {
+                        shown = true;
+                    }
                 }
-                enabled = false;
+                // Update keeps checking until the last enemy on screen has gone off it.
+                if (!shown)
+                {
+                    enabled = false;
+                }
             }
         }
     }

@@ -365,6 +365,11 @@ public class EventsRidesTests : TestScene
         Kill(gold, player);
         Engine.StepSeconds(1f);
         Assert.True(tm.MissionCheck(Trophy.ID.SuiroGaikotu) && silver == null && gold != null);
+
+        // Hidden and shown again: the new pair stands in the waterway.
+        suiro.CharacterHide();
+        Engine.StepSeconds(1f);
+        Assert.Equal(2, suiro.ParentTrm.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         Assert.Empty(Engine.Exceptions);
     }
 
