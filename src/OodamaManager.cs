@@ -16,7 +16,7 @@ public class OodamaManager : MonoBehaviour
     [SerializeField] float TimeLimit = 3 * 60f; // 3 minute
     /// <summary>
     /// Any negative value means the game is idle; Refresh is called again every frame while the
-    /// player is in the area and this stays negative.
+    /// player is in the area and this stays negative. GameStart sets it to 1 for the round.
     /// </summary>
     [SerializeField] int Checked = -1;
     [SerializeField] GameObject[] StartPoint;
@@ -72,6 +72,7 @@ public class OodamaManager : MonoBehaviour
     public void GameStart()
     {
         StartTrigger.SetActive(false);
+        Checked = 1;
         CharacterSet(2, 2);
         SystemManager.Instance.m_CanvasScore.SetActive(true);
     }

@@ -541,11 +541,16 @@ public class EventsRidesTests : TestScene
         Assert.Equal("1 - 0", sm.m_CanvasScoreText.text);
         Assert.True(player.transform.position == start[0].transform.position && students[1].transform.position == start[1].transform.position);
 
-        // Goaled is never cleared while the game runs, so later goals do not count; no bombs fall.
+        // Goaled is never cleared while the game runs, so later goals do not count; bombs fall every 3 s.
         Touch(goalB, player);
         Assert.Equal("1 - 0", sm.m_CanvasScoreText.text);
         Engine.StepSeconds(4f);
-        Assert.Equal(0, Grenades());
+        Assert.True(Grenades() == 8 && !startTrigger.activeSelf);
+        // Leaving ends the round: the score starts again.
+        player.transform.position = V(300f, 300f);
+        Engine.Step();
+        Touch(goalB, player);
+        Assert.Equal("0 - 1", sm.m_CanvasScoreText.text);
         Assert.Empty(Engine.Exceptions);
     }
 
