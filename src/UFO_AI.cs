@@ -129,22 +129,23 @@ public class UFO_AI : MonoBehaviour
 		if (this.isMoveMode == UFO_AI.MoveMode.TakeOff || this.isMoveMode == UFO_AI.MoveMode.Fly || this.isMoveMode == UFO_AI.MoveMode.Landing)
 		{
 			// Lower health raises speed and turret rotation; isAttackMode steps 0 to 4 so each
-			// stage applies once. E.g. health 150 gives speed 8.
+			// stage applies once, and a stage reached in one large drop skips the ones between.
+			// E.g. health 150 gives speed 8.
 			if (this.m_Health.CurrentHealth < 100f)
 			{
 				this.speed = 12f;
-				if (this.isAttackMode == 3)
+				if (this.isAttackMode > 0 && this.isAttackMode < 4)
 				{
-					this.isAttackMode++;
+					this.isAttackMode = 4;
 					this.m_SimpleTurret.SetRotationSpeed(100f);
 				}
 			}
 			else if (this.m_Health.CurrentHealth < 200f)
 			{
 				this.speed = 8f;
-				if (this.isAttackMode == 2)
+				if (this.isAttackMode > 0 && this.isAttackMode < 3)
 				{
-					this.isAttackMode++;
+					this.isAttackMode = 3;
 					this.m_SimpleTurret.SetRotationSpeed(60f);
 				}
 			}
@@ -157,7 +158,7 @@ public class UFO_AI : MonoBehaviour
 					this.m_SimpleTurret.SetRotationSpeed(40f);
 				}
 			}
-			else if (this.m_Health.CurrentHealth < 1000f && this.isAttackMode == 0)
+			if (this.m_Health.CurrentHealth < 1000f && this.isAttackMode == 0)
 			{
 				this.isAttackMode = 1;
 				this.m_SimpleTurret.AttackStart(SystemManager.Instance.m_Character.transform);

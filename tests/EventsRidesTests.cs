@@ -386,8 +386,8 @@ public class EventsRidesTests : TestScene
         body.constraints = RigidbodyConstraints.FreezeAll;
         Health health = With(ufo.AddComponent<Health>(), "m_MaxHealth", 1000f);
         SimpleTurret turret = ufo.AddComponent<W.SimpleTurret>();
-        UFO_AI ai = With(ufo.AddComponent<UFO_AI>(), "GotoPos", points[0],
-            "isMoveMode", System.Enum.Parse(typeof(UFO_AI).GetNestedType("MoveMode", System.Reflection.BindingFlags.NonPublic), "Fly"));
+        object fly = System.Enum.Parse(typeof(UFO_AI).GetNestedType("MoveMode", System.Reflection.BindingFlags.NonPublic), "Fly");
+        UFO_AI ai = With(ufo.AddComponent<UFO_AI>(), "GotoPos", points[0], "isMoveMode", fly);
         ai.m_SimpleTurret2 = new GameObject("Turret2").AddComponent<W.SimpleTurret>();
         On(With(Make<UFOManager>("UFOManager"), "UFOObj", ufo)).UFO_RandomPoint = points;
         sm.GameTime = 72100f;
@@ -402,6 +402,15 @@ public class EventsRidesTests : TestScene
             Assert.True(turret.Target == player.transform && turret.RotationSpeed == turns[i]);
         }
         Assert.Equal(12f, ai.speed);
+        // One large hit on another saucer starts its attack at the stage it fell to.
+        GameObject ufo2 = Off(new GameObject("UFO2", typeof(Rigidbody)));
+        Health h2 = With(ufo2.AddComponent<Health>(), "m_MaxHealth", 1000f);
+        SimpleTurret t2 = ufo2.AddComponent<W.SimpleTurret>();
+        With(ufo2.AddComponent<UFO_AI>(), "GotoPos", points[1], "isMoveMode", fly).m_SimpleTurret2 = t2;
+        On(ufo2);
+        h2.Damage(850f, ufo2.transform.position, Vector3.zero, 0f, player, ufo2);
+        Engine.Step(2);
+        Assert.True(t2.Target == player.transform && t2.RotationSpeed == 60f);
 
         SoundManager.Instance.StopBgm();
         health.Damage(50f, ufo.transform.position, Vector3.zero, 0f, player, ufo);
