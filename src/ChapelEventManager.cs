@@ -243,17 +243,20 @@ public class ChapelEventManager : MonoBehaviour
     public void CharacterHide()
     {
         // Hiding waits while either newlywed is on screen, so nobody vanishes in view.
-        // CharacterBeginCheck retries on later calls outside the hours.
-        if (Hanayome.GetComponent<CharacterStatus>().m_IsRendered._isRendered || Hanamuko.GetComponent<CharacterStatus>().m_IsRendered._isRendered)
+        // CharacterBeginCheck retries on later calls outside the hours. A spawn still running is
+        // stopped, and the groom may not be made yet.
+        if (Hanayome.GetComponent<CharacterStatus>().m_IsRendered._isRendered || (Hanamuko != null && Hanamuko.GetComponent<CharacterStatus>().m_IsRendered._isRendered))
         {
             return;
         }
+        StopAllCoroutines();
         {
             Hanayome.SetActive(false);
             Destroy(Hanayome);
             Hanayome = null;
         }
 
+        if (Hanamuko != null)
         {
             Hanamuko.SetActive(false);
             Destroy(Hanamuko);

@@ -156,8 +156,8 @@ public class HoneoManager : MonoBehaviour
         }
 
 
-        if (Showed == true && SystemManager.Instance.GameTime < BeginTime ||
-                        SystemManager.Instance.GameTime > EndTime)
+        if (Showed == true && (SystemManager.Instance.GameTime < BeginTime ||
+                        SystemManager.Instance.GameTime > EndTime))
         {
             CharacterHide();
         }
@@ -310,11 +310,14 @@ public class HoneoManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the event to idle: doors, AI off, positions, poses, frozen bodies, copies returned
-    /// and lists emptied. Showed becomes false so the event can run again.
+    /// Returns the event to idle: a spawn still running stopped, doors, AI off, positions, poses,
+    /// frozen bodies, copies returned and lists emptied. Showed becomes false so the event can run
+    /// again.
     /// </summary>
     public void CharacterHide()
     {
+        StopAllCoroutines();
+
         BronzeDoor.GetComponent<Collider>().enabled = false;
 
         DoorSyodouFuusa.SetActive(true);

@@ -22,10 +22,10 @@ public class SuberidaiTrigger : MonoBehaviour
                     ch.TryStopAbility(fly);
                 }
                 // The slide animation starts before the character is moved to the start point and
-                // faced forward.
+                // turned the way it faces.
                 ch.TryStartGenericAnime("action_suberidai", "action_suberidai");
                 ch.SetPosition(StartTrm.position);
-                ch.SetRotation(Quaternion.Euler(0, 0, 0));
+                ch.SetRotation(StartTrm.rotation);
                 other.GetComponent<AnimatorMonitor>().SetForwardInputValue(1);
                 ch.SetPhysicMaterialFrictionless();
             }

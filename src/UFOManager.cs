@@ -65,7 +65,8 @@ public class UFOManager : MonoBehaviour
         // Health is read 0.1 s after activation, not in the same frame.
         yield return new WaitForSeconds(0.1f);
 
-        if (m_Health == null || m_Health[0] == null)
+        // CharacterHide during the wait empties the list and ends the show.
+        if (m_Health == null || m_Health.Count == 0 || m_Health[0] == null)
         {
             yield break;
         }

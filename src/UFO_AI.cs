@@ -164,9 +164,8 @@ public class UFO_AI : MonoBehaviour
 				this.m_SimpleTurret.AttackStart(SystemManager.Instance.m_Character.transform);
 			}
 			base.transform.position = Vector3.MoveTowards(base.transform.position, this.GotoPos.position, this.speed * Time.deltaTime);
-			// Uses quaternion components as if they were angles, so this sets a near-fixed small y
-			// value rather than adding a turn.
-			base.transform.localRotation = Quaternion.Euler(base.transform.localRotation.x, base.transform.localRotation.y + 1f, base.transform.localRotation.z);
+			// Spins the saucer one degree about its y axis each frame.
+			base.transform.localRotation = Quaternion.Euler(base.transform.localEulerAngles.x, base.transform.localEulerAngles.y + 1f, base.transform.localEulerAngles.z);
 			float sqrMagnitude = (base.transform.position - this.GotoPos.position).sqrMagnitude;
 			// Arrival within about 0.22 units ends take-off or landing.
 			if (sqrMagnitude < 0.05f)
