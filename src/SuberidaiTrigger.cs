@@ -22,7 +22,7 @@ public class SuberidaiTrigger : MonoBehaviour
                     ch.TryStopAbility(fly);
                 }
                 // The slide animation starts before the character is moved to the start point and
-                // turned the way it faces.
+                // turned the way the start point faces.
                 ch.TryStartGenericAnime("action_suberidai", "action_suberidai");
                 ch.SetPosition(StartTrm.position);
                 ch.SetRotation(StartTrm.rotation);
