@@ -183,6 +183,7 @@ public class EventsRidesTests : TestScene
         hq.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         hq.YakuzaObj = Chara("Yakuza", "Enemy", 0, V(10f, 10f));
         hq.YakuzaObj.GetComponent<CharacterStatus>().Name = "Yakuza";
+        Child("Fist", hq.YakuzaObj).AddComponent<SphereCollider>();
         hq.KumityouObj = Chara("Kumityo", "Enemy", 0, V(30f, 30f));
         GameObject gang = new GameObject("Gang");
         foreach (GameObject g in new[] { hq.YakuzaObj, hq.KumityouObj }) On(g.transform).SetParent(gang.transform);
@@ -220,9 +221,17 @@ public class EventsRidesTests : TestScene
         Engine.StepSeconds(0.5f);
         Assert.True(hq.KumityouObj.activeSelf && hq.KumityouObj.GetComponent<CharacterAI>().Agent_Target == player.transform);
         Assert.Equal(24, hq.DestroyObj.Count(o => o != null));
+        // Coming back to the boss room again and again fills all 50 slots.
+        for (int i = 0; i < 14; i++)
+        {
+            Touch(areas[2], player, "OnTriggerExit");
+            Touch(areas[3], player);
+            Engine.StepSeconds(0.2f);
+        }
+        Assert.True(hq.DestroyObj.All(o => o != null) && !hq.YakuzaObj.activeSelf);
 
         new GameObject("Menu").AddComponent<ButtonSetting>().OnClick_CharaOFF(0);
-        Assert.True(hq.DestroyObj.Take(24).All(g => g.GetComponent<CharacterAI>().loopWait > 4999f && !g.GetComponent<Animator>().enabled));
+        Assert.True(hq.DestroyObj.All(g => g.GetComponent<CharacterAI>().loopWait > 4999f && !g.GetComponent<Animator>().enabled && !g.GetComponentInChildren<SphereCollider>().enabled));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -356,6 +365,11 @@ public class EventsRidesTests : TestScene
         Kill(gold, player);
         Engine.StepSeconds(1f);
         Assert.True(tm.MissionCheck(Trophy.ID.SuiroGaikotu) && silver == null && gold != null);
+
+        // Hidden and shown again: the new pair stands in the waterway.
+        suiro.CharacterHide();
+        Engine.StepSeconds(1f);
+        Assert.Equal(2, suiro.ParentTrm.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -372,8 +386,8 @@ public class EventsRidesTests : TestScene
         body.constraints = RigidbodyConstraints.FreezeAll;
         Health health = With(ufo.AddComponent<Health>(), "m_MaxHealth", 1000f);
         SimpleTurret turret = ufo.AddComponent<W.SimpleTurret>();
-        UFO_AI ai = With(ufo.AddComponent<UFO_AI>(), "GotoPos", points[0],
-            "isMoveMode", System.Enum.Parse(typeof(UFO_AI).GetNestedType("MoveMode", System.Reflection.BindingFlags.NonPublic), "Fly"));
+        object fly = System.Enum.Parse(typeof(UFO_AI).GetNestedType("MoveMode", System.Reflection.BindingFlags.NonPublic), "Fly");
+        UFO_AI ai = With(ufo.AddComponent<UFO_AI>(), "GotoPos", points[0], "isMoveMode", fly);
         ai.m_SimpleTurret2 = new GameObject("Turret2").AddComponent<W.SimpleTurret>();
         On(With(Make<UFOManager>("UFOManager"), "UFOObj", ufo)).UFO_RandomPoint = points;
         sm.GameTime = 72100f;
@@ -388,6 +402,15 @@ public class EventsRidesTests : TestScene
             Assert.True(turret.Target == player.transform && turret.RotationSpeed == turns[i]);
         }
         Assert.Equal(12f, ai.speed);
+        // One large hit on another saucer starts its attack at the stage it fell to.
+        GameObject ufo2 = Off(new GameObject("UFO2", typeof(Rigidbody)));
+        Health h2 = With(ufo2.AddComponent<Health>(), "m_MaxHealth", 1000f);
+        SimpleTurret t2 = ufo2.AddComponent<W.SimpleTurret>();
+        With(ufo2.AddComponent<UFO_AI>(), "GotoPos", points[1], "isMoveMode", fly).m_SimpleTurret2 = t2;
+        On(ufo2);
+        h2.Damage(850f, ufo2.transform.position, Vector3.zero, 0f, player, ufo2);
+        Engine.Step(2);
+        Assert.True(t2.Target == player.transform && t2.RotationSpeed == 60f);
 
         SoundManager.Instance.StopBgm();
         health.Damage(50f, ufo.transform.position, Vector3.zero, 0f, player, ufo);
@@ -497,6 +520,7 @@ public class EventsRidesTests : TestScene
         Assert.Equal(14 + 11, Grenades());
         Touch(cps[2], player);
         Assert.True(course.Goaled);
+        course.SegwayRide(false);
 
         player.transform.position = V(300f, 300f);
         Engine.Step();
@@ -526,11 +550,16 @@ public class EventsRidesTests : TestScene
         Assert.Equal("1 - 0", sm.m_CanvasScoreText.text);
         Assert.True(player.transform.position == start[0].transform.position && students[1].transform.position == start[1].transform.position);
 
-        // Goaled is never cleared while the game runs, so later goals do not count; no bombs fall.
+        // Goaled is never cleared while the game runs, so later goals do not count; bombs fall every 3 s.
         Touch(goalB, player);
         Assert.Equal("1 - 0", sm.m_CanvasScoreText.text);
         Engine.StepSeconds(4f);
-        Assert.Equal(0, Grenades());
+        Assert.True(Grenades() == 8 && !startTrigger.activeSelf);
+        // Leaving ends the round: the score starts again.
+        player.transform.position = V(300f, 300f);
+        Engine.Step();
+        Touch(goalB, player);
+        Assert.Equal("0 - 1", sm.m_CanvasScoreText.text);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -646,6 +675,14 @@ public class EventsRidesTests : TestScene
         Assert.True(!balloon.enabled && burner.childCount == 0);
         Touch(balloon, player, "OnTriggerExit");
         Assert.Null(player.transform.parent);
+
+        // Twelve board at once and all step off; a later rider is let go too.
+        GameObject[] kids = Enumerable.Range(0, 13).Select(i => Person("Kid", 0, Vector3.zero)).ToArray();
+        foreach (GameObject k in kids.Take(12)) Touch(balloon, k);
+        foreach (GameObject k in kids) Touch(balloon, k, "OnTriggerExit");
+        Touch(balloon, kids[12]);
+        Touch(balloon, kids[12], "OnTriggerExit");
+        Assert.Null(kids[12].transform.parent);
         Assert.Empty(Engine.Exceptions);
     }
 
