@@ -41,13 +41,12 @@ public class TitleManager : MonoBehaviour
         if (DestroyManager.Instance != null) { DestroyManager.Instance.DestoryAll(); }
 
         //ロードボタンの有無
-        bool[] BoolBuff = new bool[2];
-        string MinaDataStr = "Saved";
+        bool[] saved = new bool[2];
         // Without the "Saved" key both flags stay false, so the load and review buttons are
         // hidden.
-        if (ES3.KeyExists(MinaDataStr)) { BoolBuff = ES3.Load<bool[]>(MinaDataStr); }
+        if (ES3.KeyExists("Saved")) { saved = ES3.Load<bool[]>("Saved"); }
         // The load button stays when either of the first two saved flags is true.
-        if ( BoolBuff[0] == false && BoolBuff[1] == false) {
+        if ( saved[0] == false && saved[1] == false) {
             LoadButton.SetActive(false);//ロードがないのでボタン削除
             ReviewButton.SetActive(false);
         }
