@@ -435,11 +435,11 @@ public class Localize : SingletonMonoBehaviour<Localize>
     public void LoadCurrentLanguage()
 
     {
-        string keya = "CurrentLanguage";
+        string key = "CurrentLanguage";
         // If nothing has been saved yet, the current value is kept.
-        if (ES3.KeyExists(keya))
+        if (ES3.KeyExists(key))
         {
-            CurrentLanguage = ES3.Load<string>(keya);
+            CurrentLanguage = ES3.Load<string>(key);
         }
 
         Debug.Log("CurrentLanguage" + CurrentLanguage);
