@@ -70,9 +70,9 @@ public class MapCamera : MonoBehaviour
 
     public void EnemyPosMake()
     {
-        int N = SystemManager.Instance.m_CharaNum;
+        int charaNum = SystemManager.Instance.m_CharaNum;
 
-        int count = SystemManager.Instance.BattleObj[N].List.Count;
+        int count = SystemManager.Instance.BattleObj[charaNum].List.Count;
 
         MakeMax = count;
         // Keeps one marker per enemy of the current character: missing markers are created and
@@ -99,7 +99,7 @@ public class MapCamera : MonoBehaviour
             else
             {
                 // Markers float 50 units above each enemy.
-                MarkEnemys[i].transform.position = SystemManager.Instance.BattleObj[N].List[i].transform.position + new Vector3(0, 50f, 0);
+                MarkEnemys[i].transform.position = SystemManager.Instance.BattleObj[charaNum].List[i].transform.position + new Vector3(0, 50f, 0);
                 MarkEnemys[i].transform.localRotation = Quaternion.Euler(new Vector3(0, 180f, 0));
             }
         }
@@ -107,8 +107,8 @@ public class MapCamera : MonoBehaviour
 
     public void LoverPosMake()
     {
-        // N moves in step with i, because removals only happen once i reaches MakeMax.
-        int N = 0;
+        // The lover index moves in step with i, because removals only happen once i reaches MakeMax.
+        int lover = 0;
 
         int count = SystemManager.Instance.LoverObj[SystemManager.Instance.m_CharaNum].List.Count;
 
@@ -134,9 +134,9 @@ public class MapCamera : MonoBehaviour
             }
             else
             {
-                MarkLovers[i].transform.position = SystemManager.Instance.LoverObj[SystemManager.Instance.m_CharaNum].List[N].transform.position + new Vector3(0, 50f, 0);
+                MarkLovers[i].transform.position = SystemManager.Instance.LoverObj[SystemManager.Instance.m_CharaNum].List[lover].transform.position + new Vector3(0, 50f, 0);
                 MarkLovers[i].transform.localRotation = Quaternion.Euler(new Vector3(0, 180f, 0));
-                N++;
+                lover++;
             }
         }
     }
