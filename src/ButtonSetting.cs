@@ -335,12 +335,12 @@ public class ButtonSetting : MonoBehaviour {
 	public void OnClick_CarOFF(int CharaNum){
 		PlayButtonSound ();
 
-		bool il =ButtonTextReplaceONOFF ();
-		SystemManager.Instance.CarOff ( il );
+		bool carOn =ButtonTextReplaceONOFF ();
+		SystemManager.Instance.CarOff ( carOn );
 
 		// The car state is also kept in SystemSettingManager so other settings code sees the same
 		// value.
-		SystemSettingManager.Instance.CarON = il;
+		SystemSettingManager.Instance.CarON = carOn;
 	}
 
 	/// <summary>
@@ -352,12 +352,12 @@ public class ButtonSetting : MonoBehaviour {
 	private bool ButtonTextReplaceONOFF(){
 		PlayButtonSound ();
 
-		Text m_tex = this.GetComponentInChildren<Text>();
-		if( m_tex.text.IndexOf("OFF") >0 ){
-			m_tex.text = m_tex.text.Replace( "OFF", "ON" );
+		Text label = this.GetComponentInChildren<Text>();
+		if( label.text.IndexOf("OFF") >0 ){
+			label.text = label.text.Replace( "OFF", "ON" );
 			return true;
 		}else{
-			m_tex.text = m_tex.text.Replace( "ON", "OFF" );
+			label.text = label.text.Replace( "ON", "OFF" );
 			return false;
 		}
 	}
