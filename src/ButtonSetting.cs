@@ -658,30 +658,30 @@ public class ButtonSetting : MonoBehaviour {
 		});
 	}
 
-	public void Button_CameraXSpeedSet( float i ){
+	public void Button_CameraXSpeedSet( float step ){
 		// A step that would take X speed below 0.01 or above 1 is ignored, not clamped.
-		if( (SaveGameManager.Instance.CameraSpeedX +i < 0.01f) ||
-			(SaveGameManager.Instance.CameraSpeedX +i > 1f) ){
+		if( (SaveGameManager.Instance.CameraSpeedX +step < 0.01f) ||
+			(SaveGameManager.Instance.CameraSpeedX +step > 1f) ){
 			return;
 		}
 
 		// Rounds to two decimals to stop float drift: 0.3 + 0.1 = 0.4000001 becomes 40 / 100 =
 		// 0.4.
-		float fv = Mathf.RoundToInt( (SaveGameManager.Instance.CameraSpeedX +i) *100f);
-		fv = fv /100f;
+		float speed = Mathf.RoundToInt( (SaveGameManager.Instance.CameraSpeedX +step) *100f);
+		speed = speed /100f;
 
-		SystemManager.Instance.CameraSpeedSet( fv ,SaveGameManager.Instance.CameraSpeedY );
+		SystemManager.Instance.CameraSpeedSet( speed ,SaveGameManager.Instance.CameraSpeedY );
 	}
-	public void Button_CameraYSpeedSet( float i ){
-		if( (SaveGameManager.Instance.CameraSpeedY +i < 0.01f) ||
-			(SaveGameManager.Instance.CameraSpeedY +i > 1f) ){
+	public void Button_CameraYSpeedSet( float step ){
+		if( (SaveGameManager.Instance.CameraSpeedY +step < 0.01f) ||
+			(SaveGameManager.Instance.CameraSpeedY +step > 1f) ){
 			return;
 		}
 
-		float fv = Mathf.RoundToInt( (SaveGameManager.Instance.CameraSpeedY +i) *100f);
-		fv = fv /100f;
+		float speed = Mathf.RoundToInt( (SaveGameManager.Instance.CameraSpeedY +step) *100f);
+		speed = speed /100f;
 
-		SystemManager.Instance.CameraSpeedSet( SaveGameManager.Instance.CameraSpeedX ,fv );
+		SystemManager.Instance.CameraSpeedSet( SaveGameManager.Instance.CameraSpeedX ,speed );
 	}
 	public void Button_CameraSpeedReset(){
 
