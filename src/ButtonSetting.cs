@@ -824,8 +824,7 @@ public class ButtonSetting : MonoBehaviour {
 			language = "&lang=eng";
 		}
 
-		string ttt = url;
-		url = ttt + Application.identifier + "&ver=" + Application.version + "&free=free" + language;
+		url = url + Application.identifier + "&ver=" + Application.version + "&free=free" + language;
 
 		ButtonOpenURL (url);
 	}
