@@ -916,47 +916,47 @@ public class ButtonSetting : MonoBehaviour {
 
 	public void ShadowAngle(){
 		// The label is both display and state; it must hold an integer or int.Parse throws.
-		int num = int.Parse (m_text.text);
+		int step = int.Parse (m_text.text);
 
-		num++;
+		step++;
 		// Cycles through 0 to 8; 0 keeps the default yaw of -19.2 degrees, and pitch stays 33.16
 		// for every step.
-		if (num > 8) {
-			num = 0;
+		if (step > 8) {
+			step = 0;
 		}
 
-		float ang1 = 33.16f;
-		float ang2 = -19.2f;
-		float ang3 = 0f;
+		float pitch = 33.16f;
+		float yaw = -19.2f;
+		float roll = 0f;
 
-		if (num == 1) {
-			ang2 = 20f;
+		if (step == 1) {
+			yaw = 20f;
 		}
-		if (num == 2) {
-			ang2 = 60f;
+		if (step == 2) {
+			yaw = 60f;
 		}
-		if (num == 3) {
-			ang2 = 100f;
+		if (step == 3) {
+			yaw = 100f;
 		}
-		if (num == 4) {
-			ang2 = 140f;
+		if (step == 4) {
+			yaw = 140f;
 		}
-		if (num == 5) {
-			ang2 = 180f;
+		if (step == 5) {
+			yaw = 180f;
 		}
-		if (num == 6) {
-			ang2 = 240f;
+		if (step == 6) {
+			yaw = 240f;
 		}
-		if (num == 7) {
-			ang2 = 280f;
+		if (step == 7) {
+			yaw = 280f;
 		}
-		if (num == 8) {
-			ang2 = 320f;
+		if (step == 8) {
+			yaw = 320f;
 		}
 
-		SystemManager.Instance.m_light.transform.rotation = Quaternion.Euler (ang1 ,ang2 ,ang3 );
+		SystemManager.Instance.m_light.transform.rotation = Quaternion.Euler (pitch ,yaw ,roll );
 
-		m_text.text = num.ToString();
+		m_text.text = step.ToString();
 	}
 
 	public void Help_PrevPage(){
