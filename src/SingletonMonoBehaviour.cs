@@ -1,5 +1,5 @@
 /**
- * MonoBehaviour‚ÌƒVƒ“ƒOƒ‹ƒgƒ“‰»‚ğ‚·‚éŠî’êƒNƒ‰ƒX
+ * MonoBehaviourのシングルトン化をする基底クラス
  */
 using UnityEngine;
 
@@ -32,7 +32,7 @@ public class SingletonMonoBehaviour<T> : MonoBehaviourWithInit where T : MonoBeh
         }
     }
 
-    // new‚³‚ê‚È‚¢‚æ‚¤C–â‘è‚È‚¯‚ê‚Î‚»‚Ì‚Ü‚Üawake‚Ü‚Å—ˆ‚½‚ç“ü‚Á‚Ä‚­‚é‚±‚Æ‚É‚È‚é
+    // newされないよう，問題なければそのままawakeまで来たら入ってくることになる
     protected sealed override void Awake()
     {
         // Awake forces the lookup. A second instance only logs "duplicated" and is not destroyed.
