@@ -67,30 +67,30 @@ public class CharaMakeDummy : MonoBehaviour
             CharaNum = SystemManager.Instance.m_CharaNum;
         }
 
-        bool Flag;
+        bool isMixamo;
 
-        Flag = SystemManager.Instance.isMixamoModel(new_Character);
+        isMixamo = SystemManager.Instance.isMixamoModel(new_Character);
 
-        HumanBodyBones nbone = HumanBodyBones.Spine;
+        HumanBodyBones spineBone = HumanBodyBones.Spine;
 
-        HumanBodyBones nbone2 = HumanBodyBones.Chest;
-        HumanBodyBones nbone3 = HumanBodyBones.UpperChest;
+        HumanBodyBones chestBone = HumanBodyBones.Chest;
+        HumanBodyBones upperChestBone = HumanBodyBones.UpperChest;
 
         Animator oAnimator = GetComponent<Animator>();
 
         // The jet pack is looked for under Spine, then Chest, then UpperChest on the dummy. Its
         // local transform is saved before it is reparented.
-        Transform oTransform = oAnimator.GetBoneTransform(nbone);
+        Transform oTransform = oAnimator.GetBoneTransform(spineBone);
         Transform child = oTransform.Find("JetPack");
 
         if (child == null)
         {
-             oTransform=oAnimator.GetBoneTransform(nbone2);
+             oTransform=oAnimator.GetBoneTransform(chestBone);
              child = oTransform.Find("JetPack");
         }
         if (child == null)
         {
-            oTransform = oAnimator.GetBoneTransform(nbone3);
+            oTransform = oAnimator.GetBoneTransform(upperChestBone);
             child = oTransform.Find("JetPack");
         }
         
@@ -106,16 +106,16 @@ public class CharaMakeDummy : MonoBehaviour
         
         // The new parent is tried in a different order: Chest, then UpperChest, then Spine. A rig
         // with only a Spine bone takes the IsDog placement.
-        Transform nnTransform = nAnimator.GetBoneTransform(nbone2);
+        Transform nnTransform = nAnimator.GetBoneTransform(chestBone);
         if (nnTransform == null)
         {
-            nnTransform = nAnimator.GetBoneTransform(nbone3);
+            nnTransform = nAnimator.GetBoneTransform(upperChestBone);
         }
 
         bool IsDog = false;
         if (nnTransform == null)
         {
-            nnTransform = nAnimator.GetBoneTransform(nbone);
+            nnTransform = nAnimator.GetBoneTransform(spineBone);
             IsDog = true;
         }
         
@@ -170,25 +170,25 @@ public class CharaMakeDummy : MonoBehaviour
 
         CharacterFootsteps CF = this.GetComponent<CharacterFootsteps>();
         CharacterFootsteps NCF = new_Character.GetComponent<CharacterFootsteps>();
-        Sit NE = this.GetComponent<Sit>();
-        Sit NNE = new_Character.GetComponent<Sit>();
+        Sit sit = this.GetComponent<Sit>();
+        Sit NSit = new_Character.GetComponent<Sit>();
 
         // IndexOf > 0 means a name that starts with "_dog" or "_cat" does not count. Animals and
         // Mixamo models always use Middle1 and ignore the dummy's height.
-        if (new_Character.name.IndexOf("_dog") > 0 || new_Character.name.IndexOf("_cat") > 0 || Flag)
+        if (new_Character.name.IndexOf("_dog") > 0 || new_Character.name.IndexOf("_cat") > 0 || isMixamo)
         {
-            NNE.SetHeight(Sit.CharacterHeightTypeID.Middle1);
+            NSit.SetHeight(Sit.CharacterHeightTypeID.Middle1);
         }
         else
         {
-            NNE.SetHeight(NE.GetHeight());
+            NSit.SetHeight(sit.GetHeight());
         }
 
-        NNE.m_TextIndicator = NE.m_TextIndicator;
-        NNE.SetIndicator(NE.GetIndicator());
+        NSit.m_TextIndicator = sit.m_TextIndicator;
+        NSit.SetIndicator(sit.GetIndicator());
 
-        NNE.StartType = NE.StartType;
-        NNE.StopType = NE.StopType;
+        NSit.StartType = sit.StartType;
+        NSit.StopType = sit.StopType;
 
         Ride Ride = this.GetComponent<Ride>();
         Ride NRide = new_Character.GetComponent<Ride>();
@@ -354,7 +354,7 @@ public class CharaMakeDummy : MonoBehaviour
 
         // Mixamo ragdolls exist only for slots 0 and 1. Other slots on a Mixamo model get no
         // RagdollSet call.
-        if (Flag)
+        if (isMixamo)
         {
             if (CharaNum == 0)
             {
@@ -425,23 +425,23 @@ public class CharaMakeDummy : MonoBehaviour
                 return;
             }
 
-            Transform HeadTrm = Headtrm.Find("face");
-            if (HeadTrm == null)
+            Transform faceTrm = Headtrm.Find("face");
+            if (faceTrm == null)
             {
                 Debug.LogError("HeadObj==null  NotFound \"face\" Headボーンにfaceオブジェクトがない1");
                 return;
             }
 
-            var HeadObj = HeadTrm.gameObject;
+            var HeadObj = faceTrm.gameObject;
             if (HeadObj == null)
             {
                 Debug.LogError("HeadObj==null  NotFound \"face\" Headボーンにfaceオブジェクトがない2");
                 return;
             }
             
-            Transform Hip = new_Character.GetComponent<Animator>().GetBoneTransform(HeadBone);
+            Transform newHeadtrm = new_Character.GetComponent<Animator>().GetBoneTransform(HeadBone);
             
-            HeadObj.transform.SetParent(Hip);
+            HeadObj.transform.SetParent(newHeadtrm);
 
             Vector3 FacePos_ = HeadObj.transform.localPosition;
 
@@ -595,10 +595,10 @@ public class CharaMakeDummy : MonoBehaviour
         new_Character.SetActive(true);
         new_Character.tag = "Player";
 
-        Transform dm = new_Character.transform.Find("root");
-        if (dm == null)
+        Transform rootTrm = new_Character.transform.Find("root");
+        if (rootTrm == null)
         {
-            dm = new_Character.transform.Find("mixamorig:Hips");
+            rootTrm = new_Character.transform.Find("mixamorig:Hips");
         }
 
         //再起動
@@ -668,10 +668,10 @@ public class CharaMakeDummy : MonoBehaviour
         //ブロブシャドウを親から外す
         SystemManager.Instance.BlobShadow.transform.SetParent(SystemManager.Instance.UI_Canvas.transform);
 
-        // dm is the "root" child, or "mixamorig:Hips" as the fallback. The blob shadow is parked
-        // on the UI canvas first, then any Projector under the root is destroyed, and then the
-        // shadow is parented to the root.
-        Transform RayPoint = dm;
+        // rootTrm is the "root" child, or "mixamorig:Hips" as the fallback. The blob shadow is
+        // parked on the UI canvas first, then any Projector under the root is destroyed, and then
+        // the shadow is parented to the root.
+        Transform RayPoint = rootTrm;
         Projector Proj = RayPoint.GetComponentInChildren<Projector>();
         if (Proj != null)
         {
