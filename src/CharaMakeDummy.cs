@@ -42,7 +42,7 @@ public class CharaMakeDummy : MonoBehaviour
         }
 
         ChangeStart(CharaMakeTPCManager.Instance.Characters[CharaNum]);
-        // This reads the entry that ChangeStart just stored at line 337, so it must stay after
+        // This reads the ChangeCharacter entry that ChangeStart just stored, so it must stay after
         // that call. Instances get "(Clone)" appended to their name, so "Boku(Clone)" is stored as
         // "Boku".
         SystemManager.Instance.m_CharacterFileName[CharaNum] = SystemManager.Instance.ChangeCharacter[CharaNum].name.Replace("(Clone)", string.Empty);
@@ -553,8 +553,8 @@ public class CharaMakeDummy : MonoBehaviour
     }
     /// <summary>
     /// This hands the player role from the dummy to new_Character. The old player's input and
-    /// Rigidbody are stopped before SystemManager.Instance.m_Character is reassigned at line 545,
-    /// because lines 516 to 529 still read the old player.
+    /// Rigidbody are stopped before SystemManager.Instance.m_Character is reassigned, because the
+    /// lines before that still read the old player.
     /// </summary>
     void ChangeChara(GameObject new_Character, int CharaNum)
     {
@@ -570,8 +570,8 @@ public class CharaMakeDummy : MonoBehaviour
         this.GetComponent<ControllerHandler>().enabled = false;
         this.GetComponent<InventoryHandler>().enabled = false;
 
-        // The dummy keeps animating offscreen, while the new player is set to CullCompletely at
-        // line 569.
+        // The dummy keeps animating offscreen, while the new player is set to CullCompletely
+        // further down.
         Syanim.cullingMode = AnimatorCullingMode.AlwaysAnimate;
 
         tag = "Character 1";
