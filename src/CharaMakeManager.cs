@@ -1574,14 +1574,14 @@ public class CharaMakeManager : MonoBehaviour
 			return;
 		}
 
-		var tmp = GlassesI[CharaNum, GlassesNum[CharaNum]];
+		var oldGlasses = GlassesI[CharaNum, GlassesNum[CharaNum]];
 
         if (Glasses[gnum] == null)
         {
-			if(tmp != null)
+			if(oldGlasses != null)
             {
-				tmp.transform.SetParent(null);
-				tmp.SetActive(false);
+				oldGlasses.transform.SetParent(null);
+				oldGlasses.SetActive(false);
 			}
 			GlassesNum[CharaNum] = 0;
             ShowColor(false);
@@ -1592,24 +1592,24 @@ public class CharaMakeManager : MonoBehaviour
 			GlassesI[CharaNum, gnum] = Instantiate(Glasses[gnum]);
 		}
 
-		var HairAcc = GlassesI[CharaNum, gnum];
-		HairAcc.SetActive(true);
-		HairAcc.transform.SetParent(FaceI[CharaNum, FaceNum[CharaNum]].transform);
-		HairAcc.transform.localPosition = Vector3.zero;
-		HairAcc.transform.localRotation = Quaternion.Euler(0, 0, 0);
-		HairAcc.transform.localScale = new Vector3(1, 1, 1);
+		var glasses = GlassesI[CharaNum, gnum];
+		glasses.SetActive(true);
+		glasses.transform.SetParent(FaceI[CharaNum, FaceNum[CharaNum]].transform);
+		glasses.transform.localPosition = Vector3.zero;
+		glasses.transform.localRotation = Quaternion.Euler(0, 0, 0);
+		glasses.transform.localScale = new Vector3(1, 1, 1);
 
-		if (tmp != null)
+		if (oldGlasses != null)
 		{
-			tmp.transform.SetParent(null);
-			tmp.SetActive(false);
+			oldGlasses.transform.SetParent(null);
+			oldGlasses.SetActive(false);
 		}
 
 		GlassesPosSet(gnum);
 
 		GlassesNum[CharaNum] = gnum;
 
-		MaterialChangeColorInfo mat = HairAcc.GetComponent<MaterialChangeColorInfo>();
+		MaterialChangeColorInfo mat = glasses.GetComponent<MaterialChangeColorInfo>();
 		if (mat != null)
 		{
 			if (ButtonMate1 != null)
@@ -1988,14 +1988,14 @@ public class CharaMakeManager : MonoBehaviour
 			return;
 		}
 
-		var tmp = HairAcceI[CharaNum, HairAcceNum[CharaNum]];
+		var oldAcce = HairAcceI[CharaNum, HairAcceNum[CharaNum]];
 
 		if (HairAcce[hanum] == null)
 		{
-			if (tmp != null)
+			if (oldAcce != null)
 			{
-				tmp.transform.SetParent(null);
-				tmp.SetActive(false);
+				oldAcce.transform.SetParent(null);
+				oldAcce.SetActive(false);
 			}
 			HairAcceNum[CharaNum] = 0;
             ShowColor(false);
@@ -2013,10 +2013,10 @@ public class CharaMakeManager : MonoBehaviour
 		HairAcc.transform.localRotation = Quaternion.Euler(0, 0, 0);
 		HairAcc.transform.localScale = new Vector3(1, 1, 1);
 
-		if (tmp != null)
+		if (oldAcce != null)
 		{
-			tmp.transform.SetParent(null);
-			tmp.SetActive(false);
+			oldAcce.transform.SetParent(null);
+			oldAcce.SetActive(false);
 		}
 
 		HairAccePosSet(hanum);
@@ -3089,7 +3089,7 @@ public class CharaMakeManager : MonoBehaviour
 			faceI = 0;
 		}
 
-		GameObject tmp = FaceI[CharaNum, FaceNum[CharaNum]];//切り離されてSetActive(false)で終了
+		GameObject oldFace = FaceI[CharaNum, FaceNum[CharaNum]];//切り離されてSetActive(false)で終了
 
 		if (FaceI[CharaNum, faceI] == null)
 		{
@@ -3099,15 +3099,15 @@ public class CharaMakeManager : MonoBehaviour
 
 		GameObject face = FaceI[CharaNum, faceI];
 		face.SetActive(true);
-		Vector3 POS = tmp.transform.localPosition;
+		Vector3 oldPos = oldFace.transform.localPosition;
 
-		face.transform.SetParent(tmp.transform.parent);
-		face.transform.localPosition = POS;
+		face.transform.SetParent(oldFace.transform.parent);
+		face.transform.localPosition = oldPos;
 		face.transform.localRotation = Quaternion.Euler(0, 0, 0);
 		face.transform.localScale = new Vector3(1, 1, 1);
 
-		tmp.transform.SetParent(null);
-		tmp.SetActive(false);
+		oldFace.transform.SetParent(null);
+		oldFace.SetActive(false);
 
 		//髪の毛
 		HairI[CharaNum, HairNum[CharaNum]].transform.SetParent(face.transform);
