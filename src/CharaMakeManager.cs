@@ -646,18 +646,18 @@ public class CharaMakeManager : MonoBehaviour
 
 		if (cn == 0)
 		{
-			MaterialChangeColorInfo m1;
-			m1 = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
-			if (m1 != null)
+			MaterialChangeColorInfo boyInfo;
+			boyInfo = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
+			if (boyInfo != null)
 			{
-				if (m1.m_mate != null)
+				if (boyInfo.m_mate != null)
 				{
-					if (m1.m_mate != null && m1.m_mate.GetLength(0) > 0)
+					if (boyInfo.m_mate != null && boyInfo.m_mate.GetLength(0) > 0)
 					{
-						ClothMateBoy.Add(m1.m_mate[0]);
-						if (m1.m_mate.GetLength(0) > 1)
+						ClothMateBoy.Add(boyInfo.m_mate[0]);
+						if (boyInfo.m_mate.GetLength(0) > 1)
 						{
-							ClothMateBoy.Add(m1.m_mate[1]);
+							ClothMateBoy.Add(boyInfo.m_mate[1]);
 						}
 					}
 				}
@@ -666,18 +666,18 @@ public class CharaMakeManager : MonoBehaviour
 
 
 		cn++;
-		MaterialChangeColorInfo m;
-		m = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
-		if (m != null)
+		MaterialChangeColorInfo girlInfo;
+		girlInfo = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
+		if (girlInfo != null)
 		{
-			if (m.m_mate != null)
+			if (girlInfo.m_mate != null)
 			{
-				if (m.m_mate != null && m.m_mate.GetLength(0) > 0)
+				if (girlInfo.m_mate != null && girlInfo.m_mate.GetLength(0) > 0)
 				{
-					ClothMateGirl.Add(m.m_mate[0]);
-					if (m.m_mate.GetLength(0) > 1)
+					ClothMateGirl.Add(girlInfo.m_mate[0]);
+					if (girlInfo.m_mate.GetLength(0) > 1)
 					{
-						ClothMateGirl.Add(m.m_mate[1]);
+						ClothMateGirl.Add(girlInfo.m_mate[1]);
 					}
 				}
 			}
