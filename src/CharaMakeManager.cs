@@ -769,30 +769,30 @@ public class CharaMakeManager : MonoBehaviour
 	/// </summary>
 	public void Save(int cnum)
 	{
-		var tm = GetKeyOption(cnum);
-        ES3.Save(tm + "FaceNum", FaceNum);
-        ES3.Save(tm + "ClothNum", ClothNum);
-        ES3.Save(tm + "HairNum", HairNum);
-        ES3.Save(tm + "HairColor", HairColor);
-        ES3.Save(tm + "GlassesNum", GlassesNum);
-        ES3.Save(tm + "HairAcceNum", HairAcceNum);
-		ES3.Save(tm + "AcceNum", AcceNum);
-        ES3.Save(tm + "EyeColorNum", EyeColorNum);
+		var prefix = GetKeyOption(cnum);
+        ES3.Save(prefix + "FaceNum", FaceNum);
+        ES3.Save(prefix + "ClothNum", ClothNum);
+        ES3.Save(prefix + "HairNum", HairNum);
+        ES3.Save(prefix + "HairColor", HairColor);
+        ES3.Save(prefix + "GlassesNum", GlassesNum);
+        ES3.Save(prefix + "HairAcceNum", HairAcceNum);
+		ES3.Save(prefix + "AcceNum", AcceNum);
+        ES3.Save(prefix + "EyeColorNum", EyeColorNum);
 
 		if (cnum == 0)
-			ES3.Save(tm + "ClothMateColor", ClothMateColorBoy);
+			ES3.Save(prefix + "ClothMateColor", ClothMateColorBoy);
 		if (cnum == 1)
-			ES3.Save(tm + "ClothMateColor", ClothMateColorGirl);
-		ES3.Save(tm + "AcceMateColor", AcceMateColor);
-		ES3.Save(tm + "GlassMateColor", GlassMateColor);
+			ES3.Save(prefix + "ClothMateColor", ClothMateColorGirl);
+		ES3.Save(prefix + "AcceMateColor", AcceMateColor);
+		ES3.Save(prefix + "GlassMateColor", GlassMateColor);
 		if (cnum == 0)
-			ES3.Save(tm + "HairMateColor", HairMateColorBoy);
+			ES3.Save(prefix + "HairMateColor", HairMateColorBoy);
 		if (cnum == 1)
-			ES3.Save(tm + "HairMateColor", HairMateColorGirl);
-		ES3.Save(tm + "MateUVOffsetNum",MateUVOffsetNum);
+			ES3.Save(prefix + "HairMateColor", HairMateColorGirl);
+		ES3.Save(prefix + "MateUVOffsetNum",MateUVOffsetNum);
 
-		ES3.Save(tm + "Cname", Cname[cnum]);
-		ES3.Save(tm + "CnameChange", CnameChange[cnum]);
+		ES3.Save(prefix + "Cname", Cname[cnum]);
+		ES3.Save(prefix + "CnameChange", CnameChange[cnum]);
 
 		SaveUnlock();
 
@@ -804,108 +804,108 @@ public class CharaMakeManager : MonoBehaviour
     /// </summary>
     public bool Load(int cnum)
     {
-        var tm = GetKeyOption(cnum);
-        var load = tm + "FaceNum";
-        if (!ES3.KeyExists(load))
+        var prefix = GetKeyOption(cnum);
+        var key = prefix + "FaceNum";
+        if (!ES3.KeyExists(key))
         {
             return false;
         }
 
-        int[] faceb = ES3.Load<int[]>(load);
+        int[] faceb = ES3.Load<int[]>(key);
 
-        load = tm + "ClothNum";
+        key = prefix + "ClothNum";
         int[] clothb = null;
-        if (ES3.KeyExists(load))
+        if (ES3.KeyExists(key))
         {
-            clothb = ES3.Load<int[]>(load);
+            clothb = ES3.Load<int[]>(key);
         }
 
-        load = tm + "HairNum";
+        key = prefix + "HairNum";
         int[] hairb = null;
-        if (ES3.KeyExists(load))
+        if (ES3.KeyExists(key))
         {
-            hairb = ES3.Load<int[]>(load);
+            hairb = ES3.Load<int[]>(key);
         }
         //髪の色
-        load = tm + "HairColor";
+        key = prefix + "HairColor";
 		// HairColor and EyeColorNum replace the whole array. The other choice arrays are read into
 		// locals and applied one index at a time through the Change methods, which also rebuild
 		// the scene objects.
-		if (ES3.KeyExists(load))
+		if (ES3.KeyExists(key))
 		{
-			HairColor = ES3.Load<int[]>(load);
+			HairColor = ES3.Load<int[]>(key);
 		}
 
-		load = tm + "GlassesNum";
+		key = prefix + "GlassesNum";
         int[] glasb = null;
-        if (ES3.KeyExists(load))
+        if (ES3.KeyExists(key))
         {
-            glasb = ES3.Load<int[]>(load);
+            glasb = ES3.Load<int[]>(key);
         }
 
-        load = tm + "HairAcceNum";
+        key = prefix + "HairAcceNum";
         int[] accb = null;
-        if (ES3.KeyExists(load))
+        if (ES3.KeyExists(key))
         {
-            accb = ES3.Load<int[]>(load);
+            accb = ES3.Load<int[]>(key);
         }
 
-        load = tm + "EyeColorNum";
-        if (ES3.KeyExists(load))
+        key = prefix + "EyeColorNum";
+        if (ES3.KeyExists(key))
         {
-			EyeColorNum = ES3.Load<int[]>(load);
+			EyeColorNum = ES3.Load<int[]>(key);
 		}
 
 		//衣装のマテリアル
-		load = tm + "ClothMateColor";
-        if (cnum ==0 && ES3.KeyExists(load))
+		key = prefix + "ClothMateColor";
+        if (cnum ==0 && ES3.KeyExists(key))
         {
-			ClothMateColorBoy = ES3.Load<int[,]>(load);
+			ClothMateColorBoy = ES3.Load<int[,]>(key);
 		}
-		if (cnum == 1 && ES3.KeyExists(load))
+		if (cnum == 1 && ES3.KeyExists(key))
 		{
-			ClothMateColorGirl = ES3.Load<int[,]>(load);
+			ClothMateColorGirl = ES3.Load<int[,]>(key);
 		}
-		load = tm + "HairMateColor";
-		if (cnum == 0 && ES3.KeyExists(load))
+		key = prefix + "HairMateColor";
+		if (cnum == 0 && ES3.KeyExists(key))
 		{
-			HairMateColorBoy = ES3.Load<int[,]>(load);
+			HairMateColorBoy = ES3.Load<int[,]>(key);
 		}
-		if (cnum == 1 && ES3.KeyExists(load))
+		if (cnum == 1 && ES3.KeyExists(key))
 		{
-			HairMateColorGirl = ES3.Load<int[,]>(load);
+			HairMateColorGirl = ES3.Load<int[,]>(key);
 		}
 
 		// The UV offset table is read only when loading character 1.
 		if (cnum == 1)
 		{
-			load = tm + "MateUVOffsetNum";
-			if (ES3.KeyExists(load))
+			key = prefix + "MateUVOffsetNum";
+			if (ES3.KeyExists(key))
 			{
-				MateUVOffsetNum = ES3.Load<int[,]>(load);
+				MateUVOffsetNum = ES3.Load<int[,]>(key);
 			}
         }
 		
-		load = tm + "AcceMateColor";
-		if (ES3.KeyExists(load))
+		key = prefix + "AcceMateColor";
+		if (ES3.KeyExists(key))
 		{
-			AcceMateColor = ES3.Load<int[,]>(load);
+			AcceMateColor = ES3.Load<int[,]>(key);
 		}
-		load = tm + "GlassMateColor";
-		if (ES3.KeyExists(load))
+		key = prefix + "GlassMateColor";
+		if (ES3.KeyExists(key))
 		{
-			GlassMateColor = ES3.Load<int[,]>(load);
+			GlassMateColor = ES3.Load<int[,]>(key);
 		}
 
-		load = tm + "Cname";
-		if (ES3.KeyExists(load))
+		key = prefix + "Cname";
+		if (ES3.KeyExists(key))
 		{
-			Cname[cnum] = ES3.Load<string>(load);
+			Cname[cnum] = ES3.Load<string>(key);
 		}
-		load = tm + "CnameChange";
-		if (ES3.KeyExists(load))
+		key = prefix + "CnameChange";
+		if (ES3.KeyExists(key))
 		{
-			CnameChange[cnum] = ES3.Load<bool>(load);
+			CnameChange[cnum] = ES3.Load<bool>(key);
 		}
 
 
