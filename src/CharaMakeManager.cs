@@ -811,20 +811,20 @@ public class CharaMakeManager : MonoBehaviour
             return false;
         }
 
-        int[] faceb = ES3.Load<int[]>(key);
+        int[] savedFaceNum = ES3.Load<int[]>(key);
 
         key = prefix + "ClothNum";
-        int[] clothb = null;
+        int[] savedClothNum = null;
         if (ES3.KeyExists(key))
         {
-            clothb = ES3.Load<int[]>(key);
+            savedClothNum = ES3.Load<int[]>(key);
         }
 
         key = prefix + "HairNum";
-        int[] hairb = null;
+        int[] savedHairNum = null;
         if (ES3.KeyExists(key))
         {
-            hairb = ES3.Load<int[]>(key);
+            savedHairNum = ES3.Load<int[]>(key);
         }
         //髪の色
         key = prefix + "HairColor";
@@ -837,17 +837,17 @@ public class CharaMakeManager : MonoBehaviour
 		}
 
 		key = prefix + "GlassesNum";
-        int[] glasb = null;
+        int[] savedGlassesNum = null;
         if (ES3.KeyExists(key))
         {
-            glasb = ES3.Load<int[]>(key);
+            savedGlassesNum = ES3.Load<int[]>(key);
         }
 
         key = prefix + "HairAcceNum";
-        int[] accb = null;
+        int[] savedHairAcceNum = null;
         if (ES3.KeyExists(key))
         {
-            accb = ES3.Load<int[]>(key);
+            savedHairAcceNum = ES3.Load<int[]>(key);
         }
 
         key = prefix + "EyeColorNum";
@@ -912,9 +912,9 @@ public class CharaMakeManager : MonoBehaviour
 
 		// Hair is applied before face and clothing, so the later face swap reparents the hair
 		// already chosen.
-		if (hairb != null)
+		if (savedHairNum != null)
 			{
-				ChangeHair(hairb[cnum]);
+				ChangeHair(savedHairNum[cnum]);
 			}
 
 			// Points EditingMate at the hair material so that ChangeColor, given the hair type,
@@ -922,42 +922,42 @@ public class CharaMakeManager : MonoBehaviour
 			EditingMaterialSetHair(false);
 			if (cnum == 0)
             {
-				if (HairMateColorBoy[hairb[cnum], 0] != -1)
+				if (HairMateColorBoy[savedHairNum[cnum], 0] != -1)
 				{
-					ChangeColor(HairMateColorBoy[hairb[cnum], 0], Type.Hair);
+					ChangeColor(HairMateColorBoy[savedHairNum[cnum], 0], Type.Hair);
 				}
 			}
 			else if (cnum == 1)
 			{
-				if (HairMateColorGirl[hairb[cnum], 0] != -1)
+				if (HairMateColorGirl[savedHairNum[cnum], 0] != -1)
 				{
-					ChangeColor(HairMateColorGirl[hairb[cnum], 0], Type.Hair);
+					ChangeColor(HairMateColorGirl[savedHairNum[cnum], 0], Type.Hair);
 				}
 			}
 
-		if (glasb != null)
+		if (savedGlassesNum != null)
 			{
 				// EditingMate is cleared first so a non-null value afterwards shows that the new
 				// glasses had a colourable material. Without that, the colour would land on the
 				// previous material.
 				EditingMate = null;
-				ChangeGlasses(glasb[cnum]);
+				ChangeGlasses(savedGlassesNum[cnum]);
 				if (EditingMate != null)
 				{
-					ChangeColor(GlassMateColor[glasb[cnum], 0], Type.Glasses);
+					ChangeColor(GlassMateColor[savedGlassesNum[cnum], 0], Type.Glasses);
 				}
 			}
             else
             {
 				ChangeGlasses(0);
 			}
-		if (accb != null)
+		if (savedHairAcceNum != null)
 			{
 				EditingMate = null;
-				ChangeHairAcce(accb[cnum]);
+				ChangeHairAcce(savedHairAcceNum[cnum]);
 				if (EditingMate != null)
 				{
-					ChangeColor(AcceMateColor[accb[cnum], 0], Type.HairAcce);
+					ChangeColor(AcceMateColor[savedHairAcceNum[cnum], 0], Type.HairAcce);
 				}
 			}
 			else
@@ -971,20 +971,20 @@ public class CharaMakeManager : MonoBehaviour
 
 			// ChangeFace always swaps objects, so it is called only when the saved face differs
 			// from the face on screen.
-			if (faceb[cnum] != FaceNum[cnum])
+			if (savedFaceNum[cnum] != FaceNum[cnum])
 			{
-				ChangeFace(faceb[cnum]);
+				ChangeFace(savedFaceNum[cnum]);
 			}
 			// Clothing comes last: its face placement depends on the face type now set. The colour
 			// and UV offset are applied after ChangeClothing has spawned the instance.
-			if (clothb != null)
+			if (savedClothNum != null)
 			{
-				ChangeClothing(clothb[cnum], false);
-				CheckClothingMate(clothb[cnum]);
-				CheckClothAbility(clothb[cnum]);
-				ClothColorSet(clothb[cnum], cnum);
+				ChangeClothing(savedClothNum[cnum], false);
+				CheckClothingMate(savedClothNum[cnum]);
+				CheckClothAbility(savedClothNum[cnum]);
+				ClothColorSet(savedClothNum[cnum], cnum);
 				//反映
-				ClothUVOffsetApply(cnum, ClothingI[cnum, clothb[cnum]]);
+				ClothUVOffsetApply(cnum, ClothingI[cnum, savedClothNum[cnum]]);
 			}
 
 			// Unlock flags are global, not per character, so every successful load also reloads
