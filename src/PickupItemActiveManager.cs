@@ -49,14 +49,14 @@ public class PickupItemActiveManager : MonoBehaviour
     /// </summary>
     public bool Load()
     {
-        bool Flag = false;
+        bool found = false;
 
         string key_str = "IGetFlag" + SaveGameManager.Instance.SlotStr();
 
         if (ES3.KeyExists(key_str))
         {
             bool[] loadIGetFlag = ES3.Load<bool[]>(key_str);
-            Flag = true;
+            found = true;
             // Copies by the saved length, so the saved array must not be longer than Items.
             for (int i = 0; i < loadIGetFlag.GetLength(0); i++)
             {
@@ -65,7 +65,7 @@ public class PickupItemActiveManager : MonoBehaviour
 
         }
 
-        return Flag;
+        return found;
 
 
     }
