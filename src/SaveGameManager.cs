@@ -179,11 +179,11 @@ public class SaveGameManager : MonoBehaviour
 			CharacterStatus cst = SystemManager.Instance.ChangeCharacter[i].GetComponent<CharacterStatus> ();
 			int ID = cst.ID;
 
-			CharacterStatus cs = LoadStatus (ID);
+			CharacterStatus savedStatus = LoadStatus (ID);
 
 			// LoadStatus returns a newly loaded component whose object is destroyed once its
 			// fields have been copied, so it does not remain in the scene.
-			if (cs != null) cst.DeepCopy (cs);
+			if (savedStatus != null) cst.DeepCopy (savedStatus);
 
 			List<ItemSub> its=LoadStatusItems(ID);
 			if(its!=null) cst.items = its;
@@ -195,7 +195,7 @@ public class SaveGameManager : MonoBehaviour
 				cst.GetComponent<Health> ().SetShieldAmount ( cst.SieldMax);
 				cst.GetComponent<CharacterHealth> ().SetMaxShield ( cst.SieldMax);
 			}
-			if(cs!=null)Destroy(cs.gameObject);
+			if(savedStatus!=null)Destroy(savedStatus.gameObject);
 		}
 
 		int[] SavedStatusIDs=null;
@@ -361,9 +361,9 @@ public class SaveGameManager : MonoBehaviour
 
 
 				Debug.Log("SavedStatus["+i+"]="+SavedStatusIDs[i]+cst.Name);
-				CharacterStatus cs = LoadStatus (cst.ID);
-				if (cs != null) {
-					cst.DeepCopy (cs);
+				CharacterStatus savedStatus = LoadStatus (cst.ID);
+				if (savedStatus != null) {
+					cst.DeepCopy (savedStatus);
 				}
 				List<ItemSub> its=LoadStatusItems(cst.ID);
 				if(its!=null) cst.items = its;
@@ -372,7 +372,7 @@ public class SaveGameManager : MonoBehaviour
 				// them again even if they never reappear through AddWaitSaveStatus.
 				CStatusList.Add(cst);
 
-				if(cs!=null)Destroy(cs.gameObject);
+				if(savedStatus!=null)Destroy(savedStatus.gameObject);
 			}
 		}
 
