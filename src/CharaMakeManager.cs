@@ -646,18 +646,18 @@ public class CharaMakeManager : MonoBehaviour
 
 		if (cn == 0)
 		{
-			MaterialChangeColorInfo m1;
-			m1 = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
-			if (m1 != null)
+			MaterialChangeColorInfo boyInfo;
+			boyInfo = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
+			if (boyInfo != null)
 			{
-				if (m1.m_mate != null)
+				if (boyInfo.m_mate != null)
 				{
-					if (m1.m_mate != null && m1.m_mate.GetLength(0) > 0)
+					if (boyInfo.m_mate != null && boyInfo.m_mate.GetLength(0) > 0)
 					{
-						ClothMateBoy.Add(m1.m_mate[0]);
-						if (m1.m_mate.GetLength(0) > 1)
+						ClothMateBoy.Add(boyInfo.m_mate[0]);
+						if (boyInfo.m_mate.GetLength(0) > 1)
 						{
-							ClothMateBoy.Add(m1.m_mate[1]);
+							ClothMateBoy.Add(boyInfo.m_mate[1]);
 						}
 					}
 				}
@@ -666,18 +666,18 @@ public class CharaMakeManager : MonoBehaviour
 
 
 		cn++;
-		MaterialChangeColorInfo m;
-		m = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
-		if (m != null)
+		MaterialChangeColorInfo girlInfo;
+		girlInfo = ClothingI[cn, ClothNum[cn]].GetComponent<MaterialChangeColorInfo>();
+		if (girlInfo != null)
 		{
-			if (m.m_mate != null)
+			if (girlInfo.m_mate != null)
 			{
-				if (m.m_mate != null && m.m_mate.GetLength(0) > 0)
+				if (girlInfo.m_mate != null && girlInfo.m_mate.GetLength(0) > 0)
 				{
-					ClothMateGirl.Add(m.m_mate[0]);
-					if (m.m_mate.GetLength(0) > 1)
+					ClothMateGirl.Add(girlInfo.m_mate[0]);
+					if (girlInfo.m_mate.GetLength(0) > 1)
 					{
-						ClothMateGirl.Add(m.m_mate[1]);
+						ClothMateGirl.Add(girlInfo.m_mate[1]);
 					}
 				}
 			}
@@ -769,30 +769,30 @@ public class CharaMakeManager : MonoBehaviour
 	/// </summary>
 	public void Save(int cnum)
 	{
-		var tm = GetKeyOption(cnum);
-        ES3.Save(tm + "FaceNum", FaceNum);
-        ES3.Save(tm + "ClothNum", ClothNum);
-        ES3.Save(tm + "HairNum", HairNum);
-        ES3.Save(tm + "HairColor", HairColor);
-        ES3.Save(tm + "GlassesNum", GlassesNum);
-        ES3.Save(tm + "HairAcceNum", HairAcceNum);
-		ES3.Save(tm + "AcceNum", AcceNum);
-        ES3.Save(tm + "EyeColorNum", EyeColorNum);
+		var prefix = GetKeyOption(cnum);
+        ES3.Save(prefix + "FaceNum", FaceNum);
+        ES3.Save(prefix + "ClothNum", ClothNum);
+        ES3.Save(prefix + "HairNum", HairNum);
+        ES3.Save(prefix + "HairColor", HairColor);
+        ES3.Save(prefix + "GlassesNum", GlassesNum);
+        ES3.Save(prefix + "HairAcceNum", HairAcceNum);
+		ES3.Save(prefix + "AcceNum", AcceNum);
+        ES3.Save(prefix + "EyeColorNum", EyeColorNum);
 
 		if (cnum == 0)
-			ES3.Save(tm + "ClothMateColor", ClothMateColorBoy);
+			ES3.Save(prefix + "ClothMateColor", ClothMateColorBoy);
 		if (cnum == 1)
-			ES3.Save(tm + "ClothMateColor", ClothMateColorGirl);
-		ES3.Save(tm + "AcceMateColor", AcceMateColor);
-		ES3.Save(tm + "GlassMateColor", GlassMateColor);
+			ES3.Save(prefix + "ClothMateColor", ClothMateColorGirl);
+		ES3.Save(prefix + "AcceMateColor", AcceMateColor);
+		ES3.Save(prefix + "GlassMateColor", GlassMateColor);
 		if (cnum == 0)
-			ES3.Save(tm + "HairMateColor", HairMateColorBoy);
+			ES3.Save(prefix + "HairMateColor", HairMateColorBoy);
 		if (cnum == 1)
-			ES3.Save(tm + "HairMateColor", HairMateColorGirl);
-		ES3.Save(tm + "MateUVOffsetNum",MateUVOffsetNum);
+			ES3.Save(prefix + "HairMateColor", HairMateColorGirl);
+		ES3.Save(prefix + "MateUVOffsetNum",MateUVOffsetNum);
 
-		ES3.Save(tm + "Cname", Cname[cnum]);
-		ES3.Save(tm + "CnameChange", CnameChange[cnum]);
+		ES3.Save(prefix + "Cname", Cname[cnum]);
+		ES3.Save(prefix + "CnameChange", CnameChange[cnum]);
 
 		SaveUnlock();
 
@@ -804,117 +804,117 @@ public class CharaMakeManager : MonoBehaviour
     /// </summary>
     public bool Load(int cnum)
     {
-        var tm = GetKeyOption(cnum);
-        var load = tm + "FaceNum";
-        if (!ES3.KeyExists(load))
+        var prefix = GetKeyOption(cnum);
+        var key = prefix + "FaceNum";
+        if (!ES3.KeyExists(key))
         {
             return false;
         }
 
-        int[] faceb = ES3.Load<int[]>(load);
+        int[] savedFaceNum = ES3.Load<int[]>(key);
 
-        load = tm + "ClothNum";
-        int[] clothb = null;
-        if (ES3.KeyExists(load))
+        key = prefix + "ClothNum";
+        int[] savedClothNum = null;
+        if (ES3.KeyExists(key))
         {
-            clothb = ES3.Load<int[]>(load);
+            savedClothNum = ES3.Load<int[]>(key);
         }
 
-        load = tm + "HairNum";
-        int[] hairb = null;
-        if (ES3.KeyExists(load))
+        key = prefix + "HairNum";
+        int[] savedHairNum = null;
+        if (ES3.KeyExists(key))
         {
-            hairb = ES3.Load<int[]>(load);
+            savedHairNum = ES3.Load<int[]>(key);
         }
         //髪の色
-        load = tm + "HairColor";
+        key = prefix + "HairColor";
 		// HairColor and EyeColorNum replace the whole array. The other choice arrays are read into
 		// locals and applied one index at a time through the Change methods, which also rebuild
 		// the scene objects.
-		if (ES3.KeyExists(load))
+		if (ES3.KeyExists(key))
 		{
-			HairColor = ES3.Load<int[]>(load);
+			HairColor = ES3.Load<int[]>(key);
 		}
 
-		load = tm + "GlassesNum";
-        int[] glasb = null;
-        if (ES3.KeyExists(load))
+		key = prefix + "GlassesNum";
+        int[] savedGlassesNum = null;
+        if (ES3.KeyExists(key))
         {
-            glasb = ES3.Load<int[]>(load);
+            savedGlassesNum = ES3.Load<int[]>(key);
         }
 
-        load = tm + "HairAcceNum";
-        int[] accb = null;
-        if (ES3.KeyExists(load))
+        key = prefix + "HairAcceNum";
+        int[] savedHairAcceNum = null;
+        if (ES3.KeyExists(key))
         {
-            accb = ES3.Load<int[]>(load);
+            savedHairAcceNum = ES3.Load<int[]>(key);
         }
 
-        load = tm + "EyeColorNum";
-        if (ES3.KeyExists(load))
+        key = prefix + "EyeColorNum";
+        if (ES3.KeyExists(key))
         {
-			EyeColorNum = ES3.Load<int[]>(load);
+			EyeColorNum = ES3.Load<int[]>(key);
 		}
 
 		//衣装のマテリアル
-		load = tm + "ClothMateColor";
-        if (cnum ==0 && ES3.KeyExists(load))
+		key = prefix + "ClothMateColor";
+        if (cnum ==0 && ES3.KeyExists(key))
         {
-			ClothMateColorBoy = ES3.Load<int[,]>(load);
+			ClothMateColorBoy = ES3.Load<int[,]>(key);
 		}
-		if (cnum == 1 && ES3.KeyExists(load))
+		if (cnum == 1 && ES3.KeyExists(key))
 		{
-			ClothMateColorGirl = ES3.Load<int[,]>(load);
+			ClothMateColorGirl = ES3.Load<int[,]>(key);
 		}
-		load = tm + "HairMateColor";
-		if (cnum == 0 && ES3.KeyExists(load))
+		key = prefix + "HairMateColor";
+		if (cnum == 0 && ES3.KeyExists(key))
 		{
-			HairMateColorBoy = ES3.Load<int[,]>(load);
+			HairMateColorBoy = ES3.Load<int[,]>(key);
 		}
-		if (cnum == 1 && ES3.KeyExists(load))
+		if (cnum == 1 && ES3.KeyExists(key))
 		{
-			HairMateColorGirl = ES3.Load<int[,]>(load);
+			HairMateColorGirl = ES3.Load<int[,]>(key);
 		}
 
 		// The UV offset table is read only when loading character 1.
 		if (cnum == 1)
 		{
-			load = tm + "MateUVOffsetNum";
-			if (ES3.KeyExists(load))
+			key = prefix + "MateUVOffsetNum";
+			if (ES3.KeyExists(key))
 			{
-				MateUVOffsetNum = ES3.Load<int[,]>(load);
+				MateUVOffsetNum = ES3.Load<int[,]>(key);
 			}
         }
 		
-		load = tm + "AcceMateColor";
-		if (ES3.KeyExists(load))
+		key = prefix + "AcceMateColor";
+		if (ES3.KeyExists(key))
 		{
-			AcceMateColor = ES3.Load<int[,]>(load);
+			AcceMateColor = ES3.Load<int[,]>(key);
 		}
-		load = tm + "GlassMateColor";
-		if (ES3.KeyExists(load))
+		key = prefix + "GlassMateColor";
+		if (ES3.KeyExists(key))
 		{
-			GlassMateColor = ES3.Load<int[,]>(load);
+			GlassMateColor = ES3.Load<int[,]>(key);
 		}
 
-		load = tm + "Cname";
-		if (ES3.KeyExists(load))
+		key = prefix + "Cname";
+		if (ES3.KeyExists(key))
 		{
-			Cname[cnum] = ES3.Load<string>(load);
+			Cname[cnum] = ES3.Load<string>(key);
 		}
-		load = tm + "CnameChange";
-		if (ES3.KeyExists(load))
+		key = prefix + "CnameChange";
+		if (ES3.KeyExists(key))
 		{
-			CnameChange[cnum] = ES3.Load<bool>(load);
+			CnameChange[cnum] = ES3.Load<bool>(key);
 		}
 
 
 
 		// Hair is applied before face and clothing, so the later face swap reparents the hair
 		// already chosen.
-		if (hairb != null)
+		if (savedHairNum != null)
 			{
-				ChangeHair(hairb[cnum]);
+				ChangeHair(savedHairNum[cnum]);
 			}
 
 			// Points EditingMate at the hair material so that ChangeColor, given the hair type,
@@ -922,42 +922,42 @@ public class CharaMakeManager : MonoBehaviour
 			EditingMaterialSetHair(false);
 			if (cnum == 0)
             {
-				if (HairMateColorBoy[hairb[cnum], 0] != -1)
+				if (HairMateColorBoy[savedHairNum[cnum], 0] != -1)
 				{
-					ChangeColor(HairMateColorBoy[hairb[cnum], 0], Type.Hair);
+					ChangeColor(HairMateColorBoy[savedHairNum[cnum], 0], Type.Hair);
 				}
 			}
 			else if (cnum == 1)
 			{
-				if (HairMateColorGirl[hairb[cnum], 0] != -1)
+				if (HairMateColorGirl[savedHairNum[cnum], 0] != -1)
 				{
-					ChangeColor(HairMateColorGirl[hairb[cnum], 0], Type.Hair);
+					ChangeColor(HairMateColorGirl[savedHairNum[cnum], 0], Type.Hair);
 				}
 			}
 
-		if (glasb != null)
+		if (savedGlassesNum != null)
 			{
 				// EditingMate is cleared first so a non-null value afterwards shows that the new
 				// glasses had a colourable material. Without that, the colour would land on the
 				// previous material.
 				EditingMate = null;
-				ChangeGlasses(glasb[cnum]);
+				ChangeGlasses(savedGlassesNum[cnum]);
 				if (EditingMate != null)
 				{
-					ChangeColor(GlassMateColor[glasb[cnum], 0], Type.Glasses);
+					ChangeColor(GlassMateColor[savedGlassesNum[cnum], 0], Type.Glasses);
 				}
 			}
             else
             {
 				ChangeGlasses(0);
 			}
-		if (accb != null)
+		if (savedHairAcceNum != null)
 			{
 				EditingMate = null;
-				ChangeHairAcce(accb[cnum]);
+				ChangeHairAcce(savedHairAcceNum[cnum]);
 				if (EditingMate != null)
 				{
-					ChangeColor(AcceMateColor[accb[cnum], 0], Type.HairAcce);
+					ChangeColor(AcceMateColor[savedHairAcceNum[cnum], 0], Type.HairAcce);
 				}
 			}
 			else
@@ -971,20 +971,20 @@ public class CharaMakeManager : MonoBehaviour
 
 			// ChangeFace always swaps objects, so it is called only when the saved face differs
 			// from the face on screen.
-			if (faceb[cnum] != FaceNum[cnum])
+			if (savedFaceNum[cnum] != FaceNum[cnum])
 			{
-				ChangeFace(faceb[cnum]);
+				ChangeFace(savedFaceNum[cnum]);
 			}
 			// Clothing comes last: its face placement depends on the face type now set. The colour
 			// and UV offset are applied after ChangeClothing has spawned the instance.
-			if (clothb != null)
+			if (savedClothNum != null)
 			{
-				ChangeClothing(clothb[cnum], false);
-				CheckClothingMate(clothb[cnum]);
-				CheckClothAbility(clothb[cnum]);
-				ClothColorSet(clothb[cnum], cnum);
+				ChangeClothing(savedClothNum[cnum], false);
+				CheckClothingMate(savedClothNum[cnum]);
+				CheckClothAbility(savedClothNum[cnum]);
+				ClothColorSet(savedClothNum[cnum], cnum);
 				//反映
-				ClothUVOffsetApply(cnum, ClothingI[cnum, clothb[cnum]]);
+				ClothUVOffsetApply(cnum, ClothingI[cnum, savedClothNum[cnum]]);
 			}
 
 			// Unlock flags are global, not per character, so every successful load also reloads
@@ -1574,14 +1574,14 @@ public class CharaMakeManager : MonoBehaviour
 			return;
 		}
 
-		var tmp = GlassesI[CharaNum, GlassesNum[CharaNum]];
+		var oldGlasses = GlassesI[CharaNum, GlassesNum[CharaNum]];
 
         if (Glasses[gnum] == null)
         {
-			if(tmp != null)
+			if(oldGlasses != null)
             {
-				tmp.transform.SetParent(null);
-				tmp.SetActive(false);
+				oldGlasses.transform.SetParent(null);
+				oldGlasses.SetActive(false);
 			}
 			GlassesNum[CharaNum] = 0;
             ShowColor(false);
@@ -1592,24 +1592,24 @@ public class CharaMakeManager : MonoBehaviour
 			GlassesI[CharaNum, gnum] = Instantiate(Glasses[gnum]);
 		}
 
-		var HairAcc = GlassesI[CharaNum, gnum];
-		HairAcc.SetActive(true);
-		HairAcc.transform.SetParent(FaceI[CharaNum, FaceNum[CharaNum]].transform);
-		HairAcc.transform.localPosition = Vector3.zero;
-		HairAcc.transform.localRotation = Quaternion.Euler(0, 0, 0);
-		HairAcc.transform.localScale = new Vector3(1, 1, 1);
+		var glasses = GlassesI[CharaNum, gnum];
+		glasses.SetActive(true);
+		glasses.transform.SetParent(FaceI[CharaNum, FaceNum[CharaNum]].transform);
+		glasses.transform.localPosition = Vector3.zero;
+		glasses.transform.localRotation = Quaternion.Euler(0, 0, 0);
+		glasses.transform.localScale = new Vector3(1, 1, 1);
 
-		if (tmp != null)
+		if (oldGlasses != null)
 		{
-			tmp.transform.SetParent(null);
-			tmp.SetActive(false);
+			oldGlasses.transform.SetParent(null);
+			oldGlasses.SetActive(false);
 		}
 
 		GlassesPosSet(gnum);
 
 		GlassesNum[CharaNum] = gnum;
 
-		MaterialChangeColorInfo mat = HairAcc.GetComponent<MaterialChangeColorInfo>();
+		MaterialChangeColorInfo mat = glasses.GetComponent<MaterialChangeColorInfo>();
 		if (mat != null)
 		{
 			if (ButtonMate1 != null)
@@ -1988,14 +1988,14 @@ public class CharaMakeManager : MonoBehaviour
 			return;
 		}
 
-		var tmp = HairAcceI[CharaNum, HairAcceNum[CharaNum]];
+		var oldAcce = HairAcceI[CharaNum, HairAcceNum[CharaNum]];
 
 		if (HairAcce[hanum] == null)
 		{
-			if (tmp != null)
+			if (oldAcce != null)
 			{
-				tmp.transform.SetParent(null);
-				tmp.SetActive(false);
+				oldAcce.transform.SetParent(null);
+				oldAcce.SetActive(false);
 			}
 			HairAcceNum[CharaNum] = 0;
             ShowColor(false);
@@ -2013,10 +2013,10 @@ public class CharaMakeManager : MonoBehaviour
 		HairAcc.transform.localRotation = Quaternion.Euler(0, 0, 0);
 		HairAcc.transform.localScale = new Vector3(1, 1, 1);
 
-		if (tmp != null)
+		if (oldAcce != null)
 		{
-			tmp.transform.SetParent(null);
-			tmp.SetActive(false);
+			oldAcce.transform.SetParent(null);
+			oldAcce.SetActive(false);
 		}
 
 		HairAccePosSet(hanum);
@@ -3089,7 +3089,7 @@ public class CharaMakeManager : MonoBehaviour
 			faceI = 0;
 		}
 
-		GameObject tmp = FaceI[CharaNum, FaceNum[CharaNum]];//切り離されてSetActive(false)で終了
+		GameObject oldFace = FaceI[CharaNum, FaceNum[CharaNum]];//切り離されてSetActive(false)で終了
 
 		if (FaceI[CharaNum, faceI] == null)
 		{
@@ -3099,15 +3099,15 @@ public class CharaMakeManager : MonoBehaviour
 
 		GameObject face = FaceI[CharaNum, faceI];
 		face.SetActive(true);
-		Vector3 POS = tmp.transform.localPosition;
+		Vector3 oldPos = oldFace.transform.localPosition;
 
-		face.transform.SetParent(tmp.transform.parent);
-		face.transform.localPosition = POS;
+		face.transform.SetParent(oldFace.transform.parent);
+		face.transform.localPosition = oldPos;
 		face.transform.localRotation = Quaternion.Euler(0, 0, 0);
 		face.transform.localScale = new Vector3(1, 1, 1);
 
-		tmp.transform.SetParent(null);
-		tmp.SetActive(false);
+		oldFace.transform.SetParent(null);
+		oldFace.SetActive(false);
 
 		//髪の毛
 		HairI[CharaNum, HairNum[CharaNum]].transform.SetParent(face.transform);
