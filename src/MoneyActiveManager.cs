@@ -50,13 +50,13 @@ public class MoneyActiveManager : MonoBehaviour
         var key = "MoneyFlag" + SaveGameManager.Instance.SlotStr();
         if (ES3.KeyExists(key))
         {
-            bool[] murobreaking = ES3.Load<bool[]>(key);
+            bool[] saved = ES3.Load<bool[]>(key);
             ret = true;
             // Copies only as many flags as both the save and Moneys hold; extra saved flags are
             // skipped.
-            for (int i = 0; i < murobreaking.GetLength(0) && i < MoneyFlag.GetLength(0); i++)
+            for (int i = 0; i < saved.GetLength(0) && i < MoneyFlag.GetLength(0); i++)
             {                
-                MoneyFlag[i] = murobreaking[i];
+                MoneyFlag[i] = saved[i];
             }
         }
         return ret;
