@@ -123,23 +123,23 @@ public class ShoppingSentakuManager : MonoBehaviour
                 int num = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
 
                 var inventory = SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Inventory>();
-                List<Opsive.ThirdPersonController.ItemType> inventoryCount = new List<Opsive.ThirdPersonController.ItemType>();
-                inventory.GetAvailableItems(ref inventoryCount);
-                Debug.Log("Shop itemTypes.Count=" + inventoryCount.Count);
+                List<Opsive.ThirdPersonController.ItemType> itemTypes = new List<Opsive.ThirdPersonController.ItemType>();
+                inventory.GetAvailableItems(ref itemTypes);
+                Debug.Log("Shop itemTypes.Count=" + itemTypes.Count);
 
                 // “o˜^—pWeapons‚ÉƒvƒŒƒCƒ„[‚ª‘•”õ‚µ‚Ä‚¢‚éî•ñ‚ğİ’è
                 if (itemsub[i].Name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.HasRocketLauncher[num] >= 0)
                 {
                     // Ammo is added to every available item type whose name contains the weapon
                     // keyword, not only the first match.
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Rocket") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Rocket") >= 0)
                         {
                             // The first count (GetItemCount with true) is passed back unchanged
                             // and Amount is added to the second. For example, 6 and 20 with Amount
                             // 30 become 6 and 50.
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
@@ -147,21 +147,21 @@ public class ShoppingSentakuManager : MonoBehaviour
                 // used the object name.
                 if (itemsub[i].Name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.HasPistol[num] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Pistol") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Pistol") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
                 if (itemsub[i].Name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.HasAssaultRifle[num] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Assault") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Assault") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
@@ -169,21 +169,21 @@ public class ShoppingSentakuManager : MonoBehaviour
                 // spellings must stay as they are because the match is case-sensitive.
                 if (itemsub[i].Name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.HasShotGun[num] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Shotgun") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Shotgun") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
                 if (itemsub[i].Name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.HasSniperRifle[num] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Sniper") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Sniper") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
