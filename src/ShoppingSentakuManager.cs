@@ -120,7 +120,7 @@ public class ShoppingSentakuManager : MonoBehaviour
             }
             else if(itemsub[i].name.IndexOf("Bullet") >= 0)
             {
-                int num = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
+                int playerNum = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
 
                 var inventory = SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Inventory>();
                 List<Opsive.ThirdPersonController.ItemType> itemTypes = new List<Opsive.ThirdPersonController.ItemType>();
@@ -128,7 +128,7 @@ public class ShoppingSentakuManager : MonoBehaviour
                 Debug.Log("Shop itemTypes.Count=" + itemTypes.Count);
 
                 // “o˜^—pWeapons‚ÉƒvƒŒƒCƒ„[‚ª‘•”õ‚µ‚Ä‚¢‚éî•ñ‚ğİ’è
-                if (itemsub[i].Name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.HasRocketLauncher[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.HasRocketLauncher[playerNum] >= 0)
                 {
                     // Ammo is added to every available item type whose name contains the weapon
                     // keyword, not only the first match.
@@ -145,7 +145,7 @@ public class ShoppingSentakuManager : MonoBehaviour
                 }
                 // The bullet branch matches on Name (the localize key), while the routing above
                 // used the object name.
-                if (itemsub[i].Name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.HasPistol[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.HasPistol[playerNum] >= 0)
                 {
                     for (var j = 0; j < itemTypes.Count; j++)
                     {
@@ -155,7 +155,7 @@ public class ShoppingSentakuManager : MonoBehaviour
                         }
                     }
                 }
-                if (itemsub[i].Name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.HasAssaultRifle[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.HasAssaultRifle[playerNum] >= 0)
                 {
                     for (var j = 0; j < itemTypes.Count; j++)
                     {
@@ -167,7 +167,7 @@ public class ShoppingSentakuManager : MonoBehaviour
                 }
                 // The shop name is matched with "ShotGun" but the item type with "Shotgun". Both
                 // spellings must stay as they are because the match is case-sensitive.
-                if (itemsub[i].Name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.HasShotGun[num] >= 0)
+                if (itemsub[i].Name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.HasShotGun[playerNum] >= 0)
                 {
                     for (var j = 0; j < itemTypes.Count; j++)
                     {
@@ -177,7 +177,7 @@ public class ShoppingSentakuManager : MonoBehaviour
                         }
                     }
                 }
-                if (itemsub[i].Name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.HasSniperRifle[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.HasSniperRifle[playerNum] >= 0)
                 {
                     for (var j = 0; j < itemTypes.Count; j++)
                     {
@@ -260,35 +260,35 @@ public class ShoppingSentakuManager : MonoBehaviour
         SentakusiCommandManager scm = GetComponent<SentakusiCommandManager>();
         List<string> strsentakusi = new List<string>();
 
-        int num = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
+        int playerNum = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
         // The Equip* flags are refreshed before they are read below.
-        SaveGameManager.Instance.CheckHasWeapon(SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Inventory>(), num);
+        SaveGameManager.Instance.CheckHasWeapon(SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Inventory>(), playerNum);
 
         for (int i = 0; i < itemsub.Count; i++)
         {
             if(itemsub[i].name.IndexOf("Bullet") >= 0)
             {
-                Debug.Log("itemsub[" + i + "].name " + itemsub[i].name + " Name=" + itemsub[i].Name + " SaveGameManager.Instance.EquipRocketLauncher["+num+"] "+ SaveGameManager.Instance.EquipRocketLauncher[num]);
+                Debug.Log("itemsub[" + i + "].name " + itemsub[i].name + " Name=" + itemsub[i].Name + " SaveGameManager.Instance.EquipRocketLauncher["+playerNum+"] "+ SaveGameManager.Instance.EquipRocketLauncher[playerNum]);
                 // Ammo rows are hidden based on the Equip* flags, while the purchase branch checks
                 // Has* >= 0.
-                if (itemsub[i].name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.EquipRocketLauncher[num] == false)
+                if (itemsub[i].name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.EquipRocketLauncher[playerNum] == false)
                 {
                     // An empty label keeps the slot so later rows keep their index.
                     strsentakusi.Add("");
                 }
-                else if(itemsub[i].name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.EquipPistol[num] == false)
+                else if(itemsub[i].name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.EquipPistol[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
-                else if (itemsub[i].name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.EquipAssaultRifle[num] == false)
+                else if (itemsub[i].name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.EquipAssaultRifle[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
-                else if (itemsub[i].name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.EquipShotGun[num] == false)
+                else if (itemsub[i].name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.EquipShotGun[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
-                else if (itemsub[i].name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.EquipSniperRifle[num] == false)
+                else if (itemsub[i].name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.EquipSniperRifle[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
