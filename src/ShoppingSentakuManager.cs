@@ -252,10 +252,10 @@ public class ShoppingSentakuManager : MonoBehaviour
     /// Replaces the item list and rebuilds the row labels. Rows are blanked rather than removed so
     /// that each row index stays aligned with itemsub.
     /// </summary>
-    public void UpdateSentakusiCanvas(List<ItemSub> isubs)
+    public void UpdateSentakusiCanvas(List<ItemSub> items)
     {
         itemsub.Clear();
-        itemsub.AddRange(isubs);
+        itemsub.AddRange(items);
 
         SentakusiCommandManager scm = GetComponent<SentakusiCommandManager>();
         List<string> strsentakusi = new List<string>();
@@ -305,17 +305,17 @@ public class ShoppingSentakuManager : MonoBehaviour
 
         // If every label is empty, nothing can be bought. The panel is not shown, and
         // ChoiceSentakusi and isWaitingSentaku are left untouched.
-        bool AllNull = true;
+        bool allEmpty = true;
         for(int i=0; i < strsentakusi.Count; i++)
         {
             if(strsentakusi[i].Length > 0)
             {
-                AllNull = false;
+                allEmpty = false;
                 break;
             }
         }
 
-        if (AllNull == true)
+        if (allEmpty == true)
         {
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("buis");
             if (SystemManager.Instance.m_ShoppingTrigger != null && SystemManager.Instance.m_ShoppingTrigger.ShopCharacter != null)
