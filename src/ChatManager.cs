@@ -46,16 +46,16 @@ public class ChatManager : MonoBehaviour{
     /// Sex + 1. With Sex 0, a roll of 2 becomes 1.
     /// </summary>
     public string GetAisatuCat(int Sex, CharacterStatus.Personality personality, int Mood, int Like) {
-        int Num = UnityEngine.Random.Range(0, 3);//3ぶん
-        if(Num != 0 && Num != Sex + 1){
-            Num = Sex + 1;
+        int row = UnityEngine.Random.Range(0, 3);//3ぶん
+        if(row != 0 && row != Sex + 1){
+            row = Sex + 1;
         }
         // Past 43200 seconds of game time (12 hours), row 2 uses its second variant instead of the
         // morning greeting.
-        if(Num == 2 && SystemManager.Instance.GameTime > 43200){
-            return str_CatSee[Num,1];
+        if(row == 2 && SystemManager.Instance.GameTime > 43200){
+            return str_CatSee[row,1];
         }else{
-            return str_CatSee[Num,0];
+            return str_CatSee[row,0];
         }
     }
 
@@ -63,10 +63,10 @@ public class ChatManager : MonoBehaviour{
     /// Same row choice as the cat greeting, without a time-based variant.
     /// </summary>
     public string GetAisatuChild(int Sex, CharacterStatus.Personality personality, int Mood, int Like){
-        int Num = UnityEngine.Random.Range(0, 3);//3ぶん
-        if(Num != 0 && Num != Sex + 1){
-            Num = Sex + 1;
+        int row = UnityEngine.Random.Range(0, 3);//3ぶん
+        if(row != 0 && row != Sex + 1){
+            row = Sex + 1;
         }
-        return str_ChildSee[Num,0];
+        return str_ChildSee[row,0];
     }
 }
