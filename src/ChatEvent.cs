@@ -118,12 +118,12 @@ public class ChatEvent : MonoBehaviour {
                         {
                             if (SystemManager.Instance.InSusiya())
                             {
-                                string[] strset = new string[str_Sentaku.GetLength(0)];
+                                string[] choices = new string[str_Sentaku.GetLength(0)];
                                 for (int i = 0; i < str_Sentaku.GetLength(0); i++)
                                 {
-                                    strset[i] = SingletonMonoBehaviour<Localize>.Instance.FindKey(str_Sentaku[i]);
+                                    choices[i] = SingletonMonoBehaviour<Localize>.Instance.FindKey(str_Sentaku[i]);
                                 }
-                                SystemManager.Instance.ShowSentakusi(SingletonMonoBehaviour<Localize>.Instance.FindChat(str_SentakuTitie), strset);
+                                SystemManager.Instance.ShowSentakusi(SingletonMonoBehaviour<Localize>.Instance.FindChat(str_SentakuTitie), choices);
                                 // Update polls ChoiceSentakusi while this flag is set; a choice of
                                 // 0 fires the event but does not count as an order.
                                 isWaitSentaku = true;
@@ -388,7 +388,7 @@ public class ChatEvent : MonoBehaviour {
         }
     }
 
-	private void LookAtPlayer(bool bl)
+	private void LookAtPlayer(bool look)
 	{
 		if (m_LookAtIK != null)
 		{
@@ -396,13 +396,13 @@ public class ChatEvent : MonoBehaviour {
 			// ignored.
 			if (m_LookAtIK.solver.head != null)
 			{
-				if (bl)
+				if (look)
 				{
 					m_LookAtIK.solver.target = SystemManager.Instance.m_CharacterStatus.Headtrm;
 				}
 				// Turning look-at off keeps the old target, so the next call with true must set it
 				// again.
-				m_LookAtIK.enabled = bl;
+				m_LookAtIK.enabled = look;
 			}
 		}
 	}
@@ -645,11 +645,11 @@ public class ChatEvent : MonoBehaviour {
 		}
 	}
 	// 中目黒挿入の雑談
-	public static string GetChatZatudan(int syurui, int num)
+	public static string GetChatZatudan(int syurui, int speaker)
 	{
 		// Only the first line of each entry is returned; the second row holds optional follow-up
 		// lines and empty strings mean no line.
-		return SingletonMonoBehaviour<Localize>.Instance.FindChat(Zatudan[syurui, 0, num]);
+		return SingletonMonoBehaviour<Localize>.Instance.FindChat(Zatudan[syurui, 0, speaker]);
 	}
 	public static int GetChatZatudanMax()
 	{
