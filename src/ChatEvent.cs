@@ -288,7 +288,7 @@ public class ChatEvent : MonoBehaviour {
                                                         m_CharacterStatus.Likability[SystemManager.Instance.m_CharacterStatus.ID]
                                                         )), ChatOffsetY, 4f, 15f);
                                                 }
-                                                else if ((int)SystemManager.Instance.NowPlace(this.transform.position) > 0 && ForChildAtSchool && col.gameObject.name.IndexOf("Child") >= 0)
+                                                else if (SystemManager.Instance.NowPlace(this.transform.position) > SystemManager.PlaceID.None && ForChildAtSchool && col.gameObject.name.IndexOf("Child") >= 0)
                                                 {
                                                     SystemManager.Instance.ChatNewText(this.gameObject, SingletonMonoBehaviour<Localize>.Instance.FindAisatu(ChatManager.Instance.GetAisatuChild(
                                                         m_CharacterStatus.Sex,
