@@ -202,14 +202,14 @@ public class TrophyManager : MonoBehaviour
 	public void Load()
 	{
 		string key = "trophys" + SaveGameManager.Instance.SlotStr();
-		Trophy[] trp = null;
+		Trophy[] saved = null;
 		if (ES3.KeyExists(key))
 		{
-			trp = ES3.Load<Trophy[]>(key);
+			saved = ES3.Load<Trophy[]>(key);
 		}
-		if (trp != null)
+		if (saved != null)
 		{
-			this.ClearCopy(trp);
+			this.ClearCopy(saved);
 		}
 		// Mirrors the car trophy into SystemManager even when nothing was loaded.
 		if (this.MissionCheck(Trophy.ID.Car230kmh))
@@ -221,16 +221,16 @@ public class TrophyManager : MonoBehaviour
 	/// <summary>
 	/// Copies only Clear, up to the shorter array; Skip and Secret stay as set in the scene.
 	/// </summary>
-	public void ClearCopy(Trophy[] trp)
+	public void ClearCopy(Trophy[] saved)
 	{
 		int count = this.trophys.GetLength(0);
 		for (int i = 0; i < count; i++)
 		{
-			if (i >= trp.GetLength(0))
+			if (i >= saved.GetLength(0))
 			{
 				break;
 			}
-			this.trophys[i].Clear = trp[i].Clear;
+			this.trophys[i].Clear = saved[i].Clear;
 		}
 	}
 
