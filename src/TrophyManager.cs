@@ -118,9 +118,9 @@ public class TrophyManager : MonoBehaviour
 	/// Called with a sit object, or with none while the player is sitting; otherwise it returns at
 	/// once.
 	/// </summary>
-	public void SitAreaCheckAll(SitObject obj = null)
+	public void SitAreaCheckAll(SitObject sitObject = null)
 	{
-		if (obj == null && !SystemManager.Instance.isCharacterSitting)
+		if (sitObject == null && !SystemManager.Instance.isCharacterSitting)
 		{
 			return;
 		}
@@ -169,21 +169,21 @@ public class TrophyManager : MonoBehaviour
 			this.MissionClear(Trophy.ID.Yuenchi_Teddy);
 		}
 		// Torture-device trophies match the sit object's exact name.
-		if (obj != null)
+		if (sitObject != null)
 		{
-			if (obj.name == "GoumonDenkiIsu")
+			if (sitObject.name == "GoumonDenkiIsu")
 			{
 				this.MissionClear(Trophy.ID.GoumonDenkiIsu);
 			}
-			if (obj.name == "GoumonHarituke")
+			if (sitObject.name == "GoumonHarituke")
 			{
 				this.MissionClear(Trophy.ID.GoumonHarituke);
 			}
-			if (obj.name == "GoumonKousoku")
+			if (sitObject.name == "GoumonKousoku")
 			{
 				this.MissionClear(Trophy.ID.GoumonKousoku);
 			}
-			if (obj.name == "GoumonSankakuMokuba")
+			if (sitObject.name == "GoumonSankakuMokuba")
 			{
 				this.MissionClear(Trophy.ID.GoumonSankakuMokuba);
 			}
