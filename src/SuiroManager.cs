@@ -12,39 +12,39 @@ public class SuiroManager : MonoBehaviour
     {
         Instance = this;
     }
-    public void SuiroEnter(int num)
+    public void SuiroEnter(int gate)
     {
         // Checks run one after another, so a single call can advance at most one step because each
         // needs the next gate number.
-        if(SuiroTuka == 0 && num == 1)
+        if(SuiroTuka == 0 && gate == 1)
         {
             SuiroTuka++;
         }
-        if(SuiroTuka == 1 && num == 2)
+        if(SuiroTuka == 1 && gate == 2)
         {
             SuiroTuka++;
         }
-        if (SuiroTuka == 2 && num == 3)
+        if (SuiroTuka == 2 && gate == 3)
         {
             SuiroTuka++;
         }
-        if (SuiroTuka == 3 && num == 4)
+        if (SuiroTuka == 3 && gate == 4)
         {
             SuiroTuka++;
         }
-        if (SuiroTuka == 0 && num == 4)
+        if (SuiroTuka == 0 && gate == 4)
         {
             SuiroTuka--;
         }
-        if (SuiroTuka == -1 && num == 3)
+        if (SuiroTuka == -1 && gate == 3)
         {
             SuiroTuka--;
         }
-        if (SuiroTuka == -2 && num == 2)
+        if (SuiroTuka == -2 && gate == 2)
         {
             SuiroTuka--;
         }
-        if (SuiroTuka == -3 && num == 1)
+        if (SuiroTuka == -3 && gate == 1)
         {
             SuiroTuka--;
         }
