@@ -52,7 +52,7 @@ public class DeskObjManager : MonoBehaviour
     /// Makes the dish of the type under the given seat (the dish carries its own EatTrigger). A
     /// type with no prefab logs and makes nothing.
     /// </summary>
-    public GameObject GetObj(Transform trm, Type type)
+    public GameObject GetObj(Transform seat, Type type)
     {
         DeskObj entry = null;
         for (int i = 0; i < DeskObjs.Length; i++)
@@ -63,32 +63,32 @@ public class DeskObjManager : MonoBehaviour
                 break;
             }
         }
-        if (entry == null || trm == null)
+        if (entry == null || seat == null)
         {
             Debug.LogWarning("DeskObjManager: no dish for " + type);
             return null;
         }
-        GameObject obj = Instantiate(entry.prefab, trm.TransformPoint(entry.offset), trm.rotation);
-        obj.transform.SetParent(trm, true);
-        obj.name = entry.prefab.name;
-        obj.SetActive(true);
-        return obj;
+        GameObject dish = Instantiate(entry.prefab, seat.TransformPoint(entry.offset), seat.rotation);
+        dish.transform.SetParent(seat, true);
+        dish.name = entry.prefab.name;
+        dish.SetActive(true);
+        return dish;
     }
 
     public void WarpDanbelKickBoxing()
     {
-        int n = Mathf.Min(DanbelKickBoxingObjs.Length, DanbelKickBoxingPoints.Length);
-        for (int i = 0; i < n; i++)
+        int count = Mathf.Min(DanbelKickBoxingObjs.Length, DanbelKickBoxingPoints.Length);
+        for (int i = 0; i < count; i++)
         {
-            Transform obj = DanbelKickBoxingObjs[i];
+            Transform prop = DanbelKickBoxingObjs[i];
             Transform point = DanbelKickBoxingPoints[i];
-            if (obj == null || point == null)
+            if (prop == null || point == null)
             {
                 continue;
             }
-            obj.SetPositionAndRotation(point.position, point.rotation);
+            prop.SetPositionAndRotation(point.position, point.rotation);
             // Props knocked around keep no motion after the warp.
-            Rigidbody rb = obj.GetComponent<Rigidbody>();
+            Rigidbody rb = prop.GetComponent<Rigidbody>();
             if (rb != null)
             {
                 rb.velocity = Vector3.zero;
