@@ -13,8 +13,7 @@ public class ShoppingTrigger : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        ChatEvent ce = gameObject.GetComponent<ChatEvent>();
-        if (ce != null)
+        if (gameObject.GetComponent<ChatEvent>() != null)
         {
             ShopCharacter = this.gameObject;
         }
