@@ -25,10 +25,10 @@ public class LookAtFace : MonoBehaviour
         { return; }
 
         // Targetの位置を取得
-        Vector3 targetPos = Target.position;
+        Vector3 pos2 = Target.position;
 
         // Targetの方を向く
-        transform.LookAt(targetPos);
+        transform.LookAt(pos2);
 
 
     }
