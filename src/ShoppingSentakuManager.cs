@@ -120,70 +120,70 @@ public class ShoppingSentakuManager : MonoBehaviour
             }
             else if(itemsub[i].name.IndexOf("Bullet") >= 0)
             {
-                int num = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
+                int playerNum = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
 
                 var inventory = SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Inventory>();
-                List<Opsive.ThirdPersonController.ItemType> inventoryCount = new List<Opsive.ThirdPersonController.ItemType>();
-                inventory.GetAvailableItems(ref inventoryCount);
-                Debug.Log("Shop itemTypes.Count=" + inventoryCount.Count);
+                List<Opsive.ThirdPersonController.ItemType> itemTypes = new List<Opsive.ThirdPersonController.ItemType>();
+                inventory.GetAvailableItems(ref itemTypes);
+                Debug.Log("Shop itemTypes.Count=" + itemTypes.Count);
 
                 // “o˜^—pWeapons‚ÉƒvƒŒƒCƒ„[‚ª‘•”õ‚µ‚Ä‚¢‚éî•ñ‚ğİ’è
-                if (itemsub[i].Name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.HasRocketLauncher[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.HasRocketLauncher[playerNum] >= 0)
                 {
                     // Ammo is added to every available item type whose name contains the weapon
                     // keyword, not only the first match.
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Rocket") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Rocket") >= 0)
                         {
                             // The first count (GetItemCount with true) is passed back unchanged
                             // and Amount is added to the second. For example, 6 and 20 with Amount
                             // 30 become 6 and 50.
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
                 // The bullet branch matches on Name (the localize key), while the routing above
                 // used the object name.
-                if (itemsub[i].Name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.HasPistol[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.HasPistol[playerNum] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Pistol") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Pistol") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
-                if (itemsub[i].Name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.HasAssaultRifle[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.HasAssaultRifle[playerNum] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Assault") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Assault") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
                 // The shop name is matched with "ShotGun" but the item type with "Shotgun". Both
                 // spellings must stay as they are because the match is case-sensitive.
-                if (itemsub[i].Name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.HasShotGun[num] >= 0)
+                if (itemsub[i].Name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.HasShotGun[playerNum] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Shotgun") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Shotgun") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
-                if (itemsub[i].Name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.HasSniperRifle[num] >= 0)
+                if (itemsub[i].Name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.HasSniperRifle[playerNum] >= 0)
                 {
-                    for (var types = 0; types < inventoryCount.Count; types++)
+                    for (var j = 0; j < itemTypes.Count; j++)
                     {
-                        if (inventoryCount[types].ToString().IndexOf("Sniper") >= 0)
+                        if (itemTypes[j].ToString().IndexOf("Sniper") >= 0)
                         {
-                            inventory.SetItemCount(inventoryCount[types], inventory.GetItemCount(inventoryCount[types], true), inventory.GetItemCount(inventoryCount[types], false) + itemsub[i].Amount);
+                            inventory.SetItemCount(itemTypes[j], inventory.GetItemCount(itemTypes[j], true), inventory.GetItemCount(itemTypes[j], false) + itemsub[i].Amount);
                         }
                     }
                 }
@@ -252,43 +252,43 @@ public class ShoppingSentakuManager : MonoBehaviour
     /// Replaces the item list and rebuilds the row labels. Rows are blanked rather than removed so
     /// that each row index stays aligned with itemsub.
     /// </summary>
-    public void UpdateSentakusiCanvas(List<ItemSub> isubs)
+    public void UpdateSentakusiCanvas(List<ItemSub> items)
     {
         itemsub.Clear();
-        itemsub.AddRange(isubs);
+        itemsub.AddRange(items);
 
         SentakusiCommandManager scm = GetComponent<SentakusiCommandManager>();
         List<string> strsentakusi = new List<string>();
 
-        int num = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
+        int playerNum = SystemManager.Instance.GetPlayerNum(SystemManager.Instance.m_Character);
         // The Equip* flags are refreshed before they are read below.
-        SaveGameManager.Instance.CheckHasWeapon(SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Inventory>(), num);
+        SaveGameManager.Instance.CheckHasWeapon(SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Inventory>(), playerNum);
 
         for (int i = 0; i < itemsub.Count; i++)
         {
             if(itemsub[i].name.IndexOf("Bullet") >= 0)
             {
-                Debug.Log("itemsub[" + i + "].name " + itemsub[i].name + " Name=" + itemsub[i].Name + " SaveGameManager.Instance.EquipRocketLauncher["+num+"] "+ SaveGameManager.Instance.EquipRocketLauncher[num]);
+                Debug.Log("itemsub[" + i + "].name " + itemsub[i].name + " Name=" + itemsub[i].Name + " SaveGameManager.Instance.EquipRocketLauncher["+playerNum+"] "+ SaveGameManager.Instance.EquipRocketLauncher[playerNum]);
                 // Ammo rows are hidden based on the Equip* flags, while the purchase branch checks
                 // Has* >= 0.
-                if (itemsub[i].name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.EquipRocketLauncher[num] == false)
+                if (itemsub[i].name.IndexOf("Rocket") >= 0 && SaveGameManager.Instance.EquipRocketLauncher[playerNum] == false)
                 {
                     // An empty label keeps the slot so later rows keep their index.
                     strsentakusi.Add("");
                 }
-                else if(itemsub[i].name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.EquipPistol[num] == false)
+                else if(itemsub[i].name.IndexOf("Pistol") >= 0 && SaveGameManager.Instance.EquipPistol[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
-                else if (itemsub[i].name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.EquipAssaultRifle[num] == false)
+                else if (itemsub[i].name.IndexOf("Assault") >= 0 && SaveGameManager.Instance.EquipAssaultRifle[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
-                else if (itemsub[i].name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.EquipShotGun[num] == false)
+                else if (itemsub[i].name.IndexOf("ShotGun") >= 0 && SaveGameManager.Instance.EquipShotGun[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
-                else if (itemsub[i].name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.EquipSniperRifle[num] == false)
+                else if (itemsub[i].name.IndexOf("Sniper") >= 0 && SaveGameManager.Instance.EquipSniperRifle[playerNum] == false)
                 {
                     strsentakusi.Add("");
                 }
@@ -305,17 +305,17 @@ public class ShoppingSentakuManager : MonoBehaviour
 
         // If every label is empty, nothing can be bought. The panel is not shown, and
         // ChoiceSentakusi and isWaitingSentaku are left untouched.
-        bool AllNull = true;
+        bool allEmpty = true;
         for(int i=0; i < strsentakusi.Count; i++)
         {
             if(strsentakusi[i].Length > 0)
             {
-                AllNull = false;
+                allEmpty = false;
                 break;
             }
         }
 
-        if (AllNull == true)
+        if (allEmpty == true)
         {
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("buis");
             if (SystemManager.Instance.m_ShoppingTrigger != null && SystemManager.Instance.m_ShoppingTrigger.ShopCharacter != null)

@@ -118,9 +118,9 @@ public class TrophyManager : MonoBehaviour
 	/// Called with a sit object, or with none while the player is sitting; otherwise it returns at
 	/// once.
 	/// </summary>
-	public void SitAreaCheckAll(SitObject obj = null)
+	public void SitAreaCheckAll(SitObject sitObject = null)
 	{
-		if (obj == null && !SystemManager.Instance.isCharacterSitting)
+		if (sitObject == null && !SystemManager.Instance.isCharacterSitting)
 		{
 			return;
 		}
@@ -169,21 +169,21 @@ public class TrophyManager : MonoBehaviour
 			this.MissionClear(Trophy.ID.Yuenchi_Teddy);
 		}
 		// Torture-device trophies match the sit object's exact name.
-		if (obj != null)
+		if (sitObject != null)
 		{
-			if (obj.name == "GoumonDenkiIsu")
+			if (sitObject.name == "GoumonDenkiIsu")
 			{
 				this.MissionClear(Trophy.ID.GoumonDenkiIsu);
 			}
-			if (obj.name == "GoumonHarituke")
+			if (sitObject.name == "GoumonHarituke")
 			{
 				this.MissionClear(Trophy.ID.GoumonHarituke);
 			}
-			if (obj.name == "GoumonKousoku")
+			if (sitObject.name == "GoumonKousoku")
 			{
 				this.MissionClear(Trophy.ID.GoumonKousoku);
 			}
-			if (obj.name == "GoumonSankakuMokuba")
+			if (sitObject.name == "GoumonSankakuMokuba")
 			{
 				this.MissionClear(Trophy.ID.GoumonSankakuMokuba);
 			}
@@ -202,14 +202,14 @@ public class TrophyManager : MonoBehaviour
 	public void Load()
 	{
 		string key = "trophys" + SaveGameManager.Instance.SlotStr();
-		Trophy[] trp = null;
+		Trophy[] saved = null;
 		if (ES3.KeyExists(key))
 		{
-			trp = ES3.Load<Trophy[]>(key);
+			saved = ES3.Load<Trophy[]>(key);
 		}
-		if (trp != null)
+		if (saved != null)
 		{
-			this.ClearCopy(trp);
+			this.ClearCopy(saved);
 		}
 		// Mirrors the car trophy into SystemManager even when nothing was loaded.
 		if (this.MissionCheck(Trophy.ID.Car230kmh))
@@ -221,16 +221,16 @@ public class TrophyManager : MonoBehaviour
 	/// <summary>
 	/// Copies only Clear, up to the shorter array; Skip and Secret stay as set in the scene.
 	/// </summary>
-	public void ClearCopy(Trophy[] trp)
+	public void ClearCopy(Trophy[] saved)
 	{
 		int count = this.trophys.GetLength(0);
 		for (int i = 0; i < count; i++)
 		{
-			if (i >= trp.GetLength(0))
+			if (i >= saved.GetLength(0))
 			{
 				break;
 			}
-			this.trophys[i].Clear = trp[i].Clear;
+			this.trophys[i].Clear = saved[i].Clear;
 		}
 	}
 
