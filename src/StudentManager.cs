@@ -182,46 +182,46 @@ public class StudentManager : MonoBehaviour
 		Teachers = new GameObject[teacherMax];
 		// Each table is set to -1 first because -1 never matches a student index, so unused cells
 		// hide nobody and end a row's scan in DestroyStudent.
-		for (int i = 0; i < Outc1_1.GetLength(0); i++)
+		for (int row = 0; row < Outc1_1.GetLength(0); row++)
 		{
-			for (int j = 0; j < Outc1_1.GetLength(1); j++)
+			for (int col = 0; col < Outc1_1.GetLength(1); col++)
 			{
-				Outc1_1[i, j] = -1;
+				Outc1_1[row, col] = -1;
 			}
 		}
-		for (int k = 0; k < Outc1_2.GetLength(0); k++)
+		for (int row = 0; row < Outc1_2.GetLength(0); row++)
 		{
-			for (int l = 0; l < Outc1_2.GetLength(1); l++)
+			for (int col = 0; col < Outc1_2.GetLength(1); col++)
 			{
-				Outc1_2[k, l] = -1;
+				Outc1_2[row, col] = -1;
 			}
 		}
-		for (int m = 0; m < Outc2_1.GetLength(0); m++)
+		for (int row = 0; row < Outc2_1.GetLength(0); row++)
 		{
-			for (int n = 0; n < Outc2_1.GetLength(1); n++)
+			for (int col = 0; col < Outc2_1.GetLength(1); col++)
 			{
-				Outc2_1[m, n] = -1;
+				Outc2_1[row, col] = -1;
 			}
 		}
-		for (int num = 0; num < Outc2_2.GetLength(0); num++)
+		for (int row = 0; row < Outc2_2.GetLength(0); row++)
 		{
-			for (int num2 = 0; num2 < Outc2_2.GetLength(1); num2++)
+			for (int col = 0; col < Outc2_2.GetLength(1); col++)
 			{
-				Outc2_2[num, num2] = -1;
+				Outc2_2[row, col] = -1;
 			}
 		}
-		for (int num3 = 0; num3 < Outc3_1.GetLength(0); num3++)
+		for (int row = 0; row < Outc3_1.GetLength(0); row++)
 		{
-			for (int num4 = 0; num4 < Outc3_1.GetLength(1); num4++)
+			for (int col = 0; col < Outc3_1.GetLength(1); col++)
 			{
-				Outc3_1[num3, num4] = -1;
+				Outc3_1[row, col] = -1;
 			}
 		}
-		for (int num5 = 0; num5 < Outc3_2.GetLength(0); num5++)
+		for (int row = 0; row < Outc3_2.GetLength(0); row++)
 		{
-			for (int num6 = 0; num6 < Outc3_2.GetLength(1); num6++)
+			for (int col = 0; col < Outc3_2.GetLength(1); col++)
 			{
-				Outc3_2[num5, num6] = -1;
+				Outc3_2[row, col] = -1;
 			}
 		}
 		// Row r of an Outc table lists the student indices in that class's array that are hidden
