@@ -925,11 +925,11 @@ public class StudentManager : MonoBehaviour
 			}
 			// Same rule as SetNumberOfStudents: rows 0..howmany of this class's table list the
 			// student indices to hide.
-			for (int j = 0; j <= (int)howmany; j++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int k = 0; k < Outc1_1.GetLength(1); k++)
+				for (int col = 0; col < Outc1_1.GetLength(1); col++)
 				{
-					if (i == Outc1_1[j, k])
+					if (i == Outc1_1[row, col])
 					{
 						return false;
 					}
@@ -942,11 +942,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int l = 0; l <= (int)howmany; l++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int m = 0; m < Outc1_2.GetLength(1); m++)
+				for (int col = 0; col < Outc1_2.GetLength(1); col++)
 				{
-					if (i == Outc1_2[l, m])
+					if (i == Outc1_2[row, col])
 					{
 						return false;
 					}
@@ -959,11 +959,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int n = 0; n <= (int)howmany; n++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num = 0; num < Outc2_1.GetLength(1); num++)
+				for (int col = 0; col < Outc2_1.GetLength(1); col++)
 				{
-					if (i == Outc2_1[n, num])
+					if (i == Outc2_1[row, col])
 					{
 						return false;
 					}
@@ -976,11 +976,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int num2 = 0; num2 <= (int)howmany; num2++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num3 = 0; num3 < Outc2_2.GetLength(1); num3++)
+				for (int col = 0; col < Outc2_2.GetLength(1); col++)
 				{
-					if (i == Outc2_2[num2, num3])
+					if (i == Outc2_2[row, col])
 					{
 						return false;
 					}
@@ -993,11 +993,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int num4 = 0; num4 <= (int)howmany; num4++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num5 = 0; num5 < Outc3_1.GetLength(1); num5++)
+				for (int col = 0; col < Outc3_1.GetLength(1); col++)
 				{
-					if (i == Outc3_1[num4, num5])
+					if (i == Outc3_1[row, col])
 					{
 						return false;
 					}
@@ -1010,11 +1010,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int num6 = 0; num6 <= (int)howmany; num6++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num7 = 0; num7 < Outc3_2.GetLength(1); num7++)
+				for (int col = 0; col < Outc3_2.GetLength(1); col++)
 				{
-					if (i == Outc3_2[num6, num7])
+					if (i == Outc3_2[row, col])
 					{
 						return false;
 					}
