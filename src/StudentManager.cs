@@ -1037,28 +1037,28 @@ public class StudentManager : MonoBehaviour
 
 	public int SetNumberOfStudents(HowMany howMany = HowMany.Max, bool Run = true)
 	{
-		int num = 0;
+		int visibleCount = 0;
 		for (int i = 0; i < Students1_1.GetLength(0); i++)
 		{
 			if (Students1_1[i] == null)
 			{
 				continue;
 			}
-			bool flag = true;
+			bool visible = true;
 			// Rows 0 up to the HowMany value are all applied, so each step down the enum hides
 			// that row's students plus every row before it. Example: Few is 3, so rows 0..3 are
 			// hidden; Max is 0, so row 0 is still hidden.
-			for (int j = 0; j <= (int)howMany; j++)
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int k = 0; k < Outc1_1.GetLength(1); k++)
+				for (int col = 0; col < Outc1_1.GetLength(1); col++)
 				{
-					if (i == Outc1_1[j, k])
+					if (i == Outc1_1[row, col])
 					{
-						flag = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag)
+				if (!visible)
 				{
 					break;
 				}
@@ -1066,173 +1066,173 @@ public class StudentManager : MonoBehaviour
 			// With Run false the pass only counts, so RefreshNumberOfStudents can update the label
 			// without touching any object. A student is only switched on when its CharacterAI has
 			// isSleepDiss false; switching off is never blocked by that flag.
-			if (Run && Students1_1[i].activeSelf != flag && (!flag || !Students1_1[i].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students1_1[i].activeSelf != visible && (!visible || !Students1_1[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students1_1[i].SetActive(flag);
+				Students1_1[i].SetActive(visible);
 			}
 			// The count includes students that should be visible even when the sleep check kept
 			// them inactive, so it can differ from HowManyStudent, which counts activeSelf.
-			if (flag)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int l = 0; l < Students1_2.GetLength(0); l++)
+		for (int i = 0; i < Students1_2.GetLength(0); i++)
 		{
-			if (Students1_2[l] == null)
+			if (Students1_2[i] == null)
 			{
 				continue;
 			}
-			bool flag2 = true;
-			for (int m = 0; m <= (int)howMany; m++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int n = 0; n < Outc1_2.GetLength(1); n++)
+				for (int col = 0; col < Outc1_2.GetLength(1); col++)
 				{
-					if (l == Outc1_2[m, n])
+					if (i == Outc1_2[row, col])
 					{
-						flag2 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag2)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students1_2[l].activeSelf != flag2 && (!flag2 || !Students1_2[l].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students1_2[i].activeSelf != visible && (!visible || !Students1_2[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students1_2[l].SetActive(flag2);
+				Students1_2[i].SetActive(visible);
 			}
-			if (flag2)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num2 = 0; num2 < Students2_1.GetLength(0); num2++)
+		for (int i = 0; i < Students2_1.GetLength(0); i++)
 		{
-			if (Students2_1[num2] == null)
+			if (Students2_1[i] == null)
 			{
 				continue;
 			}
-			bool flag3 = true;
-			for (int num3 = 0; num3 <= (int)howMany; num3++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num4 = 0; num4 < Outc2_1.GetLength(1); num4++)
+				for (int col = 0; col < Outc2_1.GetLength(1); col++)
 				{
-					if (num2 == Outc2_1[num3, num4])
+					if (i == Outc2_1[row, col])
 					{
-						flag3 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag3)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students2_1[num2].activeSelf != flag3 && (!flag3 || !Students2_1[num2].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students2_1[i].activeSelf != visible && (!visible || !Students2_1[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students2_1[num2].SetActive(flag3);
+				Students2_1[i].SetActive(visible);
 			}
-			if (flag3)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num5 = 0; num5 < Students2_2.GetLength(0); num5++)
+		for (int i = 0; i < Students2_2.GetLength(0); i++)
 		{
-			if (Students2_2[num5] == null)
+			if (Students2_2[i] == null)
 			{
 				continue;
 			}
-			bool flag4 = true;
-			for (int num6 = 0; num6 <= (int)howMany; num6++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num7 = 0; num7 < Outc2_2.GetLength(1); num7++)
+				for (int col = 0; col < Outc2_2.GetLength(1); col++)
 				{
-					if (num5 == Outc2_2[num6, num7])
+					if (i == Outc2_2[row, col])
 					{
-						flag4 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag4)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students2_2[num5].activeSelf != flag4 && (!flag4 || !Students2_2[num5].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students2_2[i].activeSelf != visible && (!visible || !Students2_2[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students2_2[num5].SetActive(flag4);
+				Students2_2[i].SetActive(visible);
 			}
-			if (flag4)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num8 = 0; num8 < Students3_1.GetLength(0); num8++)
+		for (int i = 0; i < Students3_1.GetLength(0); i++)
 		{
-			if (Students3_1[num8] == null)
+			if (Students3_1[i] == null)
 			{
 				continue;
 			}
-			bool flag5 = true;
-			for (int num9 = 0; num9 <= (int)howMany; num9++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num10 = 0; num10 < Outc3_1.GetLength(1); num10++)
+				for (int col = 0; col < Outc3_1.GetLength(1); col++)
 				{
-					if (num8 == Outc3_1[num9, num10])
+					if (i == Outc3_1[row, col])
 					{
-						flag5 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag5)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students3_1[num8].activeSelf != flag5 && (!flag5 || !Students3_1[num8].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students3_1[i].activeSelf != visible && (!visible || !Students3_1[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students3_1[num8].SetActive(flag5);
+				Students3_1[i].SetActive(visible);
 			}
-			if (flag5)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num11 = 0; num11 < Students3_2.GetLength(0); num11++)
+		for (int i = 0; i < Students3_2.GetLength(0); i++)
 		{
-			if (Students3_2[num11] == null)
+			if (Students3_2[i] == null)
 			{
 				continue;
 			}
-			bool flag6 = true;
-			for (int num12 = 0; num12 <= (int)howMany; num12++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num13 = 0; num13 < Outc3_2.GetLength(1); num13++)
+				for (int col = 0; col < Outc3_2.GetLength(1); col++)
 				{
-					if (num11 == Outc3_2[num12, num13])
+					if (i == Outc3_2[row, col])
 					{
-						flag6 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag6)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students3_2[num11].activeSelf != flag6 && (!flag6 || !Students3_2[num11].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students3_2[i].activeSelf != visible && (!visible || !Students3_2[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students3_2[num11].SetActive(flag6);
+				Students3_2[i].SetActive(visible);
 			}
-			if (flag6)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		return num;
+		return visibleCount;
 	}
 
 	public int HowManyStudent()
