@@ -645,7 +645,7 @@ public class StudentManager : MonoBehaviour
 
 	public void AddWakeUpObj(CharacterAI gAI)
 	{
-		if (!(((Component)gAI).gameObject.GetComponent<CharacterRespawner>() == null))
+		if (!(gAI.gameObject.GetComponent<CharacterRespawner>() == null))
 		{
 			// If the wake-up time is still ahead today the character wakes today; otherwise it
 			// wakes the next day. Objects without a CharacterRespawner are never queued.
@@ -693,52 +693,52 @@ public class StudentManager : MonoBehaviour
 				}
 				return;
 			}
-			CharacterAI component = ((Component)WakeUp[count]).GetComponent<CharacterAI>();
-			CharacterAI_Time component2 = ((Component)WakeUp[count]).GetComponent<CharacterAI_Time>();
-			Health component3 = ((Component)WakeUp[count]).GetComponent<Health>();
+			CharacterAI ai = WakeUp[count].GetComponent<CharacterAI>();
+			CharacterAI_Time aiTime = WakeUp[count].GetComponent<CharacterAI_Time>();
+			Health health = WakeUp[count].GetComponent<Health>();
 			// A dead character is respawned at its wake-up position with its controller, mesh and
 			// root turned back on. A live one is only moved there and reactivated.
-			if (!component3.IsAlive())
+			if (!health.IsAlive())
 			{
-				((Component)WakeUp[count]).GetComponent<CharacterRespawner>().SpawnLocal(WakeUp[count].WakeupPos, Quaternion.Euler(0f, 0f, 0f));
-				((Behaviour)component).enabled = true;
-				((Behaviour)((Component)WakeUp[count]).GetComponent<RigidbodyCharacterController>()).enabled = true;
-				component.Mesh.SetActive(value: true);
+				WakeUp[count].GetComponent<CharacterRespawner>().SpawnLocal(WakeUp[count].WakeupPos, Quaternion.Euler(0f, 0f, 0f));
+				ai.enabled = true;
+				WakeUp[count].GetComponent<RigidbodyCharacterController>().enabled = true;
+				ai.Mesh.SetActive(value: true);
 				// updateWhenOffscreen is true while the object is activated and false again
 				// afterwards, so the renderer's bounds are refreshed once as the character
 				// reappears.
-				component.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = true;
-				component.Root.SetActive(value: true);
-				((Component)WakeUp[count]).gameObject.SetActive(value: true);
-				component.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = false;
-				RagdollGenerater component4 = ((Component)WakeUp[count]).GetComponent<RagdollGenerater>();
-				if (component4 != null)
+				ai.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = true;
+				ai.Root.SetActive(value: true);
+				WakeUp[count].gameObject.SetActive(value: true);
+				ai.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = false;
+				RagdollGenerater ragdoll = WakeUp[count].GetComponent<RagdollGenerater>();
+				if (ragdoll != null)
 				{
-					component4.ResetRootPosition();
+					ragdoll.ResetRootPosition();
 				}
 			}
 			else
 			{
-				((Component)WakeUp[count]).gameObject.transform.localPosition = WakeUp[count].WakeupPos;
-				((Component)WakeUp[count]).gameObject.SetActive(value: true);
+				WakeUp[count].gameObject.transform.localPosition = WakeUp[count].WakeupPos;
+				WakeUp[count].gameObject.SetActive(value: true);
 			}
-			((Component)WakeUp[count]).GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
-			((Component)WakeUp[count]).GetComponent<ChatEvent>().Reset();
-			int classroomFromID = GetClassroomFromID(((Component)WakeUp[count]).GetComponent<CharacterStatus>().ID);
+			WakeUp[count].GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
+			WakeUp[count].GetComponent<ChatEvent>().Reset();
+			int classroomFromID = GetClassroomFromID(WakeUp[count].GetComponent<CharacterStatus>().ID);
 			// Only students, whose IDs fall in a classroom range, get their school schedule
 			// rebuilt; other characters just have their AI state reset.
 			if (classroomFromID != -1)
 			{
-				component.ResetAI();
-				component2.ResetState();
-				ReStartAI_School(((Component)WakeUp[count]).gameObject);
+				ai.ResetAI();
+				aiTime.ResetState();
+				ReStartAI_School(WakeUp[count].gameObject);
 			}
 			else
 			{
-				component.ResetAI();
-				if (component2 != null)
+				ai.ResetAI();
+				if (aiTime != null)
 				{
-					component2.ResetState();
+					aiTime.ResetState();
 				}
 			}
 			// After the removal the index step below also skips the entry that moved into this
