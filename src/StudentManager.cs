@@ -495,8 +495,8 @@ public class StudentManager : MonoBehaviour
 				classid = GetClassroomFromID(obj[j].GetComponent<CharacterStatus>().ID);
 			}
 		}
-		WaitForSeconds wait2 = new WaitForSeconds(0.1f);
-		WaitForSeconds wait3 = new WaitForSeconds(0.01f);
+		WaitForSeconds waitVisible = new WaitForSeconds(0.1f);
+		WaitForSeconds waitHidden = new WaitForSeconds(0.01f);
 		for (int i = 0; i < obj.GetLength(0); i++)
 		{
 			if (!(obj[i] == null))
@@ -506,14 +506,14 @@ public class StudentManager : MonoBehaviour
 				{
 					characterAI_Time = obj[i].AddComponent<CharacterAI_Time>();
 				}
-				GotoSchoolAIset component = obj[i].GetComponent<GotoSchoolAIset>();
+				GotoSchoolAIset gotoSchool = obj[i].GetComponent<GotoSchoolAIset>();
 				// Sets whose name contains "Yuenchi" skip the commute schedule. Otherwise the
 				// character first runs its GotoSchoolAI moves, the last of which is retimed to end
 				// at the class set's first end time, and the class moves are appended after it.
-				if (component != null && component.GotoSchoolAI != null && aiset.name.IndexOf("Yuenchi") == -1)
+				if (gotoSchool != null && gotoSchool.GotoSchoolAI != null && aiset.name.IndexOf("Yuenchi") == -1)
 				{
-					characterAI_Time.SetNextMove(component.GotoSchoolAI.GetNextMove());
-					CharacterAI_Time.Times beginTimeE = component.GotoSchoolAI.AItime[0].BeginTimeE;
+					characterAI_Time.SetNextMove(gotoSchool.GotoSchoolAI.GetNextMove());
+					CharacterAI_Time.Times beginTimeE = gotoSchool.GotoSchoolAI.AItime[0].BeginTimeE;
 					// The commute start time also becomes the wake-up time used later by the
 					// Update wake-up queue.
 					obj[i].GetComponent<CharacterAI>().WakeupTime = beginTimeE.Getfloat();
@@ -540,11 +540,11 @@ public class StudentManager : MonoBehaviour
 					characterAI_Time.Next(forceMode: true);
 					// Visible students are started 0.1 seconds apart and hidden ones 0.01 seconds
 					// apart, which spreads the start-up cost over several frames.
-					yield return wait2;
+					yield return waitVisible;
 				}
 				else
 				{
-					yield return wait3;
+					yield return waitHidden;
 				}
 			}
 		}
@@ -845,11 +845,11 @@ public class StudentManager : MonoBehaviour
 			// Any ClassRoom value other than 11, 12, 21, 22 or 31 falls through to the 3-2 set.
 			characterAI_Set = AISet3_2[SystemManager.Instance.week];
 		}
-		CharacterAI_Time component = obj.GetComponent<CharacterAI_Time>();
-		GotoSchoolAIset component2 = obj.GetComponent<GotoSchoolAIset>();
-		if (component2 != null && component2.GotoSchoolAI != null && characterAI_Set.name.IndexOf("Yuenchi") == -1)
+		CharacterAI_Time aiTime = obj.GetComponent<CharacterAI_Time>();
+		GotoSchoolAIset gotoSchool = obj.GetComponent<GotoSchoolAIset>();
+		if (gotoSchool != null && gotoSchool.GotoSchoolAI != null && characterAI_Set.name.IndexOf("Yuenchi") == -1)
 		{
-			component.SetNextMove(component2.GotoSchoolAI.GetNextMove());
+			aiTime.SetNextMove(gotoSchool.GotoSchoolAI.GetNextMove());
 			CharacterAI_Time.Times begin = new CharacterAI_Time.Times(7, 20, 0);
 			// The commute start time depends on NowClass, which holds the class most recently
 			// scheduled at start-up, not the class of obj: 3-2 at 6:00, then ten minutes later per
@@ -874,15 +874,15 @@ public class StudentManager : MonoBehaviour
 			{
 				begin = new CharacterAI_Time.Times(6, 40, 0);
 			}
-			component.SetTimeNextMove(component.GetNextMoveCnt() - 1, begin, characterAI_Set.GetBeginTime(0));
-			component.SetAddNextMove(characterAI_Set.GetNextMove());
+			aiTime.SetTimeNextMove(aiTime.GetNextMoveCnt() - 1, begin, characterAI_Set.GetBeginTime(0));
+			aiTime.SetAddNextMove(characterAI_Set.GetNextMove());
 		}
 		else
 		{
-			component.SetNextMove(characterAI_Set.GetNextMove());
+			aiTime.SetNextMove(characterAI_Set.GetNextMove());
 		}
 		obj.SetActive(value: true);
-		component.Next(forceMode: true);
+		aiTime.Next(forceMode: true);
 	}
 
 	public void StudentsMinus()
