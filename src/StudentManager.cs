@@ -890,7 +890,7 @@ public class StudentManager : MonoBehaviour
 		// A higher enum value means fewer students; values above VeryLittle are clamped at
 		// VeryLittle instead of wrapping round.
 		NumberOfStudents++;
-		if ((int)NumberOfStudents > 4)
+		if (NumberOfStudents > HowMany.VeryLittle)
 		{
 			NumberOfStudents = HowMany.VeryLittle;
 		}
@@ -902,7 +902,7 @@ public class StudentManager : MonoBehaviour
 	{
 		// Values below zero are clamped at Max instead of wrapping round.
 		NumberOfStudents--;
-		if ((int)NumberOfStudents < 0)
+		if (NumberOfStudents < HowMany.Max)
 		{
 			NumberOfStudents = HowMany.Max;
 		}
