@@ -894,8 +894,8 @@ public class StudentManager : MonoBehaviour
 		{
 			NumberOfStudents = HowMany.VeryLittle;
 		}
-		int num = SetNumberOfStudents(NumberOfStudents);
-		textNumberOfStudents.text = "(" + num + ")";
+		int visibleCount = SetNumberOfStudents(NumberOfStudents);
+		textNumberOfStudents.text = "(" + visibleCount + ")";
 	}
 
 	public void StudentsPlus()
@@ -906,13 +906,13 @@ public class StudentManager : MonoBehaviour
 		{
 			NumberOfStudents = HowMany.Max;
 		}
-		string empty = string.Empty;
-		int num = SetNumberOfStudents(NumberOfStudents);
+		string prefix = string.Empty;
+		int visibleCount = SetNumberOfStudents(NumberOfStudents);
 		if (NumberOfStudents == HowMany.Max)
 		{
-			empty = "最大" + empty;
+			prefix = "最大" + prefix;
 		}
-		textNumberOfStudents.text = empty + "(" + num + ")";
+		textNumberOfStudents.text = prefix + "(" + visibleCount + ")";
 	}
 
 	private bool ShouldVisibleStudent(int i, int classid, HowMany howmany)
@@ -1026,13 +1026,13 @@ public class StudentManager : MonoBehaviour
 
 	public void RefreshNumberOfStudents()
 	{
-		string empty = string.Empty;
-		int num = SetNumberOfStudents(NumberOfStudents, Run: false);
+		string prefix = string.Empty;
+		int visibleCount = SetNumberOfStudents(NumberOfStudents, Run: false);
 		if (NumberOfStudents == HowMany.Max)
 		{
-			empty = "最大" + empty;
+			prefix = "最大" + prefix;
 		}
-		textNumberOfStudents.text = empty + "(" + num + ")";
+		textNumberOfStudents.text = prefix + "(" + visibleCount + ")";
 	}
 
 	public int SetNumberOfStudents(HowMany howMany = HowMany.Max, bool Run = true)
