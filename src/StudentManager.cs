@@ -1237,53 +1237,53 @@ public class StudentManager : MonoBehaviour
 
 	public int HowManyStudent()
 	{
-		int num = 0;
+		int activeCount = 0;
 		for (int i = 0; i < Students1_1.GetLength(0); i++)
 		{
 			if (Students1_1[i] != null && Students1_1[i].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int j = 0; j < Students1_2.GetLength(0); j++)
 		{
 			if (Students1_2[j] != null && Students1_2[j].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int k = 0; k < Students2_1.GetLength(0); k++)
 		{
 			if (Students2_1[k] != null && Students2_1[k].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int l = 0; l < Students2_2.GetLength(0); l++)
 		{
 			if (Students2_2[l] != null && Students2_2[l].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int m = 0; m < Students3_1.GetLength(0); m++)
 		{
 			if (Students3_1[m] != null && Students3_1[m].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int n = 0; n < Students3_2.GetLength(0); n++)
 		{
 			if (Students3_2[n] != null && Students3_2[n].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		// Counts activeSelf, so students hidden for any reason, not only by the HowMany setting,
 		// are left out.
-		textNumberOfStudents.text = "(" + num + ")";
-		return num;
+		textNumberOfStudents.text = "(" + activeCount + ")";
+		return activeCount;
 	}
 
 	[System.Diagnostics.Conditional("DEVELOPMENT_BUILD")]
