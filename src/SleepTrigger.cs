@@ -17,12 +17,12 @@ public class SleepTrigger : MonoBehaviour
 		// contains "Dummy" are ignored.
 		if (other.CompareTag("Player") && !other.isTrigger && other.name.IndexOf("Dummy") == -1)
 		{
-			global::Opsive.ThirdPersonController.Abilities.Sleep component = other.GetComponent<global::Opsive.ThirdPersonController.Abilities.Sleep>();
-			if (component == null)
+			global::Opsive.ThirdPersonController.Abilities.Sleep sleep = other.GetComponent<global::Opsive.ThirdPersonController.Abilities.Sleep>();
+			if (sleep == null)
 			{
 				return;
 			}
-			component.SetSleepObject(m_SleepObject);
+			sleep.SetSleepObject(m_SleepObject);
 		}
 	}
 
@@ -30,14 +30,14 @@ public class SleepTrigger : MonoBehaviour
 	{
 		if (other.CompareTag("Player") && !other.isTrigger && other.name.IndexOf("Dummy") == -1)
 		{
-			global::Opsive.ThirdPersonController.Abilities.Sleep component = other.GetComponent<global::Opsive.ThirdPersonController.Abilities.Sleep>();
-			if (component == null)
+			global::Opsive.ThirdPersonController.Abilities.Sleep sleep = other.GetComponent<global::Opsive.ThirdPersonController.Abilities.Sleep>();
+			if (sleep == null)
 			{
 				return;
 			}
 			// Keep the sleep object while sleep is active, so walking out mid-sleep doesn't clear
 			// it.
-			if (!component.IsActive)
+			if (!sleep.IsActive)
 			{
 				other.GetComponent<global::Opsive.ThirdPersonController.Abilities.Sleep>().SetSleepObject(null);
 			}
