@@ -98,13 +98,13 @@ public class ScrubManager : MonoBehaviour
         }
     }
 
-    void SetScrubsVisible(bool bl)
+    void SetScrubsVisible(bool visible)
     {
         for (int i = 0; i < Scrubs.Length; i++)
         {
             if (Scrubs[i] != null)
             {
-                Scrubs[i].SetActive(bl);
+                Scrubs[i].SetActive(visible);
             }
         }
     }
