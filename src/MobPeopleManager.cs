@@ -18,7 +18,7 @@ public class MobPeopleManager : MonoBehaviour
 
     SystemManager.PlaceID[] mArea;
 
-    int i;
+    int cursor;
     private void Awake()
     {
         Instance = this;
@@ -39,22 +39,22 @@ public class MobPeopleManager : MonoBehaviour
         var place = SystemManager.Instance.m_CharaPlace;
         // Reaching the end resets the cursor and stops the chain, so the next Check call starts a
         // fresh pass from the first mob.
-        if (i >= cmax)
+        if (cursor >= cmax)
         {
-            i = 0;
+            cursor = 0;
             return;
         }
 
         // Mobs already placed in this area are skipped, so repeated passes only touch mobs that
         // still need moving.
-        if (mArea[i] == place)
+        if (mArea[cursor] == place)
         {
-            i++;
+            cursor++;
             Invoke("Check", 0.05f);
             return;
         }
 
-        var CharaAI = Mobs[i].GetComponent<CharacterAI>();
+        var CharaAI = Mobs[cursor].GetComponent<CharacterAI>();
         // Mobs that are fleeing, chasing, fighting or dead are left in place and keep their old
         // area, so a later pass can move them once they calm down.
         if (CharaAI.isMoveMode == CharacterAI.MoveMode.Runaway ||
@@ -63,7 +63,7 @@ public class MobPeopleManager : MonoBehaviour
             CharaAI.isMoveMode == CharacterAI.MoveMode.Defend ||
             CharaAI.GetComponent<Opsive.ThirdPersonController.Health>().CurrentHealth <= 0)
         {
-            i++;
+            cursor++;
             Invoke("Check", 0.05f);
             return;
         }
@@ -72,31 +72,31 @@ public class MobPeopleManager : MonoBehaviour
 
         if (place == SystemManager.PlaceID.Yuhodo)
         {
-            Mobs[i].transform.SetPositionAndRotation(AI_Yuhodo[i].transform.position, AI_Yuhodo[i].transform.rotation);
+            Mobs[cursor].transform.SetPositionAndRotation(AI_Yuhodo[cursor].transform.position, AI_Yuhodo[cursor].transform.rotation);
             // The controller gets the position as well, so the rigidbody does not pull the
             // character back to where it was.
-            Mobs[i].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().SetPosition(AI_Yuhodo[i].transform.position);
-            CharaAI.DeepCopy(AI_Yuhodo[i]);
-            CharaAI.GetComponent<ChatEvent>().str_Aisatu = AI_Yuhodo[i].GetComponent<ChatEvent>().str_Aisatu;
+            Mobs[cursor].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().SetPosition(AI_Yuhodo[cursor].transform.position);
+            CharaAI.DeepCopy(AI_Yuhodo[cursor]);
+            CharaAI.GetComponent<ChatEvent>().str_Aisatu = AI_Yuhodo[cursor].GetComponent<ChatEvent>().str_Aisatu;
         }
         if (place == SystemManager.PlaceID.Jutaku)
         {
-            Mobs[i].transform.SetPositionAndRotation(AI_Jutaku[i].transform.position, AI_Jutaku[i].transform.rotation);
-            Mobs[i].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().SetPosition(AI_Jutaku[i].transform.position);
-            CharaAI.DeepCopy(AI_Jutaku[i]);
-            CharaAI.GetComponent<ChatEvent>().str_Aisatu = AI_Jutaku[i].GetComponent<ChatEvent>().str_Aisatu;
+            Mobs[cursor].transform.SetPositionAndRotation(AI_Jutaku[cursor].transform.position, AI_Jutaku[cursor].transform.rotation);
+            Mobs[cursor].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().SetPosition(AI_Jutaku[cursor].transform.position);
+            CharaAI.DeepCopy(AI_Jutaku[cursor]);
+            CharaAI.GetComponent<ChatEvent>().str_Aisatu = AI_Jutaku[cursor].GetComponent<ChatEvent>().str_Aisatu;
         }
         if (place == SystemManager.PlaceID.Yuenchi)
         {
-            Mobs[i].transform.SetPositionAndRotation(AI_Yuenchi[i].transform.position, AI_Yuenchi[i].transform.rotation);
-            Mobs[i].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().SetPosition(AI_Yuenchi[i].transform.position);
-            CharaAI.DeepCopy(AI_Yuenchi[i]);
-            CharaAI.GetComponent<ChatEvent>().str_Aisatu = AI_Yuenchi[i].GetComponent<ChatEvent>().str_Aisatu;
+            Mobs[cursor].transform.SetPositionAndRotation(AI_Yuenchi[cursor].transform.position, AI_Yuenchi[cursor].transform.rotation);
+            Mobs[cursor].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().SetPosition(AI_Yuenchi[cursor].transform.position);
+            CharaAI.DeepCopy(AI_Yuenchi[cursor]);
+            CharaAI.GetComponent<ChatEvent>().str_Aisatu = AI_Yuenchi[cursor].GetComponent<ChatEvent>().str_Aisatu;
         }
-        Debug.Log("MobArea " + place + " " + Mobs[i].name + " pos " + Mobs[i].transform.position + " AI sitobj" + CharaAI.SitEventObj);
+        Debug.Log("MobArea " + place + " " + Mobs[cursor].name + " pos " + Mobs[cursor].transform.position + " AI sitobj" + CharaAI.SitEventObj);
         // The area is recorded only after a move, which is what lets the skip check above work.
-        mArea[i] = place;
-        i++;
+        mArea[cursor] = place;
+        cursor++;
         Invoke("Check", 0.05f);
     }
 }
