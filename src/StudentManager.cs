@@ -476,37 +476,37 @@ public class StudentManager : MonoBehaviour
 		SetAI(Students3_2, AISet3_2[SystemManager.Instance.week]);
 	}
 
-	private void SetAI(GameObject[] obj, CharacterAI_Set aiset)
+	private void SetAI(GameObject[] students, CharacterAI_Set aiset)
 	{
-		StartCoroutine(SetAICor(obj, aiset));
+		StartCoroutine(SetAICor(students, aiset));
 	}
 
-	private IEnumerator SetAICor(GameObject[] obj, CharacterAI_Set aiset)
+	private IEnumerator SetAICor(GameObject[] students, CharacterAI_Set aiset)
 	{
 		int max = Max;
 		int make = 0;
 		int classid = 0;
-		for (int j = 0; j < obj.GetLength(0); j++)
+		for (int j = 0; j < students.GetLength(0); j++)
 		{
 			// classid ends up from the last non-null entry, so all students in one array must
 			// share a classroom ID range.
-			if (!(obj[j] == null))
+			if (!(students[j] == null))
 			{
-				classid = GetClassroomFromID(obj[j].GetComponent<CharacterStatus>().ID);
+				classid = GetClassroomFromID(students[j].GetComponent<CharacterStatus>().ID);
 			}
 		}
 		WaitForSeconds waitVisible = new WaitForSeconds(0.1f);
 		WaitForSeconds waitHidden = new WaitForSeconds(0.01f);
-		for (int i = 0; i < obj.GetLength(0); i++)
+		for (int i = 0; i < students.GetLength(0); i++)
 		{
-			if (!(obj[i] == null))
+			if (!(students[i] == null))
 			{
-				CharacterAI_Time characterAI_Time = obj[i].GetComponent<CharacterAI_Time>();
+				CharacterAI_Time characterAI_Time = students[i].GetComponent<CharacterAI_Time>();
 				if (characterAI_Time == null)
 				{
-					characterAI_Time = obj[i].AddComponent<CharacterAI_Time>();
+					characterAI_Time = students[i].AddComponent<CharacterAI_Time>();
 				}
-				GotoSchoolAIset gotoSchool = obj[i].GetComponent<GotoSchoolAIset>();
+				GotoSchoolAIset gotoSchool = students[i].GetComponent<GotoSchoolAIset>();
 				// Sets whose name contains "Yuenchi" skip the commute schedule. Otherwise the
 				// character first runs its GotoSchoolAI moves, the last of which is retimed to end
 				// at the class set's first end time, and the class moves are appended after it.
@@ -516,7 +516,7 @@ public class StudentManager : MonoBehaviour
 					CharacterAI_Time.Times beginTimeE = gotoSchool.GotoSchoolAI.AItime[0].BeginTimeE;
 					// The commute start time also becomes the wake-up time used later by the
 					// Update wake-up queue.
-					obj[i].GetComponent<CharacterAI>().WakeupTime = beginTimeE.Getfloat();
+					students[i].GetComponent<CharacterAI>().WakeupTime = beginTimeE.Getfloat();
 					characterAI_Time.SetTimeNextMove(characterAI_Time.GetNextMoveCnt() - 1, beginTimeE, aiset.GetEndTime(0));
 					characterAI_Time.SetAddNextMove(aiset.GetNextMove());
 				}
@@ -535,7 +535,7 @@ public class StudentManager : MonoBehaviour
 				}
 				if (ShouldVisibleStudent(i, classid, NumberOfStudents))
 				{
-					obj[i].SetActive(value: true);
+					students[i].SetActive(value: true);
 					characterAI_Time.NowState = -1;
 					characterAI_Time.Next(forceMode: true);
 					// Visible students are started 0.1 seconds apart and hidden ones 0.01 seconds
@@ -816,9 +816,9 @@ public class StudentManager : MonoBehaviour
 		return string.Empty;
 	}
 
-	public void ReStartAI_School(GameObject obj)
+	public void ReStartAI_School(GameObject student)
 	{
-		int classRoom = obj.GetComponent<CharacterStatus>().ClassRoom;
+		int classRoom = student.GetComponent<CharacterStatus>().ClassRoom;
 		CharacterAI_Set characterAI_Set;
 		if (classRoom == 11)
 		{
@@ -845,14 +845,14 @@ public class StudentManager : MonoBehaviour
 			// Any ClassRoom value other than 11, 12, 21, 22 or 31 falls through to the 3-2 set.
 			characterAI_Set = AISet3_2[SystemManager.Instance.week];
 		}
-		CharacterAI_Time aiTime = obj.GetComponent<CharacterAI_Time>();
-		GotoSchoolAIset gotoSchool = obj.GetComponent<GotoSchoolAIset>();
+		CharacterAI_Time aiTime = student.GetComponent<CharacterAI_Time>();
+		GotoSchoolAIset gotoSchool = student.GetComponent<GotoSchoolAIset>();
 		if (gotoSchool != null && gotoSchool.GotoSchoolAI != null && characterAI_Set.name.IndexOf("Yuenchi") == -1)
 		{
 			aiTime.SetNextMove(gotoSchool.GotoSchoolAI.GetNextMove());
 			CharacterAI_Time.Times begin = new CharacterAI_Time.Times(7, 20, 0);
 			// The commute start time depends on NowClass, which holds the class most recently
-			// scheduled at start-up, not the class of obj: 3-2 at 6:00, then ten minutes later per
+			// scheduled at start-up, not the class of student: 3-2 at 6:00, then ten minutes later per
 			// class, down to 1-2 at 6:40; anything else, including 1-1, gets 7:20.
 			if (NowClass == 32)
 			{
@@ -881,7 +881,7 @@ public class StudentManager : MonoBehaviour
 		{
 			aiTime.SetNextMove(characterAI_Set.GetNextMove());
 		}
-		obj.SetActive(value: true);
+		student.SetActive(value: true);
 		aiTime.Next(forceMode: true);
 	}
 
