@@ -20,24 +20,24 @@ public class CharacterAI_Set : ScriptableObject
     }
 
     // Out-of-range indexes clamp to the first or last entry; an empty set gives 0:00:00.
-    public CharacterAI_Time.Times GetBeginTime(int num)
+    public CharacterAI_Time.Times GetBeginTime(int index)
     {
-        CharacterAI_Time.NextMove m = Entry(num);
+        CharacterAI_Time.NextMove m = Entry(index);
         return m != null && m.BeginTimeE != null ? m.BeginTimeE.Clone() : new CharacterAI_Time.Times();
     }
 
-    public CharacterAI_Time.Times GetEndTime(int num)
+    public CharacterAI_Time.Times GetEndTime(int index)
     {
-        CharacterAI_Time.NextMove m = Entry(num);
+        CharacterAI_Time.NextMove m = Entry(index);
         return m != null && m.EndTimeE != null ? m.EndTimeE.Clone() : new CharacterAI_Time.Times();
     }
 
-    private CharacterAI_Time.NextMove Entry(int num)
+    private CharacterAI_Time.NextMove Entry(int index)
     {
         if (AItime == null || AItime.Length == 0)
         {
             return null;
         }
-        return AItime[Mathf.Clamp(num, 0, AItime.Length - 1)];
+        return AItime[Mathf.Clamp(index, 0, AItime.Length - 1)];
     }
 }

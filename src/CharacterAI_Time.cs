@@ -110,14 +110,14 @@ public class CharacterAI_Time : MonoBehaviour
     }
 
     // Retimes one entry; an index out of range is ignored.
-    public void SetTimeNextMove(int num, Times begin, Times end)
+    public void SetTimeNextMove(int index, Times begin, Times end)
     {
-        if (num < 0 || num >= m_NextMove.Count)
+        if (index < 0 || index >= m_NextMove.Count)
         {
             return;
         }
-        if (begin != null) m_NextMove[num].BeginTimeE = begin.Clone();
-        if (end != null) m_NextMove[num].EndTimeE = end.Clone();
+        if (begin != null) m_NextMove[index].BeginTimeE = begin.Clone();
+        if (end != null) m_NextMove[index].EndTimeE = end.Clone();
     }
 
     public void ResetState()
