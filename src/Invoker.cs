@@ -19,10 +19,10 @@ public class Invoker : MonoBehaviour
         }
         if (host == null)
         {
-            GameObject obj = new GameObject("Invoker");
-            obj.hideFlags = HideFlags.HideInHierarchy;
-            DontDestroyOnLoad(obj);
-            host = obj.AddComponent<Invoker>();
+            GameObject hostObject = new GameObject("Invoker");
+            hostObject.hideFlags = HideFlags.HideInHierarchy;
+            DontDestroyOnLoad(hostObject);
+            host = hostObject.AddComponent<Invoker>();
         }
         host.StartCoroutine(host.Run(action, delay));
     }
