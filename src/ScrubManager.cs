@@ -98,13 +98,13 @@ public class ScrubManager : MonoBehaviour
         }
     }
 
-    void SetScrubsVisible(bool visible)
+    void SetScrubsVisible(bool bl)
     {
         for (int i = 0; i < Scrubs.Length; i++)
         {
             if (Scrubs[i] != null)
             {
-                Scrubs[i].SetActive(visible);
+                Scrubs[i].SetActive(bl);
             }
         }
     }
