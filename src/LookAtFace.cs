@@ -25,10 +25,10 @@ public class LookAtFace : MonoBehaviour
         { return; }
 
         // Targetの位置を取得
-        Vector3 pos2 = Target.position;
+        Vector3 targetPos = Target.position;
 
         // Targetの方を向く
-        transform.LookAt(pos2);
+        transform.LookAt(targetPos);
 
 
     }
