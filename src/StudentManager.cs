@@ -182,46 +182,46 @@ public class StudentManager : MonoBehaviour
 		Teachers = new GameObject[teacherMax];
 		// Each table is set to -1 first because -1 never matches a student index, so unused cells
 		// hide nobody and end a row's scan in DestroyStudent.
-		for (int i = 0; i < Outc1_1.GetLength(0); i++)
+		for (int row = 0; row < Outc1_1.GetLength(0); row++)
 		{
-			for (int j = 0; j < Outc1_1.GetLength(1); j++)
+			for (int col = 0; col < Outc1_1.GetLength(1); col++)
 			{
-				Outc1_1[i, j] = -1;
+				Outc1_1[row, col] = -1;
 			}
 		}
-		for (int k = 0; k < Outc1_2.GetLength(0); k++)
+		for (int row = 0; row < Outc1_2.GetLength(0); row++)
 		{
-			for (int l = 0; l < Outc1_2.GetLength(1); l++)
+			for (int col = 0; col < Outc1_2.GetLength(1); col++)
 			{
-				Outc1_2[k, l] = -1;
+				Outc1_2[row, col] = -1;
 			}
 		}
-		for (int m = 0; m < Outc2_1.GetLength(0); m++)
+		for (int row = 0; row < Outc2_1.GetLength(0); row++)
 		{
-			for (int n = 0; n < Outc2_1.GetLength(1); n++)
+			for (int col = 0; col < Outc2_1.GetLength(1); col++)
 			{
-				Outc2_1[m, n] = -1;
+				Outc2_1[row, col] = -1;
 			}
 		}
-		for (int num = 0; num < Outc2_2.GetLength(0); num++)
+		for (int row = 0; row < Outc2_2.GetLength(0); row++)
 		{
-			for (int num2 = 0; num2 < Outc2_2.GetLength(1); num2++)
+			for (int col = 0; col < Outc2_2.GetLength(1); col++)
 			{
-				Outc2_2[num, num2] = -1;
+				Outc2_2[row, col] = -1;
 			}
 		}
-		for (int num3 = 0; num3 < Outc3_1.GetLength(0); num3++)
+		for (int row = 0; row < Outc3_1.GetLength(0); row++)
 		{
-			for (int num4 = 0; num4 < Outc3_1.GetLength(1); num4++)
+			for (int col = 0; col < Outc3_1.GetLength(1); col++)
 			{
-				Outc3_1[num3, num4] = -1;
+				Outc3_1[row, col] = -1;
 			}
 		}
-		for (int num5 = 0; num5 < Outc3_2.GetLength(0); num5++)
+		for (int row = 0; row < Outc3_2.GetLength(0); row++)
 		{
-			for (int num6 = 0; num6 < Outc3_2.GetLength(1); num6++)
+			for (int col = 0; col < Outc3_2.GetLength(1); col++)
 			{
-				Outc3_2[num5, num6] = -1;
+				Outc3_2[row, col] = -1;
 			}
 		}
 		// Row r of an Outc table lists the student indices in that class's array that are hidden
@@ -476,47 +476,47 @@ public class StudentManager : MonoBehaviour
 		SetAI(Students3_2, AISet3_2[SystemManager.Instance.week]);
 	}
 
-	private void SetAI(GameObject[] obj, CharacterAI_Set aiset)
+	private void SetAI(GameObject[] students, CharacterAI_Set aiset)
 	{
-		StartCoroutine(SetAICor(obj, aiset));
+		StartCoroutine(SetAICor(students, aiset));
 	}
 
-	private IEnumerator SetAICor(GameObject[] obj, CharacterAI_Set aiset)
+	private IEnumerator SetAICor(GameObject[] students, CharacterAI_Set aiset)
 	{
 		int max = Max;
 		int make = 0;
 		int classid = 0;
-		for (int j = 0; j < obj.GetLength(0); j++)
+		for (int j = 0; j < students.GetLength(0); j++)
 		{
 			// classid ends up from the last non-null entry, so all students in one array must
 			// share a classroom ID range.
-			if (!(obj[j] == null))
+			if (!(students[j] == null))
 			{
-				classid = GetClassroomFromID(obj[j].GetComponent<CharacterStatus>().ID);
+				classid = GetClassroomFromID(students[j].GetComponent<CharacterStatus>().ID);
 			}
 		}
-		WaitForSeconds wait2 = new WaitForSeconds(0.1f);
-		WaitForSeconds wait3 = new WaitForSeconds(0.01f);
-		for (int i = 0; i < obj.GetLength(0); i++)
+		WaitForSeconds waitVisible = new WaitForSeconds(0.1f);
+		WaitForSeconds waitHidden = new WaitForSeconds(0.01f);
+		for (int i = 0; i < students.GetLength(0); i++)
 		{
-			if (!(obj[i] == null))
+			if (!(students[i] == null))
 			{
-				CharacterAI_Time characterAI_Time = obj[i].GetComponent<CharacterAI_Time>();
+				CharacterAI_Time characterAI_Time = students[i].GetComponent<CharacterAI_Time>();
 				if (characterAI_Time == null)
 				{
-					characterAI_Time = obj[i].AddComponent<CharacterAI_Time>();
+					characterAI_Time = students[i].AddComponent<CharacterAI_Time>();
 				}
-				GotoSchoolAIset component = obj[i].GetComponent<GotoSchoolAIset>();
+				GotoSchoolAIset gotoSchool = students[i].GetComponent<GotoSchoolAIset>();
 				// Sets whose name contains "Yuenchi" skip the commute schedule. Otherwise the
 				// character first runs its GotoSchoolAI moves, the last of which is retimed to end
 				// at the class set's first end time, and the class moves are appended after it.
-				if (component != null && component.GotoSchoolAI != null && aiset.name.IndexOf("Yuenchi") == -1)
+				if (gotoSchool != null && gotoSchool.GotoSchoolAI != null && aiset.name.IndexOf("Yuenchi") == -1)
 				{
-					characterAI_Time.SetNextMove(component.GotoSchoolAI.GetNextMove());
-					CharacterAI_Time.Times beginTimeE = component.GotoSchoolAI.AItime[0].BeginTimeE;
+					characterAI_Time.SetNextMove(gotoSchool.GotoSchoolAI.GetNextMove());
+					CharacterAI_Time.Times beginTimeE = gotoSchool.GotoSchoolAI.AItime[0].BeginTimeE;
 					// The commute start time also becomes the wake-up time used later by the
 					// Update wake-up queue.
-					obj[i].GetComponent<CharacterAI>().WakeupTime = beginTimeE.Getfloat();
+					students[i].GetComponent<CharacterAI>().WakeupTime = beginTimeE.Getfloat();
 					characterAI_Time.SetTimeNextMove(characterAI_Time.GetNextMoveCnt() - 1, beginTimeE, aiset.GetEndTime(0));
 					characterAI_Time.SetAddNextMove(aiset.GetNextMove());
 				}
@@ -535,16 +535,16 @@ public class StudentManager : MonoBehaviour
 				}
 				if (ShouldVisibleStudent(i, classid, NumberOfStudents))
 				{
-					obj[i].SetActive(value: true);
+					students[i].SetActive(value: true);
 					characterAI_Time.NowState = -1;
 					characterAI_Time.Next(forceMode: true);
 					// Visible students are started 0.1 seconds apart and hidden ones 0.01 seconds
 					// apart, which spreads the start-up cost over several frames.
-					yield return wait2;
+					yield return waitVisible;
 				}
 				else
 				{
-					yield return wait3;
+					yield return waitHidden;
 				}
 			}
 		}
@@ -645,7 +645,7 @@ public class StudentManager : MonoBehaviour
 
 	public void AddWakeUpObj(CharacterAI gAI)
 	{
-		if (!(((Component)gAI).gameObject.GetComponent<CharacterRespawner>() == null))
+		if (!(gAI.gameObject.GetComponent<CharacterRespawner>() == null))
 		{
 			// If the wake-up time is still ahead today the character wakes today; otherwise it
 			// wakes the next day. Objects without a CharacterRespawner are never queued.
@@ -693,52 +693,52 @@ public class StudentManager : MonoBehaviour
 				}
 				return;
 			}
-			CharacterAI component = ((Component)WakeUp[count]).GetComponent<CharacterAI>();
-			CharacterAI_Time component2 = ((Component)WakeUp[count]).GetComponent<CharacterAI_Time>();
-			Health component3 = ((Component)WakeUp[count]).GetComponent<Health>();
+			CharacterAI ai = WakeUp[count].GetComponent<CharacterAI>();
+			CharacterAI_Time aiTime = WakeUp[count].GetComponent<CharacterAI_Time>();
+			Health health = WakeUp[count].GetComponent<Health>();
 			// A dead character is respawned at its wake-up position with its controller, mesh and
 			// root turned back on. A live one is only moved there and reactivated.
-			if (!component3.IsAlive())
+			if (!health.IsAlive())
 			{
-				((Component)WakeUp[count]).GetComponent<CharacterRespawner>().SpawnLocal(WakeUp[count].WakeupPos, Quaternion.Euler(0f, 0f, 0f));
-				((Behaviour)component).enabled = true;
-				((Behaviour)((Component)WakeUp[count]).GetComponent<RigidbodyCharacterController>()).enabled = true;
-				component.Mesh.SetActive(value: true);
+				WakeUp[count].GetComponent<CharacterRespawner>().SpawnLocal(WakeUp[count].WakeupPos, Quaternion.Euler(0f, 0f, 0f));
+				ai.enabled = true;
+				WakeUp[count].GetComponent<RigidbodyCharacterController>().enabled = true;
+				ai.Mesh.SetActive(value: true);
 				// updateWhenOffscreen is true while the object is activated and false again
 				// afterwards, so the renderer's bounds are refreshed once as the character
 				// reappears.
-				component.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = true;
-				component.Root.SetActive(value: true);
-				((Component)WakeUp[count]).gameObject.SetActive(value: true);
-				component.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = false;
-				RagdollGenerater component4 = ((Component)WakeUp[count]).GetComponent<RagdollGenerater>();
-				if (component4 != null)
+				ai.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = true;
+				ai.Root.SetActive(value: true);
+				WakeUp[count].gameObject.SetActive(value: true);
+				ai.Mesh.GetComponentInChildren<SkinnedMeshRenderer>().updateWhenOffscreen = false;
+				RagdollGenerater ragdoll = WakeUp[count].GetComponent<RagdollGenerater>();
+				if (ragdoll != null)
 				{
-					component4.ResetRootPosition();
+					ragdoll.ResetRootPosition();
 				}
 			}
 			else
 			{
-				((Component)WakeUp[count]).gameObject.transform.localPosition = WakeUp[count].WakeupPos;
-				((Component)WakeUp[count]).gameObject.SetActive(value: true);
+				WakeUp[count].gameObject.transform.localPosition = WakeUp[count].WakeupPos;
+				WakeUp[count].gameObject.SetActive(value: true);
 			}
-			((Component)WakeUp[count]).GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
-			((Component)WakeUp[count]).GetComponent<ChatEvent>().Reset();
-			int classroomFromID = GetClassroomFromID(((Component)WakeUp[count]).GetComponent<CharacterStatus>().ID);
+			WakeUp[count].GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
+			WakeUp[count].GetComponent<ChatEvent>().Reset();
+			int classroomFromID = GetClassroomFromID(WakeUp[count].GetComponent<CharacterStatus>().ID);
 			// Only students, whose IDs fall in a classroom range, get their school schedule
 			// rebuilt; other characters just have their AI state reset.
 			if (classroomFromID != -1)
 			{
-				component.ResetAI();
-				component2.ResetState();
-				ReStartAI_School(((Component)WakeUp[count]).gameObject);
+				ai.ResetAI();
+				aiTime.ResetState();
+				ReStartAI_School(WakeUp[count].gameObject);
 			}
 			else
 			{
-				component.ResetAI();
-				if (component2 != null)
+				ai.ResetAI();
+				if (aiTime != null)
 				{
-					component2.ResetState();
+					aiTime.ResetState();
 				}
 			}
 			// After the removal the index step below also skips the entry that moved into this
@@ -816,9 +816,9 @@ public class StudentManager : MonoBehaviour
 		return string.Empty;
 	}
 
-	public void ReStartAI_School(GameObject obj)
+	public void ReStartAI_School(GameObject student)
 	{
-		int classRoom = obj.GetComponent<CharacterStatus>().ClassRoom;
+		int classRoom = student.GetComponent<CharacterStatus>().ClassRoom;
 		CharacterAI_Set characterAI_Set;
 		if (classRoom == 11)
 		{
@@ -845,14 +845,14 @@ public class StudentManager : MonoBehaviour
 			// Any ClassRoom value other than 11, 12, 21, 22 or 31 falls through to the 3-2 set.
 			characterAI_Set = AISet3_2[SystemManager.Instance.week];
 		}
-		CharacterAI_Time component = obj.GetComponent<CharacterAI_Time>();
-		GotoSchoolAIset component2 = obj.GetComponent<GotoSchoolAIset>();
-		if (component2 != null && component2.GotoSchoolAI != null && characterAI_Set.name.IndexOf("Yuenchi") == -1)
+		CharacterAI_Time aiTime = student.GetComponent<CharacterAI_Time>();
+		GotoSchoolAIset gotoSchool = student.GetComponent<GotoSchoolAIset>();
+		if (gotoSchool != null && gotoSchool.GotoSchoolAI != null && characterAI_Set.name.IndexOf("Yuenchi") == -1)
 		{
-			component.SetNextMove(component2.GotoSchoolAI.GetNextMove());
+			aiTime.SetNextMove(gotoSchool.GotoSchoolAI.GetNextMove());
 			CharacterAI_Time.Times begin = new CharacterAI_Time.Times(7, 20, 0);
 			// The commute start time depends on NowClass, which holds the class most recently
-			// scheduled at start-up, not the class of obj: 3-2 at 6:00, then ten minutes later per
+			// scheduled at start-up, not the class of student: 3-2 at 6:00, then ten minutes later per
 			// class, down to 1-2 at 6:40; anything else, including 1-1, gets 7:20.
 			if (NowClass == 32)
 			{
@@ -874,15 +874,15 @@ public class StudentManager : MonoBehaviour
 			{
 				begin = new CharacterAI_Time.Times(6, 40, 0);
 			}
-			component.SetTimeNextMove(component.GetNextMoveCnt() - 1, begin, characterAI_Set.GetBeginTime(0));
-			component.SetAddNextMove(characterAI_Set.GetNextMove());
+			aiTime.SetTimeNextMove(aiTime.GetNextMoveCnt() - 1, begin, characterAI_Set.GetBeginTime(0));
+			aiTime.SetAddNextMove(characterAI_Set.GetNextMove());
 		}
 		else
 		{
-			component.SetNextMove(characterAI_Set.GetNextMove());
+			aiTime.SetNextMove(characterAI_Set.GetNextMove());
 		}
-		obj.SetActive(value: true);
-		component.Next(forceMode: true);
+		student.SetActive(value: true);
+		aiTime.Next(forceMode: true);
 	}
 
 	public void StudentsMinus()
@@ -890,29 +890,29 @@ public class StudentManager : MonoBehaviour
 		// A higher enum value means fewer students; values above VeryLittle are clamped at
 		// VeryLittle instead of wrapping round.
 		NumberOfStudents++;
-		if ((int)NumberOfStudents > 4)
+		if (NumberOfStudents > HowMany.VeryLittle)
 		{
 			NumberOfStudents = HowMany.VeryLittle;
 		}
-		int num = SetNumberOfStudents(NumberOfStudents);
-		textNumberOfStudents.text = "(" + num + ")";
+		int visibleCount = SetNumberOfStudents(NumberOfStudents);
+		textNumberOfStudents.text = "(" + visibleCount + ")";
 	}
 
 	public void StudentsPlus()
 	{
 		// Values below zero are clamped at Max instead of wrapping round.
 		NumberOfStudents--;
-		if ((int)NumberOfStudents < 0)
+		if (NumberOfStudents < HowMany.Max)
 		{
 			NumberOfStudents = HowMany.Max;
 		}
-		string empty = string.Empty;
-		int num = SetNumberOfStudents(NumberOfStudents);
+		string prefix = string.Empty;
+		int visibleCount = SetNumberOfStudents(NumberOfStudents);
 		if (NumberOfStudents == HowMany.Max)
 		{
-			empty = "最大" + empty;
+			prefix = "最大" + prefix;
 		}
-		textNumberOfStudents.text = empty + "(" + num + ")";
+		textNumberOfStudents.text = prefix + "(" + visibleCount + ")";
 	}
 
 	private bool ShouldVisibleStudent(int i, int classid, HowMany howmany)
@@ -925,11 +925,11 @@ public class StudentManager : MonoBehaviour
 			}
 			// Same rule as SetNumberOfStudents: rows 0..howmany of this class's table list the
 			// student indices to hide.
-			for (int j = 0; j <= (int)howmany; j++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int k = 0; k < Outc1_1.GetLength(1); k++)
+				for (int col = 0; col < Outc1_1.GetLength(1); col++)
 				{
-					if (i == Outc1_1[j, k])
+					if (i == Outc1_1[row, col])
 					{
 						return false;
 					}
@@ -942,11 +942,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int l = 0; l <= (int)howmany; l++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int m = 0; m < Outc1_2.GetLength(1); m++)
+				for (int col = 0; col < Outc1_2.GetLength(1); col++)
 				{
-					if (i == Outc1_2[l, m])
+					if (i == Outc1_2[row, col])
 					{
 						return false;
 					}
@@ -959,11 +959,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int n = 0; n <= (int)howmany; n++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num = 0; num < Outc2_1.GetLength(1); num++)
+				for (int col = 0; col < Outc2_1.GetLength(1); col++)
 				{
-					if (i == Outc2_1[n, num])
+					if (i == Outc2_1[row, col])
 					{
 						return false;
 					}
@@ -976,11 +976,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int num2 = 0; num2 <= (int)howmany; num2++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num3 = 0; num3 < Outc2_2.GetLength(1); num3++)
+				for (int col = 0; col < Outc2_2.GetLength(1); col++)
 				{
-					if (i == Outc2_2[num2, num3])
+					if (i == Outc2_2[row, col])
 					{
 						return false;
 					}
@@ -993,11 +993,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int num4 = 0; num4 <= (int)howmany; num4++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num5 = 0; num5 < Outc3_1.GetLength(1); num5++)
+				for (int col = 0; col < Outc3_1.GetLength(1); col++)
 				{
-					if (i == Outc3_1[num4, num5])
+					if (i == Outc3_1[row, col])
 					{
 						return false;
 					}
@@ -1010,11 +1010,11 @@ public class StudentManager : MonoBehaviour
 			{
 				return false;
 			}
-			for (int num6 = 0; num6 <= (int)howmany; num6++)
+			for (int row = 0; row <= (int)howmany; row++)
 			{
-				for (int num7 = 0; num7 < Outc3_2.GetLength(1); num7++)
+				for (int col = 0; col < Outc3_2.GetLength(1); col++)
 				{
-					if (i == Outc3_2[num6, num7])
+					if (i == Outc3_2[row, col])
 					{
 						return false;
 					}
@@ -1026,39 +1026,39 @@ public class StudentManager : MonoBehaviour
 
 	public void RefreshNumberOfStudents()
 	{
-		string empty = string.Empty;
-		int num = SetNumberOfStudents(NumberOfStudents, Run: false);
+		string prefix = string.Empty;
+		int visibleCount = SetNumberOfStudents(NumberOfStudents, Run: false);
 		if (NumberOfStudents == HowMany.Max)
 		{
-			empty = "最大" + empty;
+			prefix = "最大" + prefix;
 		}
-		textNumberOfStudents.text = empty + "(" + num + ")";
+		textNumberOfStudents.text = prefix + "(" + visibleCount + ")";
 	}
 
 	public int SetNumberOfStudents(HowMany howMany = HowMany.Max, bool Run = true)
 	{
-		int num = 0;
+		int visibleCount = 0;
 		for (int i = 0; i < Students1_1.GetLength(0); i++)
 		{
 			if (Students1_1[i] == null)
 			{
 				continue;
 			}
-			bool flag = true;
+			bool visible = true;
 			// Rows 0 up to the HowMany value are all applied, so each step down the enum hides
 			// that row's students plus every row before it. Example: Few is 3, so rows 0..3 are
 			// hidden; Max is 0, so row 0 is still hidden.
-			for (int j = 0; j <= (int)howMany; j++)
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int k = 0; k < Outc1_1.GetLength(1); k++)
+				for (int col = 0; col < Outc1_1.GetLength(1); col++)
 				{
-					if (i == Outc1_1[j, k])
+					if (i == Outc1_1[row, col])
 					{
-						flag = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag)
+				if (!visible)
 				{
 					break;
 				}
@@ -1066,224 +1066,224 @@ public class StudentManager : MonoBehaviour
 			// With Run false the pass only counts, so RefreshNumberOfStudents can update the label
 			// without touching any object. A student is only switched on when its CharacterAI has
 			// isSleepDiss false; switching off is never blocked by that flag.
-			if (Run && Students1_1[i].activeSelf != flag && (!flag || !Students1_1[i].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students1_1[i].activeSelf != visible && (!visible || !Students1_1[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students1_1[i].SetActive(flag);
+				Students1_1[i].SetActive(visible);
 			}
 			// The count includes students that should be visible even when the sleep check kept
 			// them inactive, so it can differ from HowManyStudent, which counts activeSelf.
-			if (flag)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int l = 0; l < Students1_2.GetLength(0); l++)
+		for (int i = 0; i < Students1_2.GetLength(0); i++)
 		{
-			if (Students1_2[l] == null)
+			if (Students1_2[i] == null)
 			{
 				continue;
 			}
-			bool flag2 = true;
-			for (int m = 0; m <= (int)howMany; m++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int n = 0; n < Outc1_2.GetLength(1); n++)
+				for (int col = 0; col < Outc1_2.GetLength(1); col++)
 				{
-					if (l == Outc1_2[m, n])
+					if (i == Outc1_2[row, col])
 					{
-						flag2 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag2)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students1_2[l].activeSelf != flag2 && (!flag2 || !Students1_2[l].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students1_2[i].activeSelf != visible && (!visible || !Students1_2[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students1_2[l].SetActive(flag2);
+				Students1_2[i].SetActive(visible);
 			}
-			if (flag2)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num2 = 0; num2 < Students2_1.GetLength(0); num2++)
+		for (int i = 0; i < Students2_1.GetLength(0); i++)
 		{
-			if (Students2_1[num2] == null)
+			if (Students2_1[i] == null)
 			{
 				continue;
 			}
-			bool flag3 = true;
-			for (int num3 = 0; num3 <= (int)howMany; num3++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num4 = 0; num4 < Outc2_1.GetLength(1); num4++)
+				for (int col = 0; col < Outc2_1.GetLength(1); col++)
 				{
-					if (num2 == Outc2_1[num3, num4])
+					if (i == Outc2_1[row, col])
 					{
-						flag3 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag3)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students2_1[num2].activeSelf != flag3 && (!flag3 || !Students2_1[num2].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students2_1[i].activeSelf != visible && (!visible || !Students2_1[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students2_1[num2].SetActive(flag3);
+				Students2_1[i].SetActive(visible);
 			}
-			if (flag3)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num5 = 0; num5 < Students2_2.GetLength(0); num5++)
+		for (int i = 0; i < Students2_2.GetLength(0); i++)
 		{
-			if (Students2_2[num5] == null)
+			if (Students2_2[i] == null)
 			{
 				continue;
 			}
-			bool flag4 = true;
-			for (int num6 = 0; num6 <= (int)howMany; num6++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num7 = 0; num7 < Outc2_2.GetLength(1); num7++)
+				for (int col = 0; col < Outc2_2.GetLength(1); col++)
 				{
-					if (num5 == Outc2_2[num6, num7])
+					if (i == Outc2_2[row, col])
 					{
-						flag4 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag4)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students2_2[num5].activeSelf != flag4 && (!flag4 || !Students2_2[num5].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students2_2[i].activeSelf != visible && (!visible || !Students2_2[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students2_2[num5].SetActive(flag4);
+				Students2_2[i].SetActive(visible);
 			}
-			if (flag4)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num8 = 0; num8 < Students3_1.GetLength(0); num8++)
+		for (int i = 0; i < Students3_1.GetLength(0); i++)
 		{
-			if (Students3_1[num8] == null)
+			if (Students3_1[i] == null)
 			{
 				continue;
 			}
-			bool flag5 = true;
-			for (int num9 = 0; num9 <= (int)howMany; num9++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num10 = 0; num10 < Outc3_1.GetLength(1); num10++)
+				for (int col = 0; col < Outc3_1.GetLength(1); col++)
 				{
-					if (num8 == Outc3_1[num9, num10])
+					if (i == Outc3_1[row, col])
 					{
-						flag5 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag5)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students3_1[num8].activeSelf != flag5 && (!flag5 || !Students3_1[num8].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students3_1[i].activeSelf != visible && (!visible || !Students3_1[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students3_1[num8].SetActive(flag5);
+				Students3_1[i].SetActive(visible);
 			}
-			if (flag5)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		for (int num11 = 0; num11 < Students3_2.GetLength(0); num11++)
+		for (int i = 0; i < Students3_2.GetLength(0); i++)
 		{
-			if (Students3_2[num11] == null)
+			if (Students3_2[i] == null)
 			{
 				continue;
 			}
-			bool flag6 = true;
-			for (int num12 = 0; num12 <= (int)howMany; num12++)
+			bool visible = true;
+			for (int row = 0; row <= (int)howMany; row++)
 			{
-				for (int num13 = 0; num13 < Outc3_2.GetLength(1); num13++)
+				for (int col = 0; col < Outc3_2.GetLength(1); col++)
 				{
-					if (num11 == Outc3_2[num12, num13])
+					if (i == Outc3_2[row, col])
 					{
-						flag6 = false;
+						visible = false;
 						break;
 					}
 				}
-				if (!flag6)
+				if (!visible)
 				{
 					break;
 				}
 			}
-			if (Run && Students3_2[num11].activeSelf != flag6 && (!flag6 || !Students3_2[num11].GetComponent<CharacterAI>().isSleepDiss))
+			if (Run && Students3_2[i].activeSelf != visible && (!visible || !Students3_2[i].GetComponent<CharacterAI>().isSleepDiss))
 			{
-				Students3_2[num11].SetActive(flag6);
+				Students3_2[i].SetActive(visible);
 			}
-			if (flag6)
+			if (visible)
 			{
-				num++;
+				visibleCount++;
 			}
 		}
-		return num;
+		return visibleCount;
 	}
 
 	public int HowManyStudent()
 	{
-		int num = 0;
+		int activeCount = 0;
 		for (int i = 0; i < Students1_1.GetLength(0); i++)
 		{
 			if (Students1_1[i] != null && Students1_1[i].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int j = 0; j < Students1_2.GetLength(0); j++)
 		{
 			if (Students1_2[j] != null && Students1_2[j].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int k = 0; k < Students2_1.GetLength(0); k++)
 		{
 			if (Students2_1[k] != null && Students2_1[k].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int l = 0; l < Students2_2.GetLength(0); l++)
 		{
 			if (Students2_2[l] != null && Students2_2[l].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int m = 0; m < Students3_1.GetLength(0); m++)
 		{
 			if (Students3_1[m] != null && Students3_1[m].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		for (int n = 0; n < Students3_2.GetLength(0); n++)
 		{
 			if (Students3_2[n] != null && Students3_2[n].activeSelf)
 			{
-				num++;
+				activeCount++;
 			}
 		}
 		// Counts activeSelf, so students hidden for any reason, not only by the HowMany setting,
 		// are left out.
-		textNumberOfStudents.text = "(" + num + ")";
-		return num;
+		textNumberOfStudents.text = "(" + activeCount + ")";
+		return activeCount;
 	}
 
 	[System.Diagnostics.Conditional("DEVELOPMENT_BUILD")]
