@@ -235,9 +235,8 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
                 carAttack.SetAttacker(gameObject);
             }
 
-            var emitter = m_CameraHandler as Behaviour;
             m_CameraController.enabled = characterActive;
-            emitter.enabled = characterActive;
+            m_CameraHandler.enabled = characterActive;
 
             //Ai
             USR_AICar carAI = m_VehicleController.gameObject.GetComponent<USR_AICar>();
@@ -273,23 +272,23 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
                 m_Inventory.UnequipCurrentItem();
                 m_Controller.StopMovement();
                 if (m_CarSitPoint != null) {
-                    Transform m_SitPos = m_CarSitPoint.m_SitPosR;
+                    Transform sitPos = m_CarSitPoint.m_SitPosR;
                     // Seats are picked by body height. Any height not listed keeps the default
                     // seat m_SitPosR.
                     if (m_Sit.GetHeight() == Sit.CharacterHeightTypeID.CatButler) {
-                        m_SitPos = m_CarSitPoint.m_SitPosR_CatButler;
+                        sitPos = m_CarSitPoint.m_SitPosR_CatButler;
                     }
                     else if (m_Sit.GetHeight() == Sit.CharacterHeightTypeID.Small1) {
-                        m_SitPos = m_CarSitPoint.m_SitPosR_Child;
+                        sitPos = m_CarSitPoint.m_SitPosR_Child;
                     }
                     else if (m_Sit.GetHeight() == Sit.CharacterHeightTypeID.Middle2) {
-                        m_SitPos = m_CarSitPoint.m_SitPosR_Girl;
+                        sitPos = m_CarSitPoint.m_SitPosR_Girl;
                     }
                     else if (m_Sit.GetHeight() == Sit.CharacterHeightTypeID.Middle1) {
-                        m_SitPos = m_CarSitPoint.m_SitPosR;
+                        sitPos = m_CarSitPoint.m_SitPosR;
                     }
-                    m_Transform.parent = m_SitPos;
-                    m_Transform.rotation = m_SitPos.rotation;
+                    m_Transform.parent = sitPos;
+                    m_Transform.rotation = sitPos.rotation;
                     // Zero local position snaps the character onto the chosen seat.
                     m_Transform.localPosition = Vector3.zero;
                     m_AnimatorMonitor.DetermineStates();
@@ -320,10 +319,10 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
                 m_VehicleCameraController.transform.rotation = Quaternion.identity;
                 m_CameraController.ImmediatePosition();
 
-                Collider[] array = GetComponentsInChildren<Collider>();
-                for (int i = 0; i < array.Length; i++)
+                Collider[] colliders = GetComponentsInChildren<Collider>();
+                for (int i = 0; i < colliders.Length; i++)
                 {
-                    array[i].enabled = true;
+                    colliders[i].enabled = true;
                 }
 
                 // The primary item that was current before entering is equipped again.
@@ -335,11 +334,11 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
                 Debug.Log("mitem=" + mitem);
 
                 //Stop Sit
-                SitObject sitCartest = m_CarSitPoint != null ? m_CarSitPoint.GetComponent<SitObject>() : null;
-                if (sitCartest != null) {
-                    Sit sittest = sitCartest.SitPosition.GetComponentInChildren<Sit>();
-                    if (sittest != null) {
-                        sittest.StopAbility();
+                SitObject carSitObject = m_CarSitPoint != null ? m_CarSitPoint.GetComponent<SitObject>() : null;
+                if (carSitObject != null) {
+                    Sit passengerSit = carSitObject.SitPosition.GetComponentInChildren<Sit>();
+                    if (passengerSit != null) {
+                        passengerSit.StopAbility();
                     }
                     if (carAttack != null) {
                         carAttack.ChatOFF();
@@ -402,12 +401,12 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
         /// <summary>
         /// キャンバスONOFF
         /// </summary>
-        /// <param name="bl"></param>
-        public override void ChangeIndicator(bool bl)
+        /// <param name="show"></param>
+        public override void ChangeIndicator(bool show)
         {
             if (m_TextIndicator != null)
             {
-                m_TextIndicator.SetActive(bl);
+                m_TextIndicator.SetActive(show);
             }
         }
         /// <summary>
@@ -424,19 +423,19 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
                 return string.Empty;
             }
 
-            var emitter = m_VehicleController.GetComponent<VehicleTireEffects>();
+            var tireEffects = m_VehicleController.GetComponent<VehicleTireEffects>();
             // Characters whose names contain "nekoS" or "Child" always use "Drive.Movement".
-            if (emitter != null &&this.name.IndexOf("nekoS") == -1 && this.name.IndexOf("Child") == -1)
+            if (tireEffects != null &&this.name.IndexOf("nekoS") == -1 && this.name.IndexOf("Child") == -1)
             {
                 // The seat type or a name match both count. Checks run in the order Keitora,
                 // Miniban, Sports, and the first match wins.
-                if (emitter.seatType == VehicleTireEffects.SeatType.Keitora|| m_VehicleController.name.IndexOf("Keitora") >= 0) {
+                if (tireEffects.seatType == VehicleTireEffects.SeatType.Keitora|| m_VehicleController.name.IndexOf("Keitora") >= 0) {
                     return "Drive.drive_keitora";
                 }
-                if (emitter.seatType == VehicleTireEffects.SeatType.Miniban || m_VehicleController.name.IndexOf("Miniban") >= 0) {
+                if (tireEffects.seatType == VehicleTireEffects.SeatType.Miniban || m_VehicleController.name.IndexOf("Miniban") >= 0) {
                     return "Drive.drive_kyukyu";
                 }
-                if (emitter.seatType == VehicleTireEffects.SeatType.Sports || m_VehicleController.name.IndexOf("Sports") >= 0) {
+                if (tireEffects.seatType == VehicleTireEffects.SeatType.Sports || m_VehicleController.name.IndexOf("Sports") >= 0) {
                     return "Drive.drive_sports";
                 }
             }
@@ -450,10 +449,10 @@ namespace Opsive.ThirdPersonController.Integrations.EVP
             m_Controller.CapsuleCollider.enabled = false;
             // Child colliders are turned off as well as the capsule, so the seated character does
             // not collide with its own car.
-            Collider[] array = GetComponentsInChildren<Collider>();
-            for (int i = 0; i < array.Length; i++)
+            Collider[] colliders = GetComponentsInChildren<Collider>();
+            for (int i = 0; i < colliders.Length; i++)
             {
-                array[i].enabled = false;
+                colliders[i].enabled = false;
             }
         }
     }
