@@ -90,16 +90,15 @@ public class CarAttack : DestructableS
 
             //セグウェイの転倒処理
             if (collision.gameObject.CompareTag("Segway")) {
-                GameObject obj = collision.gameObject;
-                SegwayController script = obj.GetComponent<SegwayController>();
+                SegwayController segway = collision.gameObject.GetComponent<SegwayController>();
                 // Only a Segway whose controller is enabled and has a rider throws that rider: the
                 // ride ends, a 5 s ragdoll starts and an upward impulse is applied.
-                if (script.enabled) {  //有効化されてるときだけ
-                    if (script.RidingCharacter != null) {
-                        GameObject targetobj = script.RidingCharacter;
-                        targetobj.GetComponent<SegwayRide>().StopAbility();
-                        targetobj.GetComponent<RagdollGenerater>().RagdollON(5f);
-                        targetobj.GetComponent<Rigidbody>().AddForce(new Vector3(0, 10, 0), ForceMode.Impulse);
+                if (segway.enabled) {  //有効化されてるときだけ
+                    if (segway.RidingCharacter != null) {
+                        GameObject rider = segway.RidingCharacter;
+                        rider.GetComponent<SegwayRide>().StopAbility();
+                        rider.GetComponent<RagdollGenerater>().RagdollON(5f);
+                        rider.GetComponent<Rigidbody>().AddForce(new Vector3(0, 10, 0), ForceMode.Impulse);
                     }
                 }
             }
@@ -196,13 +195,13 @@ public class CarAttack : DestructableS
                 PassengerChatOffsetYBU = Passenger_ChatEvent.ChatOffsetY;
                 Passenger_ChatEvent.ChatOffsetY = -0.5f;
             }
-            int num = Random.Range(0, 6);
-            if (num == 0) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ちゃんと運転して！"), 8f, 2f);
-            if (num == 1) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ちょっと、何してんの！？"), 8f, 2f);
-            if (num == 2) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ぎゃっ！停めて―！！"), 8f, 2f);
-            if (num == 3) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("何てことすんの！？"), 8f, 2f);
-            if (num == 4) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ヒィー！！"), 8f, 3f);
-            if (num == 5) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ぐひっ！殺す気！？"), 8f, 2f);
+            int passengerNum = Random.Range(0, 6);
+            if (passengerNum == 0) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ちゃんと運転して！"), 8f, 2f);
+            if (passengerNum == 1) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ちょっと、何してんの！？"), 8f, 2f);
+            if (passengerNum == 2) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ぎゃっ！停めて―！！"), 8f, 2f);
+            if (passengerNum == 3) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("何てことすんの！？"), 8f, 2f);
+            if (passengerNum == 4) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ヒィー！！"), 8f, 3f);
+            if (passengerNum == 5) Passenger_ChatEvent.Chat(SingletonMonoBehaviour<Localize>.Instance.FindDamage("ぐひっ！殺す気！？"), 8f, 2f);
 
         }
     }
