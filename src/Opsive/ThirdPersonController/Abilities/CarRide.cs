@@ -78,11 +78,11 @@ namespace Opsive.ThirdPersonController.Abilities
 
             if (!characterActive)
             {
-                int Ignore_Veicle = LayerMask.NameToLayer("Vehicle");
-                int Ignore_Player = LayerMask.NameToLayer("Player");
+                int vehicleLayer = LayerMask.NameToLayer("Vehicle");
+                int playerLayer = LayerMask.NameToLayer("Player");
                 // Character and vehicle layers stop colliding while riding; the same pair is
                 // turned back on when leaving.
-                Physics.IgnoreLayerCollision(Ignore_Veicle, Ignore_Player);
+                Physics.IgnoreLayerCollision(vehicleLayer, playerLayer);
                 m_Controller.CapsuleCollider.enabled = false;
                 transform.localRotation = m_CarRideableObject.transform.rotation;
                 m_Controller.StopMovement();
@@ -108,9 +108,9 @@ namespace Opsive.ThirdPersonController.Abilities
                 euler.x = euler.z = 0;
                 m_Transform.eulerAngles = euler;
                 m_CameraController.ImmediatePosition();
-                int Ignore_Veicle = LayerMask.NameToLayer("Vehicle");
-                int Ignore_Player = LayerMask.NameToLayer("Player");
-                Physics.IgnoreLayerCollision(Ignore_Veicle, Ignore_Player, false);
+                int vehicleLayer = LayerMask.NameToLayer("Vehicle");
+                int playerLayer = LayerMask.NameToLayer("Player");
+                Physics.IgnoreLayerCollision(vehicleLayer, playerLayer, false);
             }
 
             // Kinematic while riding so physics does not pull the body away from the seat.
@@ -136,9 +136,9 @@ namespace Opsive.ThirdPersonController.Abilities
         }
         private void OnTriggerEnter(Collider other)
         {
-            string lay = LayerMask.LayerToName(other.gameObject.layer);
+            string layerName = LayerMask.LayerToName(other.gameObject.layer);
 
-            if (lay == "Vehicle")
+            if (layerName == "Vehicle")
             {
                 Debug.Log("CarRide TriggerHit");
                 // If triggers overlap, the last vehicle entered is the one ridden.
@@ -152,9 +152,9 @@ namespace Opsive.ThirdPersonController.Abilities
         }
         private void OnTriggerExit(Collider other)
         {
-            string lay = LayerMask.LayerToName(other.gameObject.layer);
+            string layerName = LayerMask.LayerToName(other.gameObject.layer);
 
-            if (lay == "Vehicle")
+            if (layerName == "Vehicle")
             {
                 Debug.Log("CarRide TriggerExit");
                 // Only the flag is cleared; the stored vehicle stays, but CanStartAbility fails
