@@ -22,18 +22,18 @@ public class ImpulseTrigger : MonoBehaviour
             || other.CompareTag("Player")
             || other.CompareTag("Enemy"))
         {
-            SegwayRide Se = other.GetComponent<Opsive.ThirdPersonController.Abilities.SegwayRide>();
-            if (Se != null)
+            SegwayRide segwayRide = other.GetComponent<Opsive.ThirdPersonController.Abilities.SegwayRide>();
+            if (segwayRide != null)
             {
-                Se.StopAbility();
+                segwayRide.StopAbility();
             }
 
 
             // A parent CarAttack supplies the attacker and overrides the serialized one.
-            CarAttack CA = GetComponentInParent<CarAttack>();
-            if (CA != null)
+            CarAttack carAttack = GetComponentInParent<CarAttack>();
+            if (carAttack != null)
             {
-                Attacker = CA.GetAttacker();
+                Attacker = carAttack.GetAttacker();
             }
 
             //斜め方向に引っ張る
@@ -44,11 +44,11 @@ public class ImpulseTrigger : MonoBehaviour
             apos.y = other.transform.position.y;
 
 
-            RagdollGenerater RG = other.GetComponent<RagdollGenerater>();
-            if (RG != null)
+            RagdollGenerater ragdoll = other.GetComponent<RagdollGenerater>();
+            if (ragdoll != null)
             {
                 //遺体なら何もしない
-                if (RG.isRagDoll) { return; }
+                if (ragdoll.isRagDoll) { return; }
             }
 
             if (Attacker != null)
@@ -56,12 +56,12 @@ public class ImpulseTrigger : MonoBehaviour
                 // The target needs CharacterHealth. The damage origin is apos with a 20 radius.
                 other.GetComponent<CharacterHealth>().Damage(DamageAmount,//ダメージ 
                 apos, //場所
-                new Vector3(power.x, power.y, power.z),//方向
+                power,//方向
                 20f, //半径
                 Attacker, //攻撃者
                 this.gameObject);//車
             }
-            else if(RG != null)
+            else if(ragdoll != null)
             {
                 // With no attacker, the push is 400 force at radius 10 from apos.
                 other.GetComponent<RagdollGenerater>().RagdollON(5.0f);
