@@ -39,17 +39,17 @@ public class MaterialManager : MonoBehaviour
 
         // Passing true includes inactive weapons held in the hand, so hidden weapons get
         // recoloured too.
-        var ary = SystemManager.Instance.m_Character.GetComponent<CharacterStatus>().HandRtrm.GetComponentsInChildren<ShootableWeapon>(true);
-        bool GetFlg = false;
-        for (int i = 0; i < ary.GetLength(0); i++)
+        var heldWeapons = SystemManager.Instance.m_Character.GetComponent<CharacterStatus>().HandRtrm.GetComponentsInChildren<ShootableWeapon>(true);
+        bool found = false;
+        for (int i = 0; i < heldWeapons.GetLength(0); i++)
         {
-            Weapons.Add(ary[i].gameObject);
-            GetFlg = true;
+            Weapons.Add(heldWeapons[i].gameObject);
+            found = true;
         }
 
         // True when at least one ShootableWeapon was found. Callers only log it, and an empty list
         // simply skips the loops.
-        return GetFlg;
+        return found;
     }
 
     //武器をピンク色へ
@@ -57,9 +57,8 @@ public class MaterialManager : MonoBehaviour
     {
         Debug.Log("SetWeaponPink() 武器マテリアルピンク" + SystemManager.Instance.m_Character.name);
 
-        bool SetFlg = false;
-        SetFlg = GetPlayerWeapons();
-        Debug.Log("SetWeaponPink() 武器=" + SetFlg);
+        bool found = GetPlayerWeapons();
+        Debug.Log("SetWeaponPink() 武器=" + found);
         for (int i = 0; i < Weapons.Count; i++)
         {
             // Every entry, whether held, pickup or spawned, needs a Renderer on the same
@@ -81,8 +80,7 @@ public class MaterialManager : MonoBehaviour
     public void ResetWeaponColor()
     {
         Debug.Log("ResetWeaponColor() 武器マテリアルリセット");
-        bool SetFlg = false;
-        SetFlg = GetPlayerWeapons();
+        GetPlayerWeapons();
         // The checks are not exclusive, so a name holding several keywords ends with the last
         // match, in the order Rocket, Pistol, Assault, Sniper, Shot. For example, "SniperShot"
         // gets WeaponShotGun. Matching is case-sensitive, and a name with no keyword keeps its
