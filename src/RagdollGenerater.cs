@@ -106,16 +106,16 @@ public class RagdollGenerater : MonoBehaviour
 	/// <summary>
 	/// ラグドールのコピー元をセットする
 	/// </summary>
-	/// <param name="obj"></param>
-	public void RagdollSet(GameObject obj)
+	/// <param name="copy"></param>
+	public void RagdollSet(GameObject copy)
     {
-        if (obj == null)
+        if (copy == null)
         {
             Debug.Log("RagdollCopy==null" + name);
             return;
         }
 
-        RagdollCopy = obj;
+        RagdollCopy = copy;
         if (Head_T == null)
         {
             // Bones are looked up only when the slot is empty, so transforms set in the inspector
@@ -331,13 +331,13 @@ public class RagdollGenerater : MonoBehaviour
 	/// <summary>
 	/// ヘッドを殴れるようにRigidbodyのキネマティックを切る
 	/// </summary>
-	/// <param name="bl"></param>
-	public void HeadRB_ONOFF(bool bl)
+	/// <param name="kinematic"></param>
+	public void HeadRB_ONOFF(bool kinematic)
 	{
 		var rb = Head_T.gameObject.GetComponent<Rigidbody>();
 		if (rb != null)
 		{
-			rb.isKinematic = bl;
+			rb.isKinematic = kinematic;
 		}
 	}
 
@@ -423,13 +423,13 @@ public class RagdollGenerater : MonoBehaviour
 							RagdollCount += Time.deltaTime * 15;
 							return;
 						}
-						var oya = Hip_T.transform.position;
+						var hipPos = Hip_T.transform.position;
 						// Distance is checked per axis, not as a radius: a body at x offset 31, z
 						// offset 0 hides its mesh even though a body at x 25, z 25 does not.
-						float Mx = Mathf.Abs(oya.x - SystemManager.Instance.Mx);
-						float Mz = Mathf.Abs(oya.z - SystemManager.Instance.Mz);
+						float distX = Mathf.Abs(hipPos.x - SystemManager.Instance.Mx);
+						float distZ = Mathf.Abs(hipPos.z - SystemManager.Instance.Mz);
 						//一定距離以上離れたらメッシュを消す
-						if (Mx > 30|| Mz > 30)
+						if (distX > 30|| distZ > 30)
 						{
 							if (m_CharacterAI.Mesh.activeSelf == true)
 							{
@@ -445,7 +445,7 @@ public class RagdollGenerater : MonoBehaviour
 						}
 
 						//画面外 半径なら休眠
-						if (Mx > 15|| Mz>15)
+						if (distX > 15|| distZ>15)
 						{
 							if (m_CharacterAI.Root.activeSelf == true)
 							{
