@@ -100,26 +100,26 @@ public class CarHealth : Health
 
                         // A driver who is already dead keeps animator, collider, physics and
                         // controller off. Only the chat line still plays for them.
-                        bool isEnd = m_CarAttack.GetAttacker().GetComponent<Health>().CurrentHealth <= 0;
-                        if (!isEnd)
+                        bool driverDead = m_CarAttack.GetAttacker().GetComponent<Health>().CurrentHealth <= 0;
+                        if (!driverDead)
                         {
                             //対象LOD以外は事前にOFFにしていた物を戻す
                             m_CarAttack.GetAttacker().GetComponent<Animator>().enabled = true; //アニメON
                         }
-                        if (!isEnd)
+                        if (!driverDead)
                         {
                             m_CarAttack.GetAttacker().GetComponent<Collider>().enabled = true;
                         }
-                        if (!isEnd)
+                        if (!driverDead)
                         {
                             m_CarAttack.GetAttacker().GetComponent<Rigidbody>().isKinematic = false;
                         }
-                        if (!isEnd)
+                        if (!driverDead)
                         {
                             m_CarAttack.GetAttacker().GetComponent<RigidbodyCharacterController>().enabled = true;
                         }
                         m_CarAttack.GetAttacker().GetComponent<ChatEvent>().Chat(Localize.Instance.FindChat("Oh!My car was broken!"), 4);
-                        if (!isEnd)
+                        if (!driverDead)
                         {
                             m_CarAttack.GetAttacker().GetComponent<CharacterAI>().RunawayStart();
                         }
