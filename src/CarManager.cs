@@ -38,10 +38,10 @@ public class CarManager : MonoBehaviour
     }
 
     //ミニバンのON表示 0:Easy bool=ON bool=Hard ON
-    public void VisibleMinibanObj(bool bl)
+    public void VisibleMinibanObj(bool visible)
     {
         // The minivan is index 2 of PatrolCars.
-        PatrolCars[2].SetActive(bl);
+        PatrolCars[2].SetActive(visible);
     }
 
     //ミニバンの破壊 0:Easy bool=Destroy bool=Hard Destroy
@@ -85,9 +85,9 @@ public class CarManager : MonoBehaviour
         }
     }
 
-    public void ResetMyCars(int num)
+    public void ResetMyCars(int index)
     {
-        CarRepair(MyCars[num]);
+        CarRepair(MyCars[index]);
     }
 
     //可変車のリセット
