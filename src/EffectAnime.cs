@@ -8,9 +8,9 @@ public class EffectAnime : MonoBehaviour
     int frame = 0;
     float spd = 2;
     int MaxY = 10;
-    public void StartAnime(Transform trm)
+    public void StartAnime(Transform target)
     {
-        transform.SetParent(trm);
+        transform.SetParent(target);
         // Starts one unit below the parent's origin.
         transform.localPosition = Vector3.zero - Vector3.up;
         SoundManager.Instance.PlaySe("Holy (2)");

@@ -210,8 +210,8 @@ public class ParticleManager : MonoBehaviour
             if (type == Ptype.Charm)
             {
                 // Charm effects are not pooled; every call creates a new instance.
-                GameObject obj = Instantiate(EffectCharm);
-                obj.GetComponent<EffectAnime>().StartAnime(chara.transform);
+                GameObject charm = Instantiate(EffectCharm);
+                charm.GetComponent<EffectAnime>().StartAnime(chara.transform);
             }
 
         }
