@@ -35,19 +35,19 @@ namespace JetPackFireN
             SetFire(false);
         }
 
-        public void SetFire(bool bl)
+        public void SetFire(bool on)
         {
             for (int i = 0; i < FireObjs.Length; i++)
             {
                 if (FireObjs[i] != null)
                 {
-                    FireObjs[i].SetActive(bl);
+                    FireObjs[i].SetActive(on);
                 }
             }
             if (FireSound != null)
             {
-                if (bl && !FireSound.isPlaying) FireSound.Play();
-                if (!bl) FireSound.Stop();
+                if (on && !FireSound.isPlaying) FireSound.Play();
+                if (!on) FireSound.Stop();
             }
         }
     }

@@ -30,19 +30,19 @@ public class JetPackOpenClose : MonoBehaviour
         SetOpen(false);
     }
 
-    public void SetOpen(bool bl)
+    public void SetOpen(bool open)
     {
         if (animator != null)
         {
-            animator.SetBool(OpenParameter, bl);
+            animator.SetBool(OpenParameter, open);
         }
         if (OpenObj != null)
         {
-            OpenObj.SetActive(bl);
+            OpenObj.SetActive(open);
         }
         if (CloseObj != null)
         {
-            CloseObj.SetActive(!bl);
+            CloseObj.SetActive(!open);
         }
     }
 }

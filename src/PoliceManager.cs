@@ -37,14 +37,14 @@ public class PoliceManager : MonoBehaviour
         instance = this;
     }
 
-    public void KeikanChase(bool bl, GameObject target)
+    public void KeikanChase(bool chase, GameObject target)
     {
-        if (bl && target == null)
+        if (chase && target == null)
         {
             return;
         }
-        bool started = bl && chaseTarget != target;
-        chaseTarget = bl ? target : null;
+        bool started = chase && chaseTarget != target;
+        chaseTarget = chase ? target : null;
         for (int i = 0; i < Keikans.Count; i++)
         {
             GameObject keikan = Keikans[i];
@@ -62,7 +62,7 @@ public class PoliceManager : MonoBehaviour
             {
                 continue;
             }
-            if (bl)
+            if (chase)
             {
                 ai.enabled = true;
                 ai.Agent_Target = target.transform;
