@@ -25,18 +25,18 @@ public class CupDodaiColls : MonoBehaviour{
     /// </summary>
     void OnCollisionEnter(Collision col){
         if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("Character 1")|| col.gameObject.CompareTag("Enemy")){
-            int num = CheckChara(col,true);
-            if(num == -1){
+            int slot = CheckChara(col,true);
+            if(slot == -1){
                 return;
             }
             bool hit=false;
             for(int i=Stage;i<Hits.GetLength(0)-1;i++){
-                if(Hits[num,i+1]>0){
+                if(Hits[slot,i+1]>0){
                     hit=true;
                 }
             }
             // Counted even when not parented, so the matching exit balances it.
-            Hits[num,Stage]++;
+            Hits[slot,Stage]++;
             if(!hit){
                 col.transform.SetParent(m_parent); 
             }
@@ -49,8 +49,8 @@ public class CupDodaiColls : MonoBehaviour{
     /// </summary>
     void OnCollisionExit(Collision col){
         if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("Character 1")|| col.gameObject.CompareTag("Enemy")){
-            int num = CheckChara(col);
-            if(num == -1){
+            int slot = CheckChara(col);
+            if(slot == -1){
                 return;
             }
             Sit sit = col.gameObject.GetComponent<Sit>();
@@ -60,23 +60,23 @@ public class CupDodaiColls : MonoBehaviour{
             }
             bool hit=false;
             for(int i=Stage;i<Hits.GetLength(0)-1;i++){
-                if(Hits[num,i+1]>0){
+                if(Hits[slot,i+1]>0){
                     hit=true;
                 }
             }
-            Hits[num,Stage]--;
-            if(Hits[num,Stage]==0 && !hit){    
+            Hits[slot,Stage]--;
+            if(Hits[slot,Stage]==0 && !hit){    
                 col.transform.SetParent(null);
             }
             // The slot is freed once the character touches no stage at all.
             bool held=false;
             for(int i=0;i<Hits.GetLength(1);i++){
-                if(Hits[num,i]>0){
+                if(Hits[slot,i]>0){
                     held=true;
                 }
             }
             if(!held){
-                hitChara[num] = null;
+                hitChara[slot] = null;
             }
         }
     }
@@ -85,34 +85,34 @@ public class CupDodaiColls : MonoBehaviour{
     /// Clears the character's counts and slot, detaches it and returns its body to physics.
     /// </summary>
     public static void Reset(Collision col){
-        int num = CheckChara(col);
-        if(num == -1){
+        int slot = CheckChara(col);
+        if(slot == -1){
             return;
         }
         for(int i=0;i<Hits.GetLength(0);i++){
-            Hits[num,i] = 0;
+            Hits[slot,i] = 0;
         }
-        hitChara[num] = null;
+        hitChara[slot] = null;
         col.transform.SetParent(null);
         col.rigidbody.isKinematic=false;
     }
 
     /// <summary>
-    /// Returns the character's slot, or -1 when absent; with bl true an absent character takes the
-    /// first free slot, and -1 is returned when all ten are taken.
+    /// Returns the character's slot, or -1 when absent; with claim true an absent character takes
+    /// the first free slot, and -1 is returned when all ten are taken.
     /// </summary>
-    public static int CheckChara(Collision col,bool bl = false){
-        int noneNum = -1;
+    public static int CheckChara(Collision col,bool claim = false){
+        int freeSlot = -1;
         for(int i=0;i<Hits.GetLength(0);i++){
             if(hitChara[i] == col.gameObject){
                 return i;
-            }else if(noneNum<0 && hitChara[i] == null){
-                noneNum = i;
+            }else if(freeSlot<0 && hitChara[i] == null){
+                freeSlot = i;
             }
         }
-        if(bl && noneNum >= 0){
-            hitChara[noneNum] = col.gameObject;
-            return noneNum;
+        if(claim && freeSlot >= 0){
+            hitChara[freeSlot] = col.gameObject;
+            return freeSlot;
         }
         return -1;
     }
