@@ -8,9 +8,9 @@ public class YuenchiKikyuMove : MonoBehaviour {
 	
 	Transform m_parent;
 	[SerializeField] private Transform[] MovePoints;
-	int scnt = 0;
+	int stepCnt = 0;
 	[SerializeField] private Transform FireTrm;
-	GameObject pobj;
+	GameObject fireEffect;
 	/// <summary>
 	/// Per-rider count of overlapping colliders, so a rider is unparented only when the last one
 	/// leaves; holds 10 riders at most.
@@ -31,8 +31,8 @@ public class YuenchiKikyuMove : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col) {
 		if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("Character 1") || col.gameObject.CompareTag("Enemy")) {
-			int chcnt = CheckChara(col,true);
-			if (chcnt != -1) Hits[chcnt]++;
+			int slot = CheckChara(col,true);
+			if (slot != -1) Hits[slot]++;
 			col.transform.SetParent(m_parent);
 			if (pnum >= 0) return;
 			pnum = 0;
@@ -44,27 +44,27 @@ public class YuenchiKikyuMove : MonoBehaviour {
 	}
 	void OnTriggerExit(Collider col) {
 		if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("Character 1") || col.gameObject.CompareTag("Enemy")) {
-			int chcnt = CheckChara(col,false);
-			if (chcnt == -1) return;
-			Hits[chcnt]--;
-			if (Hits[chcnt] <= 0) {
+			int slot = CheckChara(col,false);
+			if (slot == -1) return;
+			Hits[slot]--;
+			if (Hits[slot] <= 0) {
 				col.transform.SetParent(null);
-				hitChara[chcnt] = null;
+				hitChara[slot] = null;
 			}
 		}
 	}
 	public void MoveStart () {
-		scnt = 0;
+		stepCnt = 0;
 		pnum = 0;
 		enabled = true;
-		pobj = Instantiate(ParticleManager.Instance.Fire, FireTrm);
-		pobj.GetComponent<ParticleSystem>().Play();
+		fireEffect = Instantiate(ParticleManager.Instance.Fire, FireTrm);
+		fireEffect.GetComponent<ParticleSystem>().Play();
 	}
 	void FixedUpdate () {
 		// Moves every physics step; arrival is checked only every 11th step (skipf 10) to save
 		// work.
 		transform.position = Vector3.MoveTowards( transform.position , this.MovePoints[pnum].position , speed * Time.deltaTime);
-		if (scnt == skipf) {
+		if (stepCnt == skipf) {
 			float distanceSqr = (transform.position - this.MovePoints[pnum].position).sqrMagnitude;
 			// Squared distance under 0.05, about 0.22 units, counts as reaching the point.
 			if(distanceSqr < 0.05f){
@@ -74,24 +74,24 @@ public class YuenchiKikyuMove : MonoBehaviour {
 				if(this.MovePoints.GetLength(0) <= pnum) {
 					enabled = false;
 					pnum = -1;
-					if (pobj != null) Destroy(pobj);
+					if (fireEffect != null) Destroy(fireEffect);
 				}
 			}
-			scnt = 0;
+			stepCnt = 0;
 		} else {
-			scnt++;
+			stepCnt++;
 		}
 	}
-	private int CheckChara(Collider col,bool bl) {
-		int chcnt = -1;
+	private int CheckChara(Collider col,bool claim) {
+		int freeSlot = -1;
 		for(int i=0; i<Hits.GetLength(0); i++) {
 			if(hitChara[i] == col.gameObject) return i;
-			if (chcnt < 0 && hitChara[i] == null) chcnt = i;
+			if (freeSlot < 0 && hitChara[i] == null) freeSlot = i;
 		}
-		// With all 10 slots full chcnt stays -1 and the rider gets no slot.
-		if (bl && chcnt >= 0){
-			hitChara[chcnt] = col.gameObject;
-			return chcnt;
+		// With all 10 slots full freeSlot stays -1 and the rider gets no slot.
+		if (claim && freeSlot >= 0){
+			hitChara[freeSlot] = col.gameObject;
+			return freeSlot;
 		}
 		return -1;
 	}
