@@ -63,8 +63,7 @@ public class YakuzaEventManager : MonoBehaviour {
 			ori.z += 4f;
 			CharacterStatus myStatus = obj.GetComponent<CharacterStatus>();
 			myStatus.Name = myStatus.Name + " " + (i+1);
-			GameObject myobj = obj as GameObject;
-			myobj.name = myobj.name + " " + (i+1);
+			obj.name = obj.name + " " + (i+1);
 		}
 		YakuzaObj.SetActive(false);
 	}
@@ -230,9 +229,9 @@ public class YakuzaEventManager : MonoBehaviour {
 	}
 
 	//ケマリ組長宅の襲撃
-	public void YakuzaRouya_SetActive(bool bl){
+	public void YakuzaRouya_SetActive(bool active){
 		for(int i=0; i<YakuzaObj_Rouya.GetLength(0); i++){
-			YakuzaObj_Rouya[i].SetActive(bl);
+			YakuzaObj_Rouya[i].SetActive(active);
 		}
 	}
 //動作終了後敵を破棄する用のScript
@@ -256,9 +255,9 @@ public class YakuzaEventManager : MonoBehaviour {
 			}
 			DestroyObj[i].GetComponent<CharacterAI>().loopWait = 5000;
 			DestroyObj[i].GetComponent<Animator>().enabled = false;
-			SphereCollider[] sc = DestroyObj[i].GetComponentsInChildren<SphereCollider>();
-			foreach (SphereCollider WC in sc) {
-				WC.enabled = false;
+			SphereCollider[] colliders = DestroyObj[i].GetComponentsInChildren<SphereCollider>();
+			foreach (SphereCollider sphere in colliders) {
+				sphere.enabled = false;
 			}
 		}
 	}
