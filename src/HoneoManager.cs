@@ -238,8 +238,6 @@ public class HoneoManager : MonoBehaviour
             m_ZouHealth.Add(BronzeObj.GetComponent<Health>());//銅像HPリスト追加
 
 
-            Transform ParentObj = ParentTrm;
-
             HoneoObj.SetActive(true);
 
             hAI.Root.SetActive(true);
@@ -259,7 +257,7 @@ public class HoneoManager : MonoBehaviour
                 GameObject mob = ObjectPool.Instantiate(HoneoObj,
                                 ObjPoint[i].position, q);
                 Debug.Log("Honeo B" + i);
-                mob.transform.SetParent(ParentObj);
+                mob.transform.SetParent(ParentTrm);
 
                 CharacterAI mAI = mob.GetComponent<CharacterAI>();//AI取得
 

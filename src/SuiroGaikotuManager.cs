@@ -48,9 +48,6 @@ public class SuiroGaikotuManager : MonoBehaviour
         // Showed is set before the first yield so a second call during spawning does not start
         // another coroutine.
         Showed = true;
-        Vector3 Cposition = new Vector3(0, 0, 0);
-        Quaternion quaternion = new Quaternion();
-        Quaternion q = Quaternion.identity;
         var wait = new WaitForSeconds(0.1f);
         m_EnemyRendered.Clear();
         for (int i = 0; i < HoneoName.GetLength(0); i++)
