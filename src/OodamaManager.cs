@@ -22,7 +22,7 @@ public class OodamaManager : MonoBehaviour
     [SerializeField] GameObject[] StartPoint;
     [SerializeField] Transform[] BombPoint;
     [SerializeField] GameObject Bomb;
-    float bTimer;
+    float bombTimer;
     [SerializeField] GameObject[] Jirai;
     public static OodamaManager Instance;
     bool Goaled;
@@ -54,19 +54,19 @@ public class OodamaManager : MonoBehaviour
     }
     public void CharacterSet(int c,int r)
     {
-        var Students = StudentManager.Instance.GetStudentsObj(c, r);
+        var students = StudentManager.Instance.GetStudentsObj(c, r);
         // Index 0 is the player's start point, so students fill from 1 onward; GetStudentsObj must
         // return at least as many entries as StartPoint.
         for (int i = 1; i < StartPoint.GetLength(0); i++)
         {
-            Students[i].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().TryStopAllAbilities();
-            Students[i].transform.SetPositionAndRotation(StartPoint[i].transform.position, StartPoint[i].transform.rotation);
-            if (!Students[i].activeSelf)
+            students[i].GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().TryStopAllAbilities();
+            students[i].transform.SetPositionAndRotation(StartPoint[i].transform.position, StartPoint[i].transform.rotation);
+            if (!students[i].activeSelf)
             {
-                Students[i].SetActive(true);
+                students[i].SetActive(true);
             }
         }
-        SystemManager.Instance.m_Character.transform.transform.SetPositionAndRotation(StartPoint[0].transform.position, StartPoint[0].transform.rotation);
+        SystemManager.Instance.m_Character.transform.SetPositionAndRotation(StartPoint[0].transform.position, StartPoint[0].transform.rotation);
     }
 
     public void GameStart()
@@ -105,14 +105,14 @@ public class OodamaManager : MonoBehaviour
             }
         }
         // Bombs drop every 3 seconds only while Checked is positive.
-        if (Checked > 0 && bTimer <= 0f)
+        if (Checked > 0 && bombTimer <= 0f)
         {
             BombON();
-            bTimer = 3f;
+            bombTimer = 3f;
         }
         else
         {
-            bTimer -= Time.deltaTime * 1f;
+            bombTimer -= Time.deltaTime;
         }
 
     }
@@ -135,7 +135,7 @@ public class OodamaManager : MonoBehaviour
         }
     }
 
-    public void Goal(int AB)
+    public void Goal(int side)
     {
         // Only the first goal after reset counts; ResetObj is the only place here that clears this
         // flag, so further goals are ignored until then.
@@ -144,11 +144,11 @@ public class OodamaManager : MonoBehaviour
             return;
         }
 
-        if (AB == 0)
+        if (side == 0)
         {
             scoreA++;
         }
-        if (AB == 1)
+        if (side == 1)
         {
             scoreB++;
         }

@@ -20,7 +20,7 @@ public class SyogaibutuManager : MonoBehaviour
     [SerializeField] public int Checked = -1;
     public bool Goaled;
     public static SyogaibutuManager Instance;
-    private float bTimer;
+    private float bombTimer;
     List<GameObject> Segways = new List<GameObject>();
 
     void Awake()
@@ -68,13 +68,13 @@ public class SyogaibutuManager : MonoBehaviour
     }
     public void CharacterSet(int c,int r)
     {
-        var sObjs = StudentManager.Instance.GetStudentsObj(c, r);
+        var students = StudentManager.Instance.GetStudentsObj(c, r);
         // Index 0 is kept for the player, so student i goes to StartPoint[i] from 1 upward.
         for (int i = 1; i < StartPoint.GetLength(0); i++)
         {
-            sObjs[i].GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
-            sObjs[i].transform.SetPositionAndRotation(StartPoint[i].transform.position, StartPoint[i].transform.rotation);
-            if (!sObjs[i].activeSelf) sObjs[i].SetActive(true);
+            students[i].GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
+            students[i].transform.SetPositionAndRotation(StartPoint[i].transform.position, StartPoint[i].transform.rotation);
+            if (!students[i].activeSelf) students[i].SetActive(true);
         }
         SystemManager.Instance.m_Character.transform
             .SetPositionAndRotation(StartPoint[0].transform.position, StartPoint[0].transform.rotation);
@@ -115,14 +115,14 @@ public class SyogaibutuManager : MonoBehaviour
         }
 
         // Once past the first checkpoint, a wave of bombs spawns every 3 seconds.
-        if (Checked > 0 && bTimer <= 0)
+        if (Checked > 0 && bombTimer <= 0)
         {
             BombON();
-            bTimer = 3;
+            bombTimer = 3;
         }
         else
         {
-            bTimer -= Time.deltaTime * 1;
+            bombTimer -= Time.deltaTime;
         }
     }
     public void BombON()
@@ -152,12 +152,12 @@ public class SyogaibutuManager : MonoBehaviour
             CheckPoint[Checked].SetActive(true);
         }
     }
-    public void SegwayRide(bool bl)
+    public void SegwayRide(bool visible)
     {
         // After the goal Checked equals CheckPoint.Length and no checkpoint is left to show.
         if (Checked >= 0 && Checked < CheckPoint.GetLength(0))
         {
-            CheckPoint[Checked].SetActive(bl);
+            CheckPoint[Checked].SetActive(visible);
         }
     }
     public void Goal()
