@@ -30,21 +30,21 @@ public class DanceTrigger : MonoBehaviour
             rbCc.TryStopAllAbilities();
             cAI.enabled = false;
             rbCc.TryStartGenericAnime(motion, motion);
-            var _animator = other.GetComponent<Animator>();
+            var animator = other.GetComponent<Animator>();
             // Animator and IK set for the dance motion; IK is turned off during it.
-            _animator.enabled = true;
-            CharacterIK _cic = other.GetComponent<CharacterIK>();
-            if(_cic != null){
-                _cic.enabled = false;
+            animator.enabled = true;
+            CharacterIK ik = other.GetComponent<CharacterIK>();
+            if(ik != null){
+                ik.enabled = false;
             }
-            var isR = other.GetComponent<CharacterStatus>().m_IsRendered;
+            var rendered = other.GetComponent<CharacterStatus>().m_IsRendered;
             // A character hidden for being out of view is shown so the dance can be seen.
-            if (!isR._isRendered){
+            if (!rendered._isRendered){
                 cAI.CharaView(true);
             }
             cAI.SetDanceTriggerID(this.gameObject.GetInstanceID());
             // Visibility tracking is turned off so the character is not hidden mid-dance.
-            isR.enabled = false;
+            rendered.enabled = false;
         }
         // Music and notice start only once per event, on the first character to enter.
         if(!Started){
