@@ -15,18 +15,18 @@ public class YuenchiFreeFallNoribaMove : MonoBehaviour
     /// Int argument so it can be called from an animation event; 1 turns attack on, any other value
     /// off.
     /// </summary>
-    public void AttackSwitch(int bl)
+    public void AttackSwitch(int state)
     {
-        bool f = false;
-        if (bl == 1) f = true;
-        m_CarAttack.AttackSwitch(f, f);
+        bool on = false;
+        if (state == 1) on = true;
+        m_CarAttack.AttackSwitch(on, on);
     }
     /// <summary>
     /// Only 1 and 0 change the animator flag; other values are ignored.
     /// </summary>
-    public void NoribaClose(int bl)
+    public void NoribaClose(int state)
     {
-        if (bl == 1) NoribaA.SetBool("ON", true);
-        else if (bl == 0) NoribaA.SetBool("ON", false);
+        if (state == 1) NoribaA.SetBool("ON", true);
+        else if (state == 0) NoribaA.SetBool("ON", false);
     }
 }
