@@ -13,7 +13,7 @@ public class YuenchiSwitchSpeedTrigger : MonoBehaviour {
 	public float Min;
 	public float Value = 5;
 	public float Max = 100;
-	string[] strs = {"SPEED UP","SPEED DOWN"};
+	string[] choices = {"SPEED UP","SPEED DOWN"};
 
 	void Start () {
 		if (m_AnimeRotate != null) Speed = m_AnimeRotate.speed;
@@ -22,7 +22,7 @@ public class YuenchiSwitchSpeedTrigger : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		if (other.isTrigger || other.tag != "Player")return;
-		SystemManager.Instance.ShowSentakusi(Min + "   /      [ SPEED  " + Speed + " ]     /   " + Max, strs, null, gameObject, SentakuManager.Sentaku.SpeedUpDown);
+		SystemManager.Instance.ShowSentakusi(Min + "   /      [ SPEED  " + Speed + " ]     /   " + Max, choices, null, gameObject, SentakuManager.Sentaku.SpeedUpDown);
 	}
 
 	public void SpeedUp() {
