@@ -18,7 +18,7 @@ public class UFO_AI : MonoBehaviour
 
 	private float CntTime;
 
-	private float TimeOri;
+	private float TimeOffset;
 
 	private Health m_Health;
 
@@ -44,7 +44,7 @@ public class UFO_AI : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		this.TimeOri = (float)UnityEngine.Random.Range(0, 10);
+		this.TimeOffset = (float)UnityEngine.Random.Range(0, 10);
 		this.m_Health = base.GetComponent<Health>();
 		this.m_Rigidbody = base.GetComponent<Rigidbody>();
 		this.m_SimpleTurret = base.GetComponent<SimpleTurret>();
@@ -79,8 +79,8 @@ public class UFO_AI : MonoBehaviour
 			return;
 		}
 		this.CntTime += Time.deltaTime;
-		// A new move is chosen about every 10 s, minus TimeOri.
-		if (this.CntTime + this.TimeOri > 10f)
+		// A new move is chosen about every 10 s, minus TimeOffset.
+		if (this.CntTime + this.TimeOffset > 10f)
 		{
 			this.CntTime = 0f;
 			if (this.isMoveMode != UFO_AI.MoveMode.TakeOff && this.isMoveMode != UFO_AI.MoveMode.Landing)
