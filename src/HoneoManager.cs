@@ -179,9 +179,7 @@ public class HoneoManager : MonoBehaviour
 
         Vector3 Cposition = new Vector3();
 
-        Quaternion q = new Quaternion();
-
-        q = Quaternion.identity;
+        Quaternion q = Quaternion.identity;
 
         DoorSyodouFuusa.SetActive(false);
 

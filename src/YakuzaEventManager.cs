@@ -50,8 +50,7 @@ public class YakuzaEventManager : MonoBehaviour {
 	}
 	//平場巡回員複製
 	void MakeYakuzaPatrol() {
-		Quaternion q;
-		q = Quaternion.identity;
+		Quaternion q = Quaternion.identity;
 		Vector3 ori = YakuzaObj.transform.position;
 		YakuzaObj.SetActive(true);
 		YakuzaObj.GetComponent<CharacterAI>().NavMeshSwitch(true, true);
@@ -87,8 +86,7 @@ public class YakuzaEventManager : MonoBehaviour {
 	/// the end with Patrol and Goto restored.
 	/// </summary>
 	IEnumerator MakeMob(Place place) {
-		Quaternion q;
-		q = Quaternion.identity;
+		Quaternion q = Quaternion.identity;
 		YakuzaObj.SetActive(true);
 		WaitForSeconds wait5 = new WaitForSeconds(0.05f);
 		if (place == Place.Hiroma) {//広間の場合
