@@ -131,10 +131,10 @@ public class YakuzaEventManager : MonoBehaviour {
 				DestroyObj[ObjCnt].transform.parent = YakuzaParent;
 				DestroyObj[ObjCnt].GetComponent<CharacterStatus>().m_IsRendered.enabled = true;
 				DestroyObj[ObjCnt].SetActive(true);
-				CharacterAI m_EnemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
-				m_EnemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
-				m_EnemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
-				m_EnemyAI.enabled = true;
+				CharacterAI enemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
+				enemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
+				enemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
+				enemyAI.enabled = true;
 				ObjCnt++;
 				yield return wait5;
 			}
@@ -163,10 +163,10 @@ public class YakuzaEventManager : MonoBehaviour {
 				DestroyObj[ObjCnt].transform.parent = YakuzaParent;
 				DestroyObj[ObjCnt].GetComponent<CharacterStatus>().m_IsRendered.enabled = true;
 				DestroyObj[ObjCnt].SetActive(true);
-				CharacterAI m_EnemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
-				m_EnemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
-				m_EnemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
-				m_EnemyAI.enabled = true;
+				CharacterAI enemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
+				enemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
+				enemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
+				enemyAI.enabled = true;
 				ObjCnt++;
 				yield return wait5;
 			}
@@ -268,13 +268,13 @@ public class YakuzaEventManager : MonoBehaviour {
 		for (int i=0; i<DestroyObj.GetLength(0); i++) {
 			if (DestroyObj[i] == null) break;
 			
-			CharacterAI m_EnemyAI = DestroyObj[i].GetComponent<CharacterAI>();
+			CharacterAI enemyAI = DestroyObj[i].GetComponent<CharacterAI>();
 			// Stops the whole pass, not just this entry, at the first chasing or dead member.
-			if (m_EnemyAI.isMoveMode == CharacterAI.MoveMode.Chase || m_EnemyAI.gameObject.GetComponent<CharacterHealth>().CurrentHealth <= 0) break;
+			if (enemyAI.isMoveMode == CharacterAI.MoveMode.Chase || enemyAI.gameObject.GetComponent<CharacterHealth>().CurrentHealth <= 0) break;
 
-			m_EnemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
-			m_EnemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
-			m_EnemyAI.NavMeshSwitch(true, true);
+			enemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
+			enemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
+			enemyAI.NavMeshSwitch(true, true);
 
 			yield return wait;
 		}
