@@ -219,23 +219,23 @@ public class ChapelEventManager : MonoBehaviour
     /// </summary>
     public void ResetCharacter()
     {
-        CharacterAI m_ai = Hanayome.GetComponent<CharacterAI>();
-        m_ai.ChangeMoveMode(CharacterAI.MoveMode.Idle);
+        CharacterAI ai = Hanayome.GetComponent<CharacterAI>();
+        ai.ChangeMoveMode(CharacterAI.MoveMode.Idle);
         Hanayome.GetComponent<ChatEvent>().str_Aisatu = "邪魔するものには死を！";
         Hanayome.GetComponent<CharacterRespawner>().SpawnLocal(PosYome, Quaternion.identity);
-        m_ai.CharaView(true);
-        m_ai.Mesh.SetActive(true);
-        m_ai.Root.SetActive(true);
+        ai.CharaView(true);
+        ai.Mesh.SetActive(true);
+        ai.Root.SetActive(true);
         Hanayome.GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
         Hanayome.transform.position = PosYome;
 
-        m_ai = Hanamuko.GetComponent<CharacterAI>();
-        m_ai.ChangeMoveMode(CharacterAI.MoveMode.Idle);
+        ai = Hanamuko.GetComponent<CharacterAI>();
+        ai.ChangeMoveMode(CharacterAI.MoveMode.Idle);
         Hanamuko.GetComponent<ChatEvent>().str_Aisatu = "二人の愛は、誰にも邪魔させない！";
         Hanamuko.GetComponent<CharacterRespawner>().SpawnLocal(PosMuko, Quaternion.identity);
-        m_ai.CharaView(true);
-        m_ai.Mesh.SetActive(true);
-        m_ai.Root.SetActive(true);
+        ai.CharaView(true);
+        ai.Mesh.SetActive(true);
+        ai.Root.SetActive(true);
         Hanamuko.GetComponent<RigidbodyCharacterController>().TryStopAllAbilities();
         Hanamuko.transform.position = PosMuko;
     }
