@@ -50,8 +50,7 @@ public class YakuzaEventManager : MonoBehaviour {
 	}
 	//平場巡回員複製
 	void MakeYakuzaPatrol() {
-		Quaternion q;
-		q = Quaternion.identity;
+		Quaternion q = Quaternion.identity;
 		Vector3 ori = YakuzaObj.transform.position;
 		YakuzaObj.SetActive(true);
 		YakuzaObj.GetComponent<CharacterAI>().NavMeshSwitch(true, true);
@@ -63,8 +62,7 @@ public class YakuzaEventManager : MonoBehaviour {
 			ori.z += 4f;
 			CharacterStatus myStatus = obj.GetComponent<CharacterStatus>();
 			myStatus.Name = myStatus.Name + " " + (i+1);
-			GameObject myobj = obj as GameObject;
-			myobj.name = myobj.name + " " + (i+1);
+			obj.name = obj.name + " " + (i+1);
 		}
 		YakuzaObj.SetActive(false);
 	}
@@ -88,8 +86,7 @@ public class YakuzaEventManager : MonoBehaviour {
 	/// the end with Patrol and Goto restored.
 	/// </summary>
 	IEnumerator MakeMob(Place place) {
-		Quaternion q;
-		q = Quaternion.identity;
+		Quaternion q = Quaternion.identity;
 		YakuzaObj.SetActive(true);
 		WaitForSeconds wait5 = new WaitForSeconds(0.05f);
 		if (place == Place.Hiroma) {//広間の場合
@@ -134,10 +131,10 @@ public class YakuzaEventManager : MonoBehaviour {
 				DestroyObj[ObjCnt].transform.parent = YakuzaParent;
 				DestroyObj[ObjCnt].GetComponent<CharacterStatus>().m_IsRendered.enabled = true;
 				DestroyObj[ObjCnt].SetActive(true);
-				CharacterAI m_EnemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
-				m_EnemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
-				m_EnemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
-				m_EnemyAI.enabled = true;
+				CharacterAI enemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
+				enemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
+				enemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
+				enemyAI.enabled = true;
 				ObjCnt++;
 				yield return wait5;
 			}
@@ -166,10 +163,10 @@ public class YakuzaEventManager : MonoBehaviour {
 				DestroyObj[ObjCnt].transform.parent = YakuzaParent;
 				DestroyObj[ObjCnt].GetComponent<CharacterStatus>().m_IsRendered.enabled = true;
 				DestroyObj[ObjCnt].SetActive(true);
-				CharacterAI m_EnemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
-				m_EnemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
-				m_EnemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
-				m_EnemyAI.enabled = true;
+				CharacterAI enemyAI = DestroyObj[ObjCnt].GetComponent<CharacterAI>();
+				enemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
+				enemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
+				enemyAI.enabled = true;
 				ObjCnt++;
 				yield return wait5;
 			}
@@ -230,9 +227,9 @@ public class YakuzaEventManager : MonoBehaviour {
 	}
 
 	//ケマリ組長宅の襲撃
-	public void YakuzaRouya_SetActive(bool bl){
+	public void YakuzaRouya_SetActive(bool active){
 		for(int i=0; i<YakuzaObj_Rouya.GetLength(0); i++){
-			YakuzaObj_Rouya[i].SetActive(bl);
+			YakuzaObj_Rouya[i].SetActive(active);
 		}
 	}
 //動作終了後敵を破棄する用のScript
@@ -256,9 +253,9 @@ public class YakuzaEventManager : MonoBehaviour {
 			}
 			DestroyObj[i].GetComponent<CharacterAI>().loopWait = 5000;
 			DestroyObj[i].GetComponent<Animator>().enabled = false;
-			SphereCollider[] sc = DestroyObj[i].GetComponentsInChildren<SphereCollider>();
-			foreach (SphereCollider WC in sc) {
-				WC.enabled = false;
+			SphereCollider[] colliders = DestroyObj[i].GetComponentsInChildren<SphereCollider>();
+			foreach (SphereCollider sphere in colliders) {
+				sphere.enabled = false;
 			}
 		}
 	}
@@ -271,13 +268,13 @@ public class YakuzaEventManager : MonoBehaviour {
 		for (int i=0; i<DestroyObj.GetLength(0); i++) {
 			if (DestroyObj[i] == null) break;
 			
-			CharacterAI m_EnemyAI = DestroyObj[i].GetComponent<CharacterAI>();
+			CharacterAI enemyAI = DestroyObj[i].GetComponent<CharacterAI>();
 			// Stops the whole pass, not just this entry, at the first chasing or dead member.
-			if (m_EnemyAI.isMoveMode == CharacterAI.MoveMode.Chase || m_EnemyAI.gameObject.GetComponent<CharacterHealth>().CurrentHealth <= 0) break;
+			if (enemyAI.isMoveMode == CharacterAI.MoveMode.Chase || enemyAI.gameObject.GetComponent<CharacterHealth>().CurrentHealth <= 0) break;
 
-			m_EnemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
-			m_EnemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
-			m_EnemyAI.NavMeshSwitch(true, true);
+			enemyAI.Agent_Target = SystemManager.Instance.m_Character.transform;
+			enemyAI.ChangeMoveMode(CharacterAI.MoveMode.Attack);
+			enemyAI.NavMeshSwitch(true, true);
 
 			yield return wait;
 		}
