@@ -171,24 +171,24 @@ public class CharaMakeDummy : MonoBehaviour
         CharacterFootsteps CF = this.GetComponent<CharacterFootsteps>();
         CharacterFootsteps NCF = new_Character.GetComponent<CharacterFootsteps>();
         Sit sit = this.GetComponent<Sit>();
-        Sit NSit = new_Character.GetComponent<Sit>();
+        Sit newSit = new_Character.GetComponent<Sit>();
 
         // IndexOf > 0 means a name that starts with "_dog" or "_cat" does not count. Animals and
         // Mixamo models always use Middle1 and ignore the dummy's height.
         if (new_Character.name.IndexOf("_dog") > 0 || new_Character.name.IndexOf("_cat") > 0 || isMixamo)
         {
-            NSit.SetHeight(Sit.CharacterHeightTypeID.Middle1);
+            newSit.SetHeight(Sit.CharacterHeightTypeID.Middle1);
         }
         else
         {
-            NSit.SetHeight(sit.GetHeight());
+            newSit.SetHeight(sit.GetHeight());
         }
 
-        NSit.m_TextIndicator = sit.m_TextIndicator;
-        NSit.SetIndicator(sit.GetIndicator());
+        newSit.m_TextIndicator = sit.m_TextIndicator;
+        newSit.SetIndicator(sit.GetIndicator());
 
-        NSit.StartType = sit.StartType;
-        NSit.StopType = sit.StopType;
+        newSit.StartType = sit.StartType;
+        newSit.StopType = sit.StopType;
 
         Ride Ride = this.GetComponent<Ride>();
         Ride NRide = new_Character.GetComponent<Ride>();
