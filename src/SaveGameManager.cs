@@ -92,7 +92,6 @@ public class SaveGameManager : MonoBehaviour
 	private void MesWeaponHimawariInvoke()
 	{
 		if(StudentManager.Instance!=null && !StudentManager.Instance.WeaponShopCheck() && SystemManager.Instance!=null && SystemManager.Instance.m_Character.GetComponent<Opsive.ThirdPersonController.Abilities.PickupItem>().enabled)
-			if(SystemManager.Instance!=null)
 			{
 				SystemManager.Instance.MessageAdd(Localize.Instance.FindKey("想要获得武器就去【山口组】吧！  [菜单]→[场景传送]"));
 				SystemManager.Instance.MessageTimePlus(3f);
@@ -729,11 +728,9 @@ public class SaveGameManager : MonoBehaviour
 		string str = "CharacterStatus_items"+cID + SlotStr ();
 		Debug.Log("EasySave2 Load "+str);
 		// A missing key returns null, so callers leave cst.items as the scene holds them.
-		List<ItemSub> items=new List<ItemSub>();
-		if(ES3.KeyExists(str))
-			items= ES3.Load<List < ItemSub >>(str);
-		else
+		if(!ES3.KeyExists(str))
 			return null;
+		List<ItemSub> items= ES3.Load<List < ItemSub >>(str);
 		for(int i=0;i<items.Count;i++)
 		{
 
